@@ -1,0 +1,15 @@
+using ebank.Models.Base;
+using ebank.Models.Interfases;
+
+namespace ebank.Models.Request
+{
+    public class BusinessNewsRequest
+    {
+        public BusinessNewsRequest()
+        {
+            SessionTag = new BaseCallInfo();
+        }
+        public BaseCallInfo SessionTag { get; set; }
+        public int News_Id { get; set; }
+    }
+}

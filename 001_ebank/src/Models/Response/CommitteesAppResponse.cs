@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+using ebank.Models.Base;
+
+namespace ebank.Models.Response
+{
+    public class CommitteesAppResponse
+    {
+        public BaseCallInfo SessionTag { get; set; }
+
+        public List<CommitteeWithCustomerFeeAmount> CustomerCommittees { get; set; }
+
+        public CommitteeItem Committee { get; set; }
+
+        public List<CommitteeMemberItem> CommitteeAutorized { get; set; }
+
+        public List<CommitteeTHItem> TransactionHistory { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using ebank.Models.Base;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ebank.Views.CustomControls
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SurveySimpleTextQuestion : Grid
+    {
+        public SurveySimpleTextQuestion()
+        {
+            InitializeComponent();
+        }
+    }
+}

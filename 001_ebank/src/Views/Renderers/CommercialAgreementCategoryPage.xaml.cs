@@ -1,0 +1,45 @@
+using ebank.Behaviors;
+using ebank.Models.Base;
+using ebank.ViewModels;
+using ebank.Views.Renderers;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Xamarin.Forms.Xaml;
+
+
+namespace ebank.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CommercialAgreementCategoryPage : GradientContentPage
+    {
+        CommercialAgreementCategoryViewModel _vm => BindingContext as CommercialAgreementCategoryViewModel;
+
+        public CommercialAgreementCategoryPage()
+        {
+            InitializeComponent();
+            On<iOS>().SetUseSafeArea(true);
+            FillCaseView();
+
+        }
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            if (_vm != null)
+            {
+                await _vm.Init();
+            }
+        }
+
+        public void FillCaseView() 
+        {
+            
+        }
+
+        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            _vm.TapCommand.Execute(CaseViewList);
+        }
+    }
+}

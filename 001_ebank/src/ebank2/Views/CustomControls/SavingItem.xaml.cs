@@ -1,0 +1,22 @@
+using ebank.Models.Base;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ebank.Views.CustomControls
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SavingItem : ContentView
+    {
+        public SavingItem()
+        {
+            InitializeComponent();
+        }
+
+        public bool ShowArrowSelection
+        {
+            get { return lblArrowSelection.IsVisible; }
+            set { lblArrowSelection.IsVisible = value; }
+        }
+    }
+}
