@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 
 using ebank.Models.Base;
+using ebank.Models.Interfases;
 
 namespace ebank.Models.Response
 {
-    public class CommitteesAppResponse
+    public class CommitteesAppResponse : IResponse
     {
         public BaseCallInfo SessionTag { get; set; }
 

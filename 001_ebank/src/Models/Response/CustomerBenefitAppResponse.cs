@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 
 using ebank.Models.Base;
+using ebank.Models.Interfases;
 
 namespace ebank.Models.Response
 {
-    public class CustomerBenefitHistoryAppResponse
+    public class CustomerBenefitHistoryAppResponse : IResponse
     {
         public ebank.Models.Base.BaseCallInfo SessionTag { get; set; }
 

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using ebank.Models.Base;
+using ebank.Models.Interfases;
 
 namespace ebank.Models.Response
 {
-    public class FeeManagementAppResponse
+    public class FeeManagementAppResponse : IResponse
     {
         public BaseCallInfo SessionTag { get; set; }
         public List<CustomerFeeStatusType> CustomerFeeStatusTypeList { get; set; }

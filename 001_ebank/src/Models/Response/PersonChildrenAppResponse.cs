@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using ebank.Models.Base;
+using ebank.Models.Interfases;
 
 namespace ebank.Models.Response
 {
-    public class PersonChildrenAppResponse
+    public class PersonChildrenAppResponse : IResponse
     {
         public BaseCallInfo SessionTag { get; set; }
         public List<ListItem> Gender { get; set; }

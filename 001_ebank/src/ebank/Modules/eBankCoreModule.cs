@@ -138,7 +138,7 @@ namespace ebank.Modules
             tinyIoCContainer.Register<IAnalyticsService, AnalyticsService>().AsSingleton();
             tinyIoCContainer.Register<Acr.UserDialogs.IUserDialogs>(Acr.UserDialogs.UserDialogs.Instance);
 
-            var apiService = new ApiDataService(new Uri("https://www.coreservice.example/appservice/produccion/"));
+            var apiService = new ApiDataService(new Uri(Environment.GetEnvironmentVariable("EBANK_API_URL") ?? "https://www.coreservice.example/appservice/produccion/"));
             tinyIoCContainer.Register<IApiDataService, ApiDataService>(apiService);
         }
     }

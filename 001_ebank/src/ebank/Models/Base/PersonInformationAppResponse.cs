@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
+using ebank.Models.Interfases;
 
 namespace ebank.Models.Base
 {
-    public class PersonInformationAppResponse
+    public class PersonInformationAppResponse : IResponse
     {
         public BaseCallInfo SessionTag { get; set; }
         public PersonInfo Data { get; set; }

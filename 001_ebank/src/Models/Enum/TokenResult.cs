@@ -1,0 +1,9 @@
+namespace ebank.Models.Enum
+{
+    public enum TokenResult
+    {
+        Valid,
+        EnrollmentMode,
+        Invalid
+    }
+}

@@ -1,0 +1,8 @@
+namespace ebank.Models.Transfers
+{
+    public enum AccountTransferStatus
+    {
+        None,
+        CanDebit
+    }
+}

@@ -1,0 +1,6 @@
+namespace ebank.DataBase
+{
+    public interface IPathService
+    {
+    }
+}

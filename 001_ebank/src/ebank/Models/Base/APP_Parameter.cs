@@ -1,0 +1,8 @@
+namespace ebank.Models.Base
+{
+    public class APP_Parameter
+    {
+        public string Parameter_KeyWord { get; set; }
+        public string Parameter_Value { get; set; }
+    }
+}

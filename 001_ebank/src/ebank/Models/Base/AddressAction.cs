@@ -1,0 +1,10 @@
+namespace ebank.Models.Base
+{
+    public enum AddressAction
+    {
+        GetParams,
+        GetAddress,
+        Add,
+        Update
+    }
+}

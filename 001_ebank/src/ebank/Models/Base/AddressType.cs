@@ -1,0 +1,9 @@
+using System;
+
+namespace ebank.Models.Base
+{
+    public class AddressType
+    {
+        public Int32? PERS_AddressType_ID { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace ebank.Models.Base
+{
+    public class AgendaCancellationResponse
+    {
+        public Int32? BKNG_CancellationReason_Id { get; set; }
+    }
+}

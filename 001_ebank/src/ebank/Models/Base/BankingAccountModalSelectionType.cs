@@ -1,0 +1,9 @@
+namespace ebank.Models.Base
+{
+    public enum BankingAccountModalSelectionType
+    {
+        Withdrawal,
+        LoanaRequest,
+        GiftCardRedeem
+    }
+}

@@ -1,0 +1,6 @@
+namespace ebank.Models.Base
+{
+    public enum CommitteeAction
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ebank.Models.Base
+{
+    public enum FeeManagementAction
+    {
+        GetStatus,
+        GetFeesByStatus,
+        GetCustomerStatement
+    }
+}

@@ -1,0 +1,7 @@
+namespace ebank.Models.Base
+{
+    public class SavingsAccountBalance
+    {
+        public TeledolarSinpeCalculations TELEDOLAR_SinpeCalculations { get; set; }
+    }
+}

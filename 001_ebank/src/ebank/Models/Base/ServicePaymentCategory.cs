@@ -1,0 +1,6 @@
+namespace ebank.Models.Base
+{
+    public class ServicePaymentCategory
+    {
+    }
+}

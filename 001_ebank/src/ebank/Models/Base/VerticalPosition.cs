@@ -1,0 +1,8 @@
+namespace ebank.Models.Base
+{
+    public enum VerticalPosition
+    {
+        Top,
+        Bottom
+    }
+}

@@ -1,0 +1,10 @@
+namespace ebank.Models.Base
+{
+    public enum VotingAction
+    {
+        GetDefinitions,
+        GetVotingPositions,
+        GetCandidateProfile,
+        ProcessVotingOperation
+    }
+}

@@ -1,0 +1,7 @@
+namespace ebank.Services
+{
+    public interface IAuthService
+    {
+        void SaveLogin(string user, string password);
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for Plugin.Fingerprint.Abstractions: FingerprintAuthenticationResultStatus.
+namespace Plugin.Fingerprint.Abstractions
+{
+    public enum FingerprintAuthenticationResultStatus
+    {
+        Unknown,
+        Succeeded,
+        Failed,
+        Canceled
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for Plugin.Media.Abstractions: PhotoSize.
+namespace Plugin.Media.Abstractions
+{
+    public enum PhotoSize
+    {
+        Small,
+        Medium,
+        Large,
+        Full
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for Plugin.Permissions.Abstractions: Permission.
+namespace Plugin.Permissions.Abstractions
+{
+    public enum Permission
+    {
+        Unknown,
+        Camera,
+        Photos,
+        Storage
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for Xamarin.Essentials: OpenFileRequest.
+using System.Drawing;
+
+namespace Xamarin.Essentials
+{
+    public class OpenFileRequest
+    {
+        public string Title { get; set; }
+        public ReadOnlyFile File { get; set; }
+        public Rectangle PresentationSourceBounds { get; set; }
+    }
+}

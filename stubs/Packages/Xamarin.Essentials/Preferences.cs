@@ -1,0 +1,63 @@
+// Stand-in for Xamarin.Essentials: Preferences, kept in preferences.json under FileSystem.AppDataDirectory.
+// Setting a string to null removes the key, as on a phone.
+using Newtonsoft.Json.Linq;
+
+namespace Xamarin.Essentials
+{
+    public static class Preferences
+    {
+        private static readonly JsonFileStore Store = new JsonFileStore("preferences.json");
+
+        public static bool ContainsKey(string key) => Store.ContainsKey(key);
+
+        public static void Remove(string key) => Store.Remove(key);
+
+        public static void Clear() => Store.Clear();
+
+        public static string Get(string key, string defaultValue) => Get<string>(key, defaultValue);
+
+        public static bool Get(string key, bool defaultValue) => Get<bool>(key, defaultValue);
+
+        public static int Get(string key, int defaultValue) => Get<int>(key, defaultValue);
+
+        public static long Get(string key, long defaultValue) => Get<long>(key, defaultValue);
+
+        public static double Get(string key, double defaultValue) => Get<double>(key, defaultValue);
+
+        public static void Set(string key, string value)
+        {
+            if (value == null)
+            {
+                Store.Remove(key);
+            }
+            else
+            {
+                Store.Set(key, new JValue(value));
+            }
+        }
+
+        public static void Set(string key, bool value) => Store.Set(key, new JValue(value));
+
+        public static void Set(string key, int value) => Store.Set(key, new JValue(value));
+
+        public static void Set(string key, long value) => Store.Set(key, new JValue(value));
+
+        public static void Set(string key, double value) => Store.Set(key, new JValue(value));
+
+        private static T Get<T>(string key, T defaultValue)
+        {
+            if (!Store.TryGet(key, out var token) || token == null || token.Type == JTokenType.Null)
+            {
+                return defaultValue;
+            }
+            try
+            {
+                return token.ToObject<T>();
+            }
+            catch (System.Exception)
+            {
+                return defaultValue;
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Part of the Xamarin.Forms stand-in: Brush, a fill (solid color or gradient); nothing is drawn.
+namespace Xamarin.Forms
+{
+    [TypeConverter(typeof(BrushTypeConverter))]
+    public abstract class Brush : Element
+    {
+        public abstract bool IsEmpty { get; }
+
+        public static implicit operator Brush(Color color)
+        {
+            return new SolidColorBrush(color);
+        }
+    }
+}

@@ -1,0 +1,145 @@
+// Part of the Xamarin.Forms stand-in: CarouselView, items shown one at a time (SelectItemAt(n) is the user swiping to item n).
+using System;
+
+namespace Xamarin.Forms
+{
+    public class CarouselView : ItemsView
+    {
+        public static readonly BindableProperty PositionProperty = BindableProperty.Create(nameof(Position), typeof(int), typeof(CarouselView), 0, BindingMode.TwoWay, propertyChanged: (b, o, n) => ((CarouselView)b).OnPositionChanged((int)o, (int)n));
+
+        public static readonly BindableProperty CurrentItemProperty = BindableProperty.Create(nameof(CurrentItem), typeof(object), typeof(CarouselView), null, BindingMode.TwoWay, propertyChanged: (b, o, n) => ((CarouselView)b).OnCurrentItemChanged(o, n));
+
+        public static readonly BindableProperty IndicatorViewProperty = BindableProperty.Create(nameof(IndicatorView), typeof(IndicatorView), typeof(CarouselView), null, propertyChanged: (b, o, n) => ((CarouselView)b).OnItemsRealized());
+
+        public static readonly BindableProperty IsBounceEnabledProperty = BindableProperty.Create(nameof(IsBounceEnabled), typeof(bool), typeof(CarouselView), true);
+
+        public static readonly BindableProperty IsSwipeEnabledProperty = BindableProperty.Create(nameof(IsSwipeEnabled), typeof(bool), typeof(CarouselView), true);
+
+        public static readonly BindableProperty IsScrollAnimatedProperty = BindableProperty.Create(nameof(IsScrollAnimated), typeof(bool), typeof(CarouselView), true);
+
+        public static readonly BindableProperty LoopProperty = BindableProperty.Create(nameof(Loop), typeof(bool), typeof(CarouselView), true);
+
+        public static readonly BindableProperty PeekAreaInsetsProperty = BindableProperty.Create(nameof(PeekAreaInsets), typeof(Thickness), typeof(CarouselView), default(Thickness));
+
+        public static readonly BindableProperty ItemsLayoutProperty = BindableProperty.Create(nameof(ItemsLayout), typeof(LinearItemsLayout), typeof(CarouselView), (LinearItemsLayout)LinearItemsLayout.CarouselDefault);
+
+        public event EventHandler<PositionChangedEventArgs> PositionChanged;
+
+        public event EventHandler<CurrentItemChangedEventArgs> CurrentItemChanged;
+
+        public int Position
+        {
+            get => (int)GetValue(PositionProperty);
+            set => SetValue(PositionProperty, value);
+        }
+
+        public object CurrentItem
+        {
+            get => GetValue(CurrentItemProperty);
+            set => SetValue(CurrentItemProperty, value);
+        }
+
+        public IndicatorView IndicatorView
+        {
+            get => (IndicatorView)GetValue(IndicatorViewProperty);
+            set => SetValue(IndicatorViewProperty, value);
+        }
+
+        public bool IsBounceEnabled
+        {
+            get => (bool)GetValue(IsBounceEnabledProperty);
+            set => SetValue(IsBounceEnabledProperty, value);
+        }
+
+        public bool IsSwipeEnabled
+        {
+            get => (bool)GetValue(IsSwipeEnabledProperty);
+            set => SetValue(IsSwipeEnabledProperty, value);
+        }
+
+        public bool IsScrollAnimated
+        {
+            get => (bool)GetValue(IsScrollAnimatedProperty);
+            set => SetValue(IsScrollAnimatedProperty, value);
+        }
+
+        public bool Loop
+        {
+            get => (bool)GetValue(LoopProperty);
+            set => SetValue(LoopProperty, value);
+        }
+
+        public Thickness PeekAreaInsets
+        {
+            get => (Thickness)GetValue(PeekAreaInsetsProperty);
+            set => SetValue(PeekAreaInsetsProperty, value);
+        }
+
+        public LinearItemsLayout ItemsLayout
+        {
+            get => (LinearItemsLayout)GetValue(ItemsLayoutProperty);
+            set => SetValue(ItemsLayoutProperty, value);
+        }
+
+        public void SelectItemAt(int index)
+        {
+            if (index < 0 || index >= Items.Count)
+            {
+                throw new ArgumentOutOfRangeException(nameof(index));
+            }
+            Position = index;
+        }
+
+        internal override void OnItemsRealized()
+        {
+            if (IndicatorView != null)
+            {
+                IndicatorView.Count = Items.Count;
+                IndicatorView.Position = Position;
+            }
+            if (Items.Count == 0)
+            {
+                CurrentItem = null;
+            }
+            else if (Position >= Items.Count)
+            {
+                Position = Items.Count - 1;
+            }
+            else
+            {
+                CurrentItem = Items[Math.Max(Position, 0)];
+            }
+        }
+
+        void OnPositionChanged(int oldPosition, int newPosition)
+        {
+            if (newPosition >= 0 && newPosition < Items.Count)
+            {
+                CurrentItem = Items[newPosition];
+            }
+            if (IndicatorView != null)
+            {
+                IndicatorView.Position = newPosition;
+            }
+            PositionChanged?.Invoke(this, new PositionChangedEventArgs(oldPosition, newPosition));
+        }
+
+        void OnCurrentItemChanged(object oldItem, object newItem)
+        {
+            int index = -1;
+            for (int i = 0; i < Items.Count; i++)
+            {
+                if (Equals(Items[i], newItem))
+                {
+                    index = i;
+                    break;
+                }
+            }
+            if (index >= 0)
+            {
+                Position = index;
+            }
+            CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(oldItem, newItem));
+        }
+    }
+}

@@ -1,0 +1,42 @@
+// Part of the Xamarin.Forms stand-in: Cell, a row of a ListView.
+using System;
+using System.Collections.Generic;
+
+namespace Xamarin.Forms
+{
+    public abstract class Cell : Element
+    {
+        public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(Cell), true);
+
+        public event EventHandler Tapped;
+
+        public event EventHandler Appearing;
+
+        public event EventHandler Disappearing;
+
+        public bool IsEnabled
+        {
+            get => (bool)GetValue(IsEnabledProperty);
+            set => SetValue(IsEnabledProperty, value);
+        }
+
+        public double Height { get; set; } = -1;
+
+        public IList<MenuItem> ContextActions { get; } = new List<MenuItem>();
+
+        protected internal virtual void OnTapped()
+        {
+            Tapped?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected virtual void OnAppearing()
+        {
+            Appearing?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected virtual void OnDisappearing()
+        {
+            Disappearing?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+// Part of the Xamarin.Forms stand-in: an image named by its file.
+namespace Xamarin.Forms
+{
+    [TypeConverter(typeof(FileImageSourceConverter))]
+    public sealed class FileImageSource : ImageSource
+    {
+        public static readonly BindableProperty FileProperty = BindableProperty.Create(nameof(File), typeof(string), typeof(FileImageSource), null);
+
+        public string File
+        {
+            get => (string)GetValue(FileProperty);
+            set => SetValue(FileProperty, value);
+        }
+
+        public override bool IsEmpty => string.IsNullOrEmpty(File);
+
+        public static implicit operator FileImageSource(string file)
+        {
+            return (FileImageSource)FromFile(file);
+        }
+
+        public static implicit operator string(FileImageSource file)
+        {
+            return file?.File;
+        }
+
+        public override string ToString()
+        {
+            return "File: " + File;
+        }
+    }
+}

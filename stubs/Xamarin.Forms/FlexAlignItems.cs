@@ -1,0 +1,11 @@
+// Part of the Xamarin.Forms stand-in: how a FlexLayout aligns items across its main axis.
+namespace Xamarin.Forms
+{
+    public enum FlexAlignItems
+    {
+        Stretch = 1,
+        Center = 2,
+        Start = 3,
+        End = 4
+    }
+}

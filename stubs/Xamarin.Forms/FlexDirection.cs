@@ -1,0 +1,11 @@
+// Part of the Xamarin.Forms stand-in: the main axis of a FlexLayout.
+namespace Xamarin.Forms
+{
+    public enum FlexDirection
+    {
+        Row,
+        RowReverse,
+        Column,
+        ColumnReverse
+    }
+}

@@ -1,0 +1,13 @@
+// Part of the Xamarin.Forms stand-in: how a FlexLayout spreads items on its main axis.
+namespace Xamarin.Forms
+{
+    public enum FlexJustify
+    {
+        Start = 1,
+        Center = 2,
+        End = 3,
+        SpaceBetween = 4,
+        SpaceAround = 5,
+        SpaceEvenly = 6
+    }
+}

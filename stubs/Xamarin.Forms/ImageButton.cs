@@ -1,0 +1,119 @@
+// Part of the Xamarin.Forms stand-in: ImageButton (SendClicked() is the user tapping it).
+using System;
+using System.Windows.Input;
+
+namespace Xamarin.Forms
+{
+    public class ImageButton : View
+    {
+        public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(ImageSource), typeof(ImageButton), null);
+
+        public static readonly BindableProperty AspectProperty = BindableProperty.Create(nameof(Aspect), typeof(Aspect), typeof(ImageButton), Aspect.AspectFit);
+
+        public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(ImageButton), null, propertyChanging: (b, o, n) => ((ImageButton)b).OnCommandChanging((ICommand)o), propertyChanged: (b, o, n) => ((ImageButton)b).OnCommandChanged());
+
+        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(ImageButton), null, propertyChanged: (b, o, n) => ((ImageButton)b).RefreshIsEnabledProperty());
+
+        public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(ImageButton), Color.Default);
+
+        public static readonly BindableProperty BorderWidthProperty = BindableProperty.Create(nameof(BorderWidth), typeof(double), typeof(ImageButton), -1d);
+
+        public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(int), typeof(ImageButton), -1);
+
+        public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(ImageButton), default(Thickness));
+
+        public event EventHandler Clicked;
+
+        public event EventHandler Pressed;
+
+        public event EventHandler Released;
+
+        public ImageSource Source
+        {
+            get => (ImageSource)GetValue(SourceProperty);
+            set => SetValue(SourceProperty, value);
+        }
+
+        public Aspect Aspect
+        {
+            get => (Aspect)GetValue(AspectProperty);
+            set => SetValue(AspectProperty, value);
+        }
+
+        public ICommand Command
+        {
+            get => (ICommand)GetValue(CommandProperty);
+            set => SetValue(CommandProperty, value);
+        }
+
+        public object CommandParameter
+        {
+            get => GetValue(CommandParameterProperty);
+            set => SetValue(CommandParameterProperty, value);
+        }
+
+        public Color BorderColor
+        {
+            get => (Color)GetValue(BorderColorProperty);
+            set => SetValue(BorderColorProperty, value);
+        }
+
+        public double BorderWidth
+        {
+            get => (double)GetValue(BorderWidthProperty);
+            set => SetValue(BorderWidthProperty, value);
+        }
+
+        public int CornerRadius
+        {
+            get => (int)GetValue(CornerRadiusProperty);
+            set => SetValue(CornerRadiusProperty, value);
+        }
+
+        public Thickness Padding
+        {
+            get => (Thickness)GetValue(PaddingProperty);
+            set => SetValue(PaddingProperty, value);
+        }
+
+        protected override bool IsEnabledCore => base.IsEnabledCore && (Command == null || Command.CanExecute(CommandParameter));
+
+        // The user taps the button: Pressed, Command (when it can execute) and Clicked, then Released.
+        public void SendClicked()
+        {
+            if (!IsEnabled)
+            {
+                return;
+            }
+            Pressed?.Invoke(this, EventArgs.Empty);
+            if (Command != null && Command.CanExecute(CommandParameter))
+            {
+                Command.Execute(CommandParameter);
+            }
+            Clicked?.Invoke(this, EventArgs.Empty);
+            Released?.Invoke(this, EventArgs.Empty);
+        }
+
+        void OnCommandChanging(ICommand oldCommand)
+        {
+            if (oldCommand != null)
+            {
+                oldCommand.CanExecuteChanged -= OnCanExecuteChanged;
+            }
+        }
+
+        void OnCommandChanged()
+        {
+            if (Command != null)
+            {
+                Command.CanExecuteChanged += OnCanExecuteChanged;
+            }
+            RefreshIsEnabledProperty();
+        }
+
+        void OnCanExecuteChanged(object sender, EventArgs e)
+        {
+            RefreshIsEnabledProperty();
+        }
+    }
+}

@@ -1,0 +1,59 @@
+// Part of the Xamarin.Forms stand-in: ImageSource (file, URI, stream, font glyph); images are names only.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Xamarin.Forms
+{
+    [TypeConverter(typeof(ImageSourceConverter))]
+    public abstract class ImageSource : Element
+    {
+        public virtual bool IsEmpty => false;
+
+        public static ImageSource FromFile(string file)
+        {
+            return new FileImageSource { File = file };
+        }
+
+        public static ImageSource FromUri(Uri uri)
+        {
+            if (!uri.IsAbsoluteUri)
+            {
+                throw new ArgumentException("uri is relative");
+            }
+            return new UriImageSource { Uri = uri };
+        }
+
+        public static ImageSource FromStream(Func<Stream> stream)
+        {
+            return new StreamImageSource { Stream = token => Task.Run(stream, token) };
+        }
+
+        public static ImageSource FromResource(string resource, Assembly sourceAssembly = null)
+        {
+            var assembly = sourceAssembly ?? Assembly.GetCallingAssembly();
+            return new StreamImageSource { Stream = token => Task.FromResult(assembly.GetManifestResourceStream(resource)), ResourceName = resource };
+        }
+
+        public static ImageSource FromResource(string resource, Type resolvingType)
+        {
+            return FromResource(resource, resolvingType.GetTypeInfo().Assembly);
+        }
+
+        public static implicit operator ImageSource(string source)
+        {
+            return Uri.TryCreate(source, UriKind.Absolute, out var uri) && uri.Scheme != "file" ? FromUri(uri) : FromFile(source);
+        }
+
+        public static implicit operator ImageSource(Uri uri)
+        {
+            if (uri == null)
+            {
+                return null;
+            }
+            return uri.IsAbsoluteUri ? FromUri(uri) : FromFile(uri.OriginalString);
+        }
+    }
+}

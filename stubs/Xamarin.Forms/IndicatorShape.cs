@@ -1,0 +1,9 @@
+// Part of the Xamarin.Forms stand-in: the shape of an IndicatorView dot.
+namespace Xamarin.Forms
+{
+    public enum IndicatorShape
+    {
+        Circle,
+        Square
+    }
+}

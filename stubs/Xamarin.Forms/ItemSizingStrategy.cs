@@ -1,0 +1,9 @@
+// Part of the Xamarin.Forms stand-in: how item sizes are measured.
+namespace Xamarin.Forms
+{
+    public enum ItemSizingStrategy
+    {
+        MeasureAllItems,
+        MeasureFirstItem
+    }
+}

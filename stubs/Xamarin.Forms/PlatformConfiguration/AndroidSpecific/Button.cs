@@ -1,0 +1,18 @@
+// Part of the Xamarin.Forms stand-in: Android button specifics (UseDefaultShadow); stored, no effect.
+namespace Xamarin.Forms.PlatformConfiguration.AndroidSpecific
+{
+    public static class Button
+    {
+        public static readonly BindableProperty UseDefaultShadowProperty = BindableProperty.Create("UseDefaultShadow", typeof(bool), typeof(Button), false);
+
+        public static bool GetUseDefaultShadow(BindableObject element)
+        {
+            return (bool)element.GetValue(UseDefaultShadowProperty);
+        }
+
+        public static void SetUseDefaultShadow(BindableObject element, bool value)
+        {
+            element.SetValue(UseDefaultShadowProperty, value);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+// Part of the Xamarin.Forms stand-in: iOS entry specifics (AdjustsFontSizeToFitWidth); stored, no effect.
+namespace Xamarin.Forms.PlatformConfiguration.iOSSpecific
+{
+    public static class Entry
+    {
+        public static readonly BindableProperty AdjustsFontSizeToFitWidthProperty = BindableProperty.Create("AdjustsFontSizeToFitWidth", typeof(bool),
+            typeof(Entry), false);
+
+        public static bool GetAdjustsFontSizeToFitWidth(BindableObject element)
+        {
+            return (bool)element.GetValue(AdjustsFontSizeToFitWidthProperty);
+        }
+
+        public static void SetAdjustsFontSizeToFitWidth(BindableObject element, bool value)
+        {
+            element.SetValue(AdjustsFontSizeToFitWidthProperty, value);
+        }
+    }
+}

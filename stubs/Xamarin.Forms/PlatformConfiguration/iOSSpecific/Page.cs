@@ -1,0 +1,31 @@
+// Part of the Xamarin.Forms stand-in: iOS page specifics (UseSafeArea); stored, no effect.
+using FormsElement = Xamarin.Forms.Page;
+
+namespace Xamarin.Forms.PlatformConfiguration.iOSSpecific
+{
+    public static class Page
+    {
+        public static readonly BindableProperty UseSafeAreaProperty = BindableProperty.Create("UseSafeArea", typeof(bool), typeof(Page), false);
+
+        public static bool GetUseSafeArea(BindableObject element)
+        {
+            return (bool)element.GetValue(UseSafeAreaProperty);
+        }
+
+        public static void SetUseSafeArea(BindableObject element, bool value)
+        {
+            element.SetValue(UseSafeAreaProperty, value);
+        }
+
+        public static IPlatformElementConfiguration<iOS, FormsElement> SetUseSafeArea(this IPlatformElementConfiguration<iOS, FormsElement> config, bool value)
+        {
+            SetUseSafeArea(config.Element, value);
+            return config;
+        }
+
+        public static bool UsingSafeArea(this IPlatformElementConfiguration<iOS, FormsElement> config)
+        {
+            return GetUseSafeArea(config.Element);
+        }
+    }
+}

@@ -1,0 +1,129 @@
+// Part of the Xamarin.Forms stand-in: RadioButton (set IsChecked to choose it; others of its group are unchecked).
+using System;
+using System.Linq;
+
+namespace Xamarin.Forms
+{
+    [ContentProperty("Content")]
+    public class RadioButton : TemplatedView
+    {
+        public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(object), typeof(RadioButton), null);
+
+        public static readonly BindableProperty ValueProperty = BindableProperty.Create(nameof(Value), typeof(object), typeof(RadioButton), null);
+
+        public static readonly BindableProperty IsCheckedProperty = BindableProperty.Create(nameof(IsChecked), typeof(bool), typeof(RadioButton), false, BindingMode.TwoWay, propertyChanged: (b, o, n) => ((RadioButton)b).OnIsCheckedChanged((bool)n));
+
+        public static readonly BindableProperty GroupNameProperty = BindableProperty.Create(nameof(GroupName), typeof(string), typeof(RadioButton), null);
+
+        public static readonly BindableProperty TextColorProperty = BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(RadioButton), Color.Default);
+
+        public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(RadioButton), Color.Default);
+
+        public static readonly BindableProperty BorderWidthProperty = BindableProperty.Create(nameof(BorderWidth), typeof(double), typeof(RadioButton), -1d);
+
+        public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(int), typeof(RadioButton), -1);
+
+        public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(nameof(FontSize), typeof(double), typeof(RadioButton), 14d);
+
+        public static readonly BindableProperty FontAttributesProperty = BindableProperty.Create(nameof(FontAttributes), typeof(FontAttributes), typeof(RadioButton), FontAttributes.None);
+
+        public static readonly BindableProperty FontFamilyProperty = BindableProperty.Create(nameof(FontFamily), typeof(string), typeof(RadioButton), null);
+
+        public event EventHandler<CheckedChangedEventArgs> CheckedChanged;
+
+        public object Content
+        {
+            get => GetValue(ContentProperty);
+            set => SetValue(ContentProperty, value);
+        }
+
+        public object Value
+        {
+            get => GetValue(ValueProperty);
+            set => SetValue(ValueProperty, value);
+        }
+
+        public bool IsChecked
+        {
+            get => (bool)GetValue(IsCheckedProperty);
+            set => SetValue(IsCheckedProperty, value);
+        }
+
+        public string GroupName
+        {
+            get => (string)GetValue(GroupNameProperty);
+            set => SetValue(GroupNameProperty, value);
+        }
+
+        public Color TextColor
+        {
+            get => (Color)GetValue(TextColorProperty);
+            set => SetValue(TextColorProperty, value);
+        }
+
+        public Color BorderColor
+        {
+            get => (Color)GetValue(BorderColorProperty);
+            set => SetValue(BorderColorProperty, value);
+        }
+
+        public double BorderWidth
+        {
+            get => (double)GetValue(BorderWidthProperty);
+            set => SetValue(BorderWidthProperty, value);
+        }
+
+        public int CornerRadius
+        {
+            get => (int)GetValue(CornerRadiusProperty);
+            set => SetValue(CornerRadiusProperty, value);
+        }
+
+        [TypeConverter(typeof(FontSizeConverter))]
+        public double FontSize
+        {
+            get => (double)GetValue(FontSizeProperty);
+            set => SetValue(FontSizeProperty, value);
+        }
+
+        public FontAttributes FontAttributes
+        {
+            get => (FontAttributes)GetValue(FontAttributesProperty);
+            set => SetValue(FontAttributesProperty, value);
+        }
+
+        public string FontFamily
+        {
+            get => (string)GetValue(FontFamilyProperty);
+            set => SetValue(FontFamilyProperty, value);
+        }
+
+        void OnIsCheckedChanged(bool isChecked)
+        {
+            if (isChecked)
+            {
+                foreach (var other in GroupMates())
+                {
+                    other.IsChecked = false;
+                }
+                RadioButtonGroup.OnRadioChecked(this);
+            }
+            CheckedChanged?.Invoke(this, new CheckedChangedEventArgs(isChecked));
+        }
+
+        System.Collections.Generic.IEnumerable<RadioButton> GroupMates()
+        {
+            if (string.IsNullOrEmpty(GroupName))
+            {
+                return Parent == null ? Enumerable.Empty<RadioButton>()
+                    : Parent.LogicalChildren.OfType<RadioButton>().Where(r => r != this && string.IsNullOrEmpty(r.GroupName)).ToList();
+            }
+            Element root = this;
+            while (root.Parent != null && !(root is Page))
+            {
+                root = root.Parent;
+            }
+            return RadioButtonGroup.Descendants(root).Where(r => r != this && r.GroupName == GroupName).ToList();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// Part of the Xamarin.Forms stand-in: the return key of an Entry.
+namespace Xamarin.Forms
+{
+    public enum ReturnType
+    {
+        Default,
+        Done,
+        Go,
+        Next,
+        Search,
+        Send
+    }
+}

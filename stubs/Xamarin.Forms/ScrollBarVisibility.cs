@@ -1,0 +1,10 @@
+// Part of the Xamarin.Forms stand-in: whether scroll bars show.
+namespace Xamarin.Forms
+{
+    public enum ScrollBarVisibility
+    {
+        Default,
+        Always,
+        Never
+    }
+}

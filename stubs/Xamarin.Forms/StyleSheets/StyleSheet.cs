@@ -1,0 +1,13 @@
+// Part of the Xamarin.Forms stand-in: a CSS style sheet; kept in its dictionary, its rules are not applied.
+namespace Xamarin.Forms.StyleSheets
+{
+    public sealed class StyleSheet
+    {
+        public string Text { get; set; }
+
+        public static StyleSheet FromString(string stylesheet)
+        {
+            return new StyleSheet { Text = stylesheet };
+        }
+    }
+}

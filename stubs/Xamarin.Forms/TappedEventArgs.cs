@@ -1,0 +1,15 @@
+// Part of the Xamarin.Forms stand-in: the argument of TapGestureRecognizer.Tapped.
+using System;
+
+namespace Xamarin.Forms
+{
+    public class TappedEventArgs : EventArgs
+    {
+        public TappedEventArgs(object parameter)
+        {
+            Parameter = parameter;
+        }
+
+        public object Parameter { get; }
+    }
+}

@@ -1,0 +1,13 @@
+// Part of the Xamarin.Forms stand-in: the kind of device.
+namespace Xamarin.Forms
+{
+    public enum TargetIdiom
+    {
+        Unsupported,
+        Phone,
+        Tablet,
+        Desktop,
+        TV,
+        Watch
+    }
+}

@@ -1,0 +1,10 @@
+// Part of the Xamarin.Forms stand-in: where a toolbar item shows.
+namespace Xamarin.Forms
+{
+    public enum ToolbarItemOrder
+    {
+        Default,
+        Primary,
+        Secondary
+    }
+}

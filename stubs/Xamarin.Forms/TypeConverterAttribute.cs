@@ -1,0 +1,25 @@
+// Part of the Xamarin.Forms stand-in: names the TypeConverter of a type or a property.
+using System;
+
+namespace Xamarin.Forms
+{
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class TypeConverterAttribute : Attribute
+    {
+        public TypeConverterAttribute(Type type)
+        {
+            ConverterTypeName = type.AssemblyQualifiedName;
+            ConverterType = type;
+        }
+
+        public TypeConverterAttribute(string typeName)
+        {
+            ConverterTypeName = typeName;
+            ConverterType = Type.GetType(typeName);
+        }
+
+        public string ConverterTypeName { get; }
+
+        public Type ConverterType { get; }
+    }
+}
