@@ -1,6 +1,10 @@
+using ebank.DataBase;
 using ebank.Helpers;
 using ebank.Models.Base;
+using ebank.Modules;
 using ebank.Services;
+using ebank.ViewModels;
+using ebank.Views;
 using TinyIoC;
 using Xamarin.Forms;
 
@@ -12,6 +16,22 @@ namespace ebank
 
         public bool IsSignedIn => !string.IsNullOrEmpty(Settings.ApiAuthToken);
 
+        public App()
+        {
+            InitializeComponent();
+
+            Container = new TinyIoCContainer();
+            Container.Register<AppData>(new AppData());
+            Container.Register<IPathService>(DependencyService.Get<IPathService>());
+            Container.Register<IAuthService, AuthService>();
+            new eBankCoreModule().Load(Container);
+
+            var mainPage = new MainMasterDetailPage();
+            new eBankNavModule(mainPage.Detail.Navigation).Load(Container);
+            mainPage.BindingContext = Container.Resolve<MainMasterDetailViewModel>();
+            MainPage = mainPage;
+        }
+
         public static async void CheckOnlineStatus(IApiDataService apiDataService, AppData data)
         {
             var response = await apiDataService.CheckOnlineStatus();
@@ -20,6 +40,11 @@ namespace ebank
                 await Current.MainPage.DisplayAlert(data.AppInfo?.ServerApplicationInfo_AppName,
                     $"El servicio no está disponible en este momento. Estará en línea a partir del {response.OnlineDate:dd/MM/yyyy HH:mm}.", "Aceptar");
             }
+        }
+
+        protected override async void OnStart()
+        {
+            await ((MainMasterDetailViewModel)MainPage.BindingContext).NavigateTo<LoadingParametersViewModel>();
         }
     }
 }

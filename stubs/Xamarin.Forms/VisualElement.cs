@@ -62,6 +62,14 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty HeightProperty = HeightPropertyKey.BindableProperty;
 
+        static readonly BindablePropertyKey XPropertyKey = BindableProperty.CreateReadOnly(nameof(X), typeof(double), typeof(VisualElement), 0d);
+
+        public static readonly BindableProperty XProperty = XPropertyKey.BindableProperty;
+
+        static readonly BindablePropertyKey YPropertyKey = BindableProperty.CreateReadOnly(nameof(Y), typeof(double), typeof(VisualElement), 0d);
+
+        public static readonly BindableProperty YProperty = YPropertyKey.BindableProperty;
+
         ResourceDictionary _resources;
         AttachedCollection<Behavior> _behaviors;
         AttachedCollection<TriggerBase> _triggers;
@@ -202,6 +210,10 @@ namespace Xamarin.Forms
         public double Width => (double)GetValue(WidthProperty);
 
         public double Height => (double)GetValue(HeightProperty);
+
+        public double X => (double)GetValue(XProperty);
+
+        public double Y => (double)GetValue(YProperty);
 
         public ResourceDictionary Resources
         {

@@ -1,7 +1,6 @@
 using ebank.Models.Base;
 using ebank.Models.Request;
 using ebank.Models.Response;
-using ebank.Resx;
 using ebank.Services;
 using ebank.Views;
 using System;

@@ -1,9 +1,9 @@
 using Com.OneSignal;
 using ebank.DataBase;
 using ebank.Helpers;
-using ebank.Helpers.Themming;
 using ebank.Helpers.Validations;
 using ebank.Models.Base;
+using ebank.Models.Enum;
 using ebank.Models.Request;
 using ebank.Models.Response;
 using ebank.Services;

@@ -282,7 +282,7 @@ namespace ebank.ViewModels
                     var request = new UpdateAccountAppRequest
                     {
                         SAV_SavingsAccountType_Id = SavingType.SAV_SavingsAccountType_Id.Value,
-                        SavingsAccountCollect_MonthlyAmount = Amount.Value * Periodicity.Periodicity_MonthlyFactor,
+                        SavingsAccountCollect_MonthlyAmount = Amount.Value * (decimal)Periodicity.Periodicity_MonthlyFactor,
                         SavingsAccountCollect_PercentageorAmount = SavingType.SavingsOnlineServiceDefinition_MonthlyAmountMode,
                         SavingsAccount_Name = Description.Value,
                         SAV_SavingsAccount_Id = SavingSelected.SAV_SavingsAccount_Id

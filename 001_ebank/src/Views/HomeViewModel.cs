@@ -9,9 +9,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 
 using Acr.UserDialogs;
-using ebank.Application;
 using ebank.DataBase;
-using ebank.Effects;
 using ebank.Models.Base;
 using ebank.Models.Request;
 using ebank.Models.Response;

@@ -1,5 +1,4 @@
 using ebank.Helpers;
-using ebank.Helpers.FontAwesome;
 using ebank.Models.Base;
 using ebank.ViewModels;
 using System;

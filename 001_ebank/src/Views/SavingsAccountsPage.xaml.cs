@@ -6,7 +6,6 @@ using ebank.Views.Renderers;
 using ebank.ViewModels;
 using ebank.Models.Enum;
 using ebank.Models;
-using ebank.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;

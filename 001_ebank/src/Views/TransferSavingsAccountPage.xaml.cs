@@ -1,12 +1,8 @@
-using ebank.Models.InfraStructure.OfflineCore;
-using ebank.Themes;
 using ebank.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.Generic;
 using ebank.Models.Base;
-using ebank.ViewModels.Base;
-using ebank.ViewModels.Dialogs;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.PlatformConfiguration;
 

@@ -1,5 +1,4 @@
 using ebank.Models.Base;
-using ebank.Validators;
 using ebank.ViewModels;
 using System;
 using System.Collections.Generic;

@@ -29,7 +29,7 @@ namespace Acr.UserDialogs
 
         public Task AlertAsync(AlertConfig config, CancellationToken? cancelToken = null)
         {
-            return Ask(HostQuestionKind.Alert, config.Title, config.Message, config.OkText ?? AlertConfig.DefaultOkText);
+            return Ask(HostQuestionKind.Alert, cancelToken, config.Title, config.Message, config.OkText ?? AlertConfig.DefaultOkText);
         }
 
         public Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null, CancellationToken? cancelToken = null)
@@ -46,14 +46,14 @@ namespace Acr.UserDialogs
         public async Task<bool> ConfirmAsync(ConfirmConfig config, CancellationToken? cancelToken = null)
         {
             var okText = config.OkText ?? ConfirmConfig.DefaultOkText;
-            var answer = await Ask(HostQuestionKind.Confirm, config.Title, config.Message, okText, config.CancelText ?? ConfirmConfig.DefaultCancelText);
+            var answer = await Ask(HostQuestionKind.Confirm, cancelToken, config.Title, config.Message, okText, config.CancelText ?? ConfirmConfig.DefaultCancelText);
             return answer == okText;
         }
 
         public async Task<string> ActionSheetAsync(string title, string cancel, string destructive, CancellationToken? cancelToken = null, params string[] buttons)
         {
             var offered = new[] { destructive, cancel }.Concat(buttons ?? new string[0]).Where(b => b != null).ToArray();
-            var answer = await Ask(HostQuestionKind.ActionSheet, title, null, offered);
+            var answer = await Ask(HostQuestionKind.ActionSheet, cancelToken, title, null, offered);
             return answer ?? cancel;
         }
 
@@ -66,7 +66,8 @@ namespace Acr.UserDialogs
                 Message = config.Message,
                 Buttons = new[] { config.OkText ?? PromptConfig.DefaultOkText, config.CancelText ?? PromptConfig.DefaultCancelText },
                 Placeholder = config.Placeholder,
-                InitialValue = config.Text
+                InitialValue = config.Text,
+                Cancellation = cancelToken ?? CancellationToken.None
             };
             var answer = await Host.AskAsync(question);
             return new PromptResult(answer != null, answer ?? string.Empty);
@@ -87,9 +88,16 @@ namespace Acr.UserDialogs
             return Loading(title, null, null, true, showMask ? MaskType.Black : MaskType.None);
         }
 
-        private static Task<string> Ask(HostQuestionKind kind, string title, string message, params string[] buttons)
+        private static Task<string> Ask(HostQuestionKind kind, CancellationToken? cancelToken, string title, string message, params string[] buttons)
         {
-            return Host.AskAsync(new HostQuestion { Kind = kind, Title = title, Message = message, Buttons = buttons });
+            return Host.AskAsync(new HostQuestion
+            {
+                Kind = kind,
+                Title = title,
+                Message = message,
+                Buttons = buttons,
+                Cancellation = cancelToken ?? CancellationToken.None
+            });
         }
 
         private sealed class Disposable : IDisposable

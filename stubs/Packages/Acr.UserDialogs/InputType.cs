@@ -4,6 +4,7 @@ namespace Acr.UserDialogs
     public enum InputType
     {
         Default,
-        Name
+        Name,
+        Number
     }
 }

@@ -31,5 +31,13 @@ namespace ebank.Views
             .For(txtRetainInterestBalance).BindToNoTitle(r => r.RetainInterestAmount)
             ;
         }
+
+        /// <summary>
+        /// View model of the page; null until NavService sets the BindingContext (the bindings then follow it).
+        /// </summary>
+        private TVM GetViewModel<TVM>() where TVM : BaseViewModel
+        {
+            return BindingContext as TVM;
+        }
     }
 }

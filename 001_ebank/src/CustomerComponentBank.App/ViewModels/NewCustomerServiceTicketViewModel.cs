@@ -8,7 +8,6 @@ using ebank.Helpers.Validations;
 using ebank.Models.Base;
 using ebank.Models.Request;
 using ebank.Services;
-using ebank.Utils;
 using Xamarin.Forms;
 
 namespace ebank.ViewModels

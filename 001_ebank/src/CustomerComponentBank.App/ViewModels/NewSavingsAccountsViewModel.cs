@@ -10,7 +10,6 @@ using ebank.Models.Base;
 using ebank.Models.Request;
 using ebank.Models.Response;
 using ebank.Services;
-using ebank.Utils;
 using Xamarin.Forms;
 
 namespace ebank.ViewModels
@@ -273,7 +272,7 @@ namespace ebank.ViewModels
                     var request = new CreateAccountAppRequest
                     {
                         SAV_SavingsAccountType_Id = this.SavingType.SAV_SavingsAccountType_Id.Value,
-                        SavingsAccountCollect_MonthlyAmount = this.Amount.Value * Periodicity.Periodicity_MonthlyFactor,
+                        SavingsAccountCollect_MonthlyAmount = this.Amount.Value * (decimal)Periodicity.Periodicity_MonthlyFactor,
                         SavingsAccountCollect_PercentageorAmount = this.SavingType.SavingsOnlineServiceDefinition_MonthlyAmountMode,
                         SavingsAccount_Name = this.Description.Value
                     }; response = await _ApiDataService.CreateSavingAccountPlan(request);

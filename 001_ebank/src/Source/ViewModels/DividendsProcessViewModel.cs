@@ -44,7 +44,7 @@ namespace ebank.ViewModels
         private async Task DividendsTapCommandSelectedAsync(CustomerDividends obj)
         {
             
-            if (AppInfo.PackageName.Contains("zallabex"))
+            if (Xamarin.Essentials.AppInfo.PackageName.Contains("zallabex"))
             {
                 await NavService.NavigateTo<DividendsDetailViewModelZALLABEX, CustomerDividends>(obj);
             }

@@ -62,7 +62,7 @@ namespace ebank.ViewModels
                 }
 
                 var managerData = await ValidateToken(selOption.ERP_MenuItem_TokenRequired);
-                if (managerData != OperationManagerData.Succeful) return;
+                if (managerData != Models.Enum.TokenResult.Valid) return;
 
                 if (option == "VIEWDIVI")
                 {

@@ -7,12 +7,19 @@ namespace ebank.Views
 {
     public partial class AgendaReservationPage : GradientContentPage
     {
-        public AgendaReservationPage() { InitializeComponent(); }
+        private AgendaReservationPage AgendaPageInstance;
+        private Frame xTittleFrame;
+        private Frame xDateFrame;
+        private Frame xSiteFrame;
+        private Frame xServiceFrame;
+        private Frame xProfessionalFrame;
+        private Button xProcessButton;
+        private Button xBackButton;
 
         private void InitializeComponent()
         {
             AgendaPageInstance = this;
-            SetBinding(TitleProperty, nameof(AgendaReservationViewModel.Title));
+            this.SetBinding(TitleProperty, nameof(AgendaReservationViewModel.Title));
 
             xTittleFrame = CreateDetailFrame("eEventItem.title");
             xDateFrame = CreateDetailFrame("eEventItem.schedule");

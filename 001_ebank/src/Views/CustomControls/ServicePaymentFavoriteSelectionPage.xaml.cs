@@ -12,7 +12,7 @@ namespace ebank.Views.CustomControls
         {
             InitializeComponent();
 
-            Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<Forms.PlatformConfiguration.iOS>(), true);
+            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<Xamarin.Forms.PlatformConfiguration.iOS>(), true);
         }
 
         private ViewModels.ServicePaymentFavoriteSelectionViewModel _vm { get { return BindingContext as ViewModels.ServicePaymentFavoriteSelectionViewModel; } }

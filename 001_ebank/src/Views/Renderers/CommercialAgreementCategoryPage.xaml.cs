@@ -3,7 +3,9 @@ using ebank.Models.Base;
 using ebank.ViewModels;
 using ebank.Views.Renderers;
 using System;
+using System.Collections.Generic;
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
@@ -14,6 +16,7 @@ namespace ebank.Views
     public partial class CommercialAgreementCategoryPage : GradientContentPage
     {
         CommercialAgreementCategoryViewModel _vm => BindingContext as CommercialAgreementCategoryViewModel;
+        List<ShowCaseViewModel> CaseViewList = new List<ShowCaseViewModel>();
 
         public CommercialAgreementCategoryPage()
         {

@@ -1,4 +1,3 @@
-using ebank.Configuration;
 using ebank.Models.Base;
 using ebank.ViewModels;
 using System;

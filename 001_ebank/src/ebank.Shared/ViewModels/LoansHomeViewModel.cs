@@ -3,7 +3,6 @@ using ebank.DataBase;
 using ebank.Models.Base;
 using ebank.Models.Request;
 using ebank.Services;
-using ebank.Utils.Extentions;
 using ebank.Views;
 using System;
 using System.Collections.ObjectModel;
@@ -58,7 +57,7 @@ namespace ebank.ViewModels
                     return;
                 }
 
-                if (await ValidateToken(item.ERP_MenuItem_TokenRequired) != ValidateTypes.VALIDATED)
+                if (await ValidateToken(item.ERP_MenuItem_TokenRequired) != Models.Enum.TokenResult.Valid)
                 {
                     return;
                 }

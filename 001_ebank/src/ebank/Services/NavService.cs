@@ -125,7 +125,7 @@ namespace ebank.Services
         {
             if (fromModalStack)
             {
-                return (T)Convert.ChangeType(XamarinFormsNav.ModalStack[XamarinFormsNav.ModalStack.Count - 1].BindingContext,
+                return (T)Convert.ChangeType(XamarinFormsNav.ModalStack[XamarinFormsNav.ModalStack.Count - 2].BindingContext,
                      typeof(T));
             }
             else

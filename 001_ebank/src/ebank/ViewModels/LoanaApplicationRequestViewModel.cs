@@ -745,7 +745,7 @@ namespace ebank.ViewModels {
                     .ContinueWith(task => LoadPaymentModes());
 
                 decimal minimumTermPeriod = (decimal)Math.Floor(0.25 * CustomerPeriodicity.Periodicity_MonthlyFactor);
-                _Term.Value = DefAvailability.DefAvailability_MaximumTerm.Value;
+                _Term.Value = (decimal)DefAvailability.DefAvailability_MaximumTerm.Value;
                 _Term.Validations.Add(new IsValidRangeRule<decimal> {
                     MaxValue = DefAvailability.DefAvailability_MaximumTerm.Value,
                     MinValue = minimumTermPeriod,

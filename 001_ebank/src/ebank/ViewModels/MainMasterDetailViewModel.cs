@@ -236,7 +236,7 @@ namespace ebank.ViewModels
 
             if (IsSignedIn)
             {
-                if (await this.ValidateToken(menuItem.ERP_MenuItem_TokenRequired) != TokenValidationResult.Success)
+                if (await this.ValidateToken(menuItem.ERP_MenuItem_TokenRequired) != Models.Enum.TokenResult.Valid)
                     return;
 
                 this.LoadNotificationUnreadedCountCommand.Execute(null);

@@ -8,7 +8,6 @@ using ebank.DataBase;
 using System.Collections.Generic;
 using ebank.Models.Request;
 using ebank.Models.Response;
-using ebank.Helper;
 
 namespace ebank.ViewModels
 {

@@ -1,7 +1,6 @@
 using System.ComponentModel.Design.Serialization;
 using ebank.Models.Base;
 using ebank.ViewModels;
-using ebank.ViewModels.Base;
 using ebank.Views.Renderers;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -21,7 +20,7 @@ namespace ebank.Views
 		private void BuildLayout ()
 		{
 			var saveItem = new ToolbarItem { Text = "Save" };
-			saveItem.SetBinding (MenuItem.CommandProperty, nameof (AddressViewModel.SaveCommand));
+			saveItem.SetBinding (Xamarin.Forms.MenuItem.CommandProperty, nameof (AddressViewModel.SaveCommand));
 			ToolbarItems.Add (saveItem);
 
 			var addressTypePicker = CreatePicker (nameof (AddressViewModel.AddressType), nameof (AddressViewModel.AddressTypeSelected));

@@ -1,5 +1,7 @@
+using ebank.Models.Base;
 using ebank.ViewModels;
 using System;
+using System.Collections.Generic;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
@@ -10,6 +12,7 @@ namespace ebank.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoanOperationForPaymentPage : Renderers.GradientContentPage
     {
+        List<ShowCaseViewModel> CaseViewList = new List<ShowCaseViewModel>();
         public LoanOperationForPaymentPage()
         {
             InitializeComponent();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
@@ -20,6 +21,7 @@ namespace ebank.Views
         }
 
 
+        private List<ShowCaseViewModel> CaseViewList = new List<ShowCaseViewModel>();
         private PersonChildrenViewModel _vm => BindingContext as PersonChildrenViewModel;
         protected override async void OnAppearing()
         {

@@ -1,4 +1,3 @@
-using EasyMVVMNetStandard.Bindings;
 using ebank.Models.Base;
 using ebank.ViewModels;
 using System;

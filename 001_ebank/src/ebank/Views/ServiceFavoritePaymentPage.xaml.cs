@@ -1,4 +1,3 @@
-using ebank.Localization;
 using ebank.Models.Base;
 using ebank.ViewModels;
 using System;

@@ -68,6 +68,33 @@ namespace ebank.Views
             }
         }
 
+        private ServiceMultiplePaymentFavoritePaymentViewModel ViewModel => BindingContext as ServiceMultiplePaymentFavoritePaymentViewModel;
+
+        private ServiceMultiplePaymentFavoritePaymentPage MyServiceMultiplePPaymentPage => this;
+
+        public string PageTitle
+        {
+            get { return Title; }
+            set { Title = value; }
+        }
+
+        public void SetDarkNavBar()
+        {
+            if (Parent is NavigationPage navigationPage)
+            {
+                navigationPage.BarBackgroundColor = Color.Black;
+                navigationPage.BarTextColor = Color.White;
+            }
+        }
+
+        public void SetDefaultNavBar()
+        {
+            if (Parent is NavigationPage navigationPage)
+            {
+                navigationPage.BarBackgroundColor = Color.Default;
+                navigationPage.BarTextColor = Color.Default;
+            }
+        }
 
         protected override void OnAppearing()
         {

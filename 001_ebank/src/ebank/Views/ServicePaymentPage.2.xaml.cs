@@ -9,16 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ebank.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ServicePaymentPage : GradientContentPage
     {
-        public ServicePaymentPage ()
-        {
-            InitializeComponent();
-
-            On<iOS>().SetUseSafeArea(true);
-        }
-
         private sealed partial class ServiceItemTemplate
         {
             internal object LoadDataTemplate()

@@ -1,11 +1,4 @@
-using ebank.Model.Company;
-using ebank.Model.Person;
-using ebank.Requests.Company;
-using ebank.Requests.Person;
-using ebank.Responses.Company;
-using ebank.Responses.Person;
 using ebank.ViewModels;
-using ebank.Views.Popups;
 using FFImageLoading;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
@@ -18,7 +11,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
-using ZXing.Mobile;
 
 namespace ebank.Views
 {

@@ -1,9 +1,5 @@
-using ebank.Base;
 using ebank.Helpers;
 using ebank.Models.Base;
-using ebank.Models.Params;
-using ebank.Resources.i18n;
-using ebank.Services.Saving;
 using ebank.ViewModels;
 using ebank.Views.Renderers;
 using Xamarin.Forms;

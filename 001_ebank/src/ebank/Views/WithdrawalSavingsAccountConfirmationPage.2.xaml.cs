@@ -1,8 +1,6 @@
-using AppConstant = ebank.Settings.AppConstant;
 using Xamarin.Forms;
 using ebank.ViewModels;
 using ebank.Services;
-using ebank.Extensions;
 using ebank.Views.Renderers;
 using ebank.Helpers;
 

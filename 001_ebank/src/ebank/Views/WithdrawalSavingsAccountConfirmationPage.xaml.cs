@@ -14,7 +14,7 @@ namespace ebank.Views
 			InitializeComponent();
 			ApplyBindings();
            
-            foreach (char c in txtCapitalAmount.Text)
+            foreach (char c in txtCapitalAmount.Text ?? string.Empty)
             {
                 if(!char.IsDigit(c))
                 {
@@ -22,7 +22,7 @@ namespace ebank.Views
                 }
             }
 
-            foreach (char c in txtFromCapitalBalance.Text)
+            foreach (char c in txtFromCapitalBalance.Text ?? string.Empty)
             {
                 if (!char.IsDigit(c))
                 {
@@ -30,7 +30,7 @@ namespace ebank.Views
                 }
             }
 
-            foreach (char c in txtFromInterestBalance.Text)
+            foreach (char c in txtFromInterestBalance.Text ?? string.Empty)
             {
                 if (!char.IsDigit(c))
                 {
@@ -38,14 +38,14 @@ namespace ebank.Views
                 }
             
             }
-            foreach (char c in txtInterestAmount.Text)
+            foreach (char c in txtInterestAmount.Text ?? string.Empty)
             {
                 if (!char.IsDigit(c))
                 {
                     txtInterestAmount.Keyboard = Keyboard.Text;
                 }
             }
-            foreach (char c in txtFromNewCapitalBalance.Text)
+            foreach (char c in txtFromNewCapitalBalance.Text ?? string.Empty)
             {
                 if (!char.IsDigit(c))
                 {
@@ -54,21 +54,21 @@ namespace ebank.Views
             }
             
             
-            foreach (char c in txtFromNewInterestBalance.Text)
+            foreach (char c in txtFromNewInterestBalance.Text ?? string.Empty)
             {
                 if (!char.IsDigit(c))
                 {
                     txtFromNewInterestBalance.Keyboard = Keyboard.Text;
                 }
             }
-            foreach (char c in txtComission.Text)
+            foreach (char c in txtComission.Text ?? string.Empty)
             {
                 if (!char.IsDigit(c))
                 {
                     txtComission.Keyboard = Keyboard.Text;
                 }
             }
-            foreach (char c in txtTaxes.Text)
+            foreach (char c in txtTaxes.Text ?? string.Empty)
             {
                 if (!char.IsDigit(c))
                 {
@@ -77,21 +77,21 @@ namespace ebank.Views
             }
 
            
-            foreach (char c in txtFees.Text)
+            foreach (char c in txtFees.Text ?? string.Empty)
             {
                 if (!char.IsDigit(c))
                 {
                     txtFees.Keyboard = Keyboard.Text;
                 }
             }
-            foreach (char c in txtNetAmount.Text)
+            foreach (char c in txtNetAmount.Text ?? string.Empty)
             {
                 if (!char.IsDigit(c))
                 {
                     txtNetAmount.Keyboard = Keyboard.Text;
                 }
             }
-            foreach (char c in txtTaxes.Text)
+            foreach (char c in txtTaxes.Text ?? string.Empty)
             {
                 if (!char.IsDigit(c))
                 {

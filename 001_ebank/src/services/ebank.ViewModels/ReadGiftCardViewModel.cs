@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using ebank.DataBase;
-using ebank.Helpers.Extensions;
 using ebank.Models.Base;
 using ebank.Models.Request;
 using ebank.Models.Response;

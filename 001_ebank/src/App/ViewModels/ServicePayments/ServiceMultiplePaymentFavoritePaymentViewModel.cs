@@ -2,10 +2,8 @@ using ebank.Helpers.Validations;
 using ebank.Models.Base;
 using ebank.Models.Request;
 using ebank.Models.Response;
-using ebank.Resources;
 using ebank.Services;
 using ebank.Views;
-using ebank.Views.Modal;
 using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Services;
 using System;
@@ -149,8 +147,14 @@ namespace ebank.ViewModels
                 if (this._FromSavingSelected != null && this._FromSavingSelected.SAV_SavingsAccount_Id != 0)
                     this.FromSelectedAccountID.Value = this._FromSavingSelected.SAV_SavingsAccount_Id;
                 OnPropertyChanged(nameof(this.FromSavingSelected));
+                FromSavingSelectedItemChanged?.Invoke(this, this._FromSavingSelected);
             }
         }
+        public event EventHandler<SavingsAccountItem> FromSavingSelectedItemChanged;
+        public CustomerAccountsSummary CurrentUser { get; set; }
+        public CustomerProfile CurrentCustomer { get; set; }
+        public LoanTypeItem LoanTypeSelected { get; set; }
+        public decimal LoanMaximumAvailableAmount_Value { get; set; }
         public bool IsLookupKeySelected
         {
             get
@@ -401,6 +405,9 @@ namespace ebank.ViewModels
             AddValidations();
             this._PaymentServices = new List<ServicePaymentResponseItem>();
             this._FavoriteServices = new List<ServicePaymentRecurringByCustomer>();
+            this.CurrentUser = new CustomerAccountsSummary();
+            this.CurrentCustomer = new CustomerProfile();
+            this.LoanTypeSelected = new LoanTypeItem();
         }
         #endregion
 
@@ -503,6 +510,9 @@ namespace ebank.ViewModels
             if (response.SessionTag.IsSuccessFull)
             {
                 this.LOANTypeName = response.LOANTypeName;
+                this.LoanTypeSelected = new LoanTypeItem { LOAN_LoanType_Id = response.LOAN_LoanType_Id, TypeName = response.LOANTypeName };
+                this.CurrentUser.CreditsAccount_MaxAmount = response.LoanMaximumAvailableAmount;
+                this.CurrentUser.CreditsAccount_MaxAmount_Value = response.LoanMaximumAvailableAmount;
                 this.LoanMaximumAvailableAmount = response.LoanMaximumAvailableAmount;
                 this.TotalCharges = response.TotalCharges;
                 this.LoanPaymentPeriodicity = response.LoanPaymentPeriodicity;
@@ -1109,6 +1119,7 @@ namespace ebank.ViewModels
                                            join y in response.Savings on x.SAV_SavingsAccountType_Id equals y.SAV_SavingsAccountType_Id
                                            where x.SavingsOnlineServiceDefinition_AllowWithdrawalRequest == 1 && x.SavingsAccountType_Active == 1
                                            select y).ToList();
+                this.CurrentUser.Account_List = this.FromSavingsAccount;
 
                 if (this.FromSavingsAccount.Count == 0)
                 {

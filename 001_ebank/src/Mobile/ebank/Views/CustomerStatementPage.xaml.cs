@@ -1,17 +1,9 @@
-using BarcodeScanner.Mobile;
 using ebank.Models;
-using ebank.Models.BindingModel;
 using ebank.Services;
-using ebank.Services.Analytics;
-using ebank.Services.Base;
-using ebank.Services.Dependency;
-using ebank.Services.HTTPClient;
-using ebank.Services.StaticData;
 using Plugin.Media;
 using SQLite;
 using System;
 using System.Collections.Generic;
-using ebank.Views.Next;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using ebank.Helpers;
 using ebank.Models.Base;
-using ebank.Resources;
-using ebank.Services.Interfaces;
 using ebank.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;

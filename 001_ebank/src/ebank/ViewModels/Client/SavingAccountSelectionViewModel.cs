@@ -8,7 +8,6 @@ using Acr.UserDialogs;
 using ebank.DataBase;
 using ebank.Models.Base;
 using ebank.Services;
-using ebank.Views.Client;
 
 namespace ebank.ViewModels
 {

@@ -9,7 +9,6 @@ using ebank.Models.Base;
 using ebank.Models.Request;
 using ebank.Models.Response;
 using ebank.Services;
-using ebank.Views.Home;
 
 namespace ebank.ViewModels
 {

@@ -9,7 +9,6 @@ using ebank.Models.Base;
 using ebank.Models.Request;
 using ebank.Models.Response;
 using ebank.Services;
-using ebank.Views.Client;
 using GoogleVisionBarCodeScanner;
 
 namespace ebank.ViewModels
@@ -57,7 +56,7 @@ namespace ebank.ViewModels
                     });
                     return;
                 }
-                if ((await ValidateToken(menu.ERP_MenuItem_TokenRequired)) != TokenRequestTypeResult.Success)
+                if ((await ValidateToken(menu.ERP_MenuItem_TokenRequired)) != Models.Enum.TokenResult.Valid)
                     return;
 
                 switch (option)

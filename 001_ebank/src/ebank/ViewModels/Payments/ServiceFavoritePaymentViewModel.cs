@@ -5,22 +5,17 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using System.Linq;
 using ebank.Models.Base;
-using ebank.Interface;
 using ebank.Models.Request;
 using ebank.Services;
 using ebank.Models.Response;
 using System.Collections.ObjectModel;
-using ebank.Models.Menu;
 using ebank.Views;
 using ebank.Helpers;
-using ebank.Behaviors.ValidationRules;
 using ebank.Helpers.Validations;
-using ebank.Helpers.Constants;
 using ebank.Views.CustomControls;
 using Rg.Plugins.Popup.Services;
 using Acr.UserDialogs;
 using ebank.DataBase;
-using ebank.Views.Payments;
 
 namespace ebank.ViewModels
 {

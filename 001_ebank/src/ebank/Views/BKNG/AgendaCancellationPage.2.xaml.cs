@@ -23,7 +23,7 @@ namespace ebank.Views
 
         private void ApplyLayoutBindings()
         {
-            SetBinding(Page.TitleProperty, nameof(AgendaCancellationViewModel.Title));
+            this.SetBinding(Page.TitleProperty, nameof(AgendaCancellationViewModel.Title));
 
             if (xTitleFrame?.Content is Label titleLabel)
                 titleLabel.SetBinding(Label.TextProperty, "eEventItem.title");

@@ -6,7 +6,6 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 using ebank.ViewModels;
 using ebank.Models.Base;
-using ebank.Models.Application;
 using ebank.Views.Renderers;
 
 namespace ebank.Views

@@ -1,4 +1,3 @@
-using ebank.Constants;
 using ebank.Models;
 using ebank.Models.Base;
 using ebank.ViewModels;

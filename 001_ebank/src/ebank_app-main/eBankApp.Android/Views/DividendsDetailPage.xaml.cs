@@ -9,7 +9,6 @@ using Rg.Plugins.Popup.Services;
 
 namespace ebank.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DividendsDetailPage : GradientContentPage
     {
         #region "Properties"

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ebank.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoanaApplicationRequestPage : Renderers.GradientContentPage
     {
         internal DataTemplate CreateCreditRuleEvaluationTemplate()

@@ -72,7 +72,7 @@ namespace ebank.ViewModels
 
 
                 var tokenValidation = await ValidateToken(selectedItem.ERP_MenuItem_TokenRequired);
-                if (tokenValidation != ValidateTokenResult.Success)
+                if (tokenValidation != Models.Enum.TokenResult.Valid)
                 {
                     return;
                 }

@@ -4,15 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ebank.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/ServiceFavoritePaymentPage.xaml")]
     public partial class ServiceFavoritePaymentPage : GradientContentPage
     {
-        public ServiceFavoritePaymentPage()
-        {
-            InitializeComponent();
-        }
-
         // Item layout for a pending voucher (bound to ebank.Models.Base.ServicePaymentResponseItem).
         private View CreatePendingVoucherView()
         {

@@ -8,8 +8,6 @@ using ebank.Models.Base;
 using ebank.Models.Request;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
-using ebank.Models.Enums;
-using ebank.Commons;
 using ebank.Models.Response;
 
 namespace ebank.ViewModels

@@ -8,9 +8,7 @@ using ebank.Models.Base;
 using ebank.Models.Request;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
-using ebank.Models.Enums;
 using System.Windows.Input;
-using ebank.Commons;
 using ebank.Models.Response;
 using ebank.Models;
 

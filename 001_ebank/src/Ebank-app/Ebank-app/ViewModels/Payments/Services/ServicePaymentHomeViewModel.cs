@@ -62,7 +62,7 @@ namespace ebank.ViewModels
                         return;
                     }
                     //Validate Token
-                    if (await ValidateToken(option_item.ERP_MenuItem_TokenRequired) != TokenResult.IsSuccessFull)
+                    if (await ValidateToken(option_item.ERP_MenuItem_TokenRequired) != Models.Enum.TokenResult.Valid)
                     {
                         return;
                     }

@@ -1,0 +1,8 @@
+namespace ebank.Animations
+{
+    public enum FadeDirection
+    {
+        Up,
+        Down
+    }
+}

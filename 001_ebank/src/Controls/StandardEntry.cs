@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace ebank.Controls
+{
+    public class StandardEntry : Entry
+    {
+    }
+}

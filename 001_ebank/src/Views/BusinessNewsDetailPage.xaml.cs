@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ebank.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class BusinessNewsDetailPage : ContentPage
+    {
+        public BusinessNewsDetailPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace ebank.Views.CustomControls
+{
+    public class FooterPage : ContentView
+    {
+    }
+}

@@ -1,0 +1,32 @@
+using ebank.Behaviors;
+using Xamarin.Forms;
+
+namespace ebank.Views.CustomControls
+{
+    public class ListEventsView : ContentView
+    {
+        public ListEventsView()
+        {
+            var events = new ListView
+            {
+                HasUnevenRows = true,
+                ItemTemplate = new DataTemplate(CreateEventCell)
+            };
+            events.SetBinding(ListView.ItemsSourceProperty, "EventItems");
+
+            var selection = new ListViewSelectedItemBehavior { Converter = new SelectedItemEventArgsToSelectedItemConverter() };
+            selection.SetBinding(ListViewSelectedItemBehavior.CommandProperty, "SelectEventCommand");
+            events.Behaviors.Add(selection);
+
+            Content = events;
+        }
+
+        static object CreateEventCell()
+        {
+            var cell = new TextCell();
+            cell.SetBinding(TextCell.TextProperty, "title");
+            cell.SetBinding(TextCell.DetailProperty, "schedule");
+            return cell;
+        }
+    }
+}

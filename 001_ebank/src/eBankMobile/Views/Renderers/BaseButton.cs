@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace local.Forms.Framework.Shared
+{
+    public class BaseButton : Button
+    {
+    }
+}
