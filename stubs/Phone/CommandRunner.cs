@@ -122,6 +122,7 @@ internal sealed class CommandRunner
             return error;
         }
         var picker = (Picker)element;
+        picker.Focus();
         var items = picker.Items.ToList();
         int index = items.FindIndex(t => string.Equals(t?.Trim(), choice, StringComparison.OrdinalIgnoreCase));
         if (index < 0 && int.TryParse(choice, out var number) && number >= 0 && number < items.Count)
@@ -134,9 +135,9 @@ internal sealed class CommandRunner
         }
         if (index < 0)
         {
+            picker.Unfocus();
             return "! " + Tree.Describe(picker) + " has no option '" + choice + "' (" + string.Join(" | ", items) + ")";
         }
-        picker.Focus();
         picker.SelectedIndex = index;
         picker.Unfocus();
         return null;
@@ -178,7 +179,8 @@ internal sealed class CommandRunner
 
     private string Check(string target)
     {
-        var element = Find(target, e => e is Switch || e is CheckBox || e is RadioButton, "Switch, CheckBox or RadioButton", out var error);
+        var element = Find(target, e => e is Switch || e is CheckBox || e is RadioButton, "Switch, CheckBox or RadioButton", out var error)
+            ?? RowToggle(target);
         switch (element)
         {
             case null:
@@ -193,6 +195,18 @@ internal sealed class CommandRunner
                 ((RadioButton)element).IsChecked = true;
                 return null;
         }
+    }
+
+    // The Switch or CheckBox in the list row that shows TARGET (a row's check box has no name of its own).
+    private static Element RowToggle(string target)
+    {
+        target = (target ?? "").Trim();
+        return target.Length == 0 ? null : Layer.Current()
+            .SelectMany(layer => layer.Elements().Where(e => Lists.Kind(e) != null))
+            .SelectMany(Lists.Views)
+            .Where(row => Tree.Walk(row).Any(e => Same(Tree.Text(e), target) || Contains(Tree.Text(e), target)))
+            .Select(row => Tree.Walk(row).FirstOrDefault(e => e is Switch || e is CheckBox))
+            .FirstOrDefault(e => e != null);
     }
 
     private string Date(string target, string text)

@@ -83,8 +83,13 @@ internal static class Lists
                 listView.NotifyRowTapped(index);
                 return null;
             case CarouselView carousel:
+                // The user swipes to the item, then taps it (its tap recognizer or its one button), when it reacts.
                 carousel.SelectItemAt(index);
-                return null;
+                if (!Tree.Walk(views[index]).Any(e => Tree.HasTap(e) || e is Button || e is ImageButton))
+                {
+                    return null;
+                }
+                break;
         }
         var tapped = Tree.Walk(views[index]).FirstOrDefault(Tree.HasTap);
         if (tapped != null)
@@ -97,7 +102,7 @@ internal static class Lists
             selectable.SelectItemAt(index);
             return null;
         }
-        var action = Tree.Walk(views[index]).Where(e => e is Button || e is RadioButton).Select(Tree.TapAction).FirstOrDefault();
+        var action = Tree.Walk(views[index]).Where(e => e is Button || e is ImageButton || e is RadioButton).Select(Tree.TapAction).FirstOrDefault();
         return action != null ? action() : "! item #" + index + " does not react to a tap";
     }
 }

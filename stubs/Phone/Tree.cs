@@ -116,6 +116,8 @@ internal static class Tree
                 return input.Text;
             case Picker picker:
                 return picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : null;
+            case DatePicker date:
+                return date.Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             default:
                 return null;
         }

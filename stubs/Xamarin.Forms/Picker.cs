@@ -41,6 +41,7 @@ namespace Xamarin.Forms
         public Picker()
         {
             _items.CollectionChanged += OnItemsChanged;
+            Focused += (sender, e) => ResetItemsIfChanged();
         }
 
         public string Title
@@ -150,7 +151,8 @@ namespace Xamarin.Forms
             try
             {
                 _items.Clear();
-                foreach (var item in ItemsSource)
+                // A snapshot: the view model may still be changing a plain list on its thread when the binding lands here.
+                foreach (var item in Snapshot(ItemsSource))
                 {
                     _items.Add(GetDisplayText(item));
                 }
@@ -167,6 +169,30 @@ namespace Xamarin.Forms
             {
                 SelectedIndex = CoerceIndexValue(SelectedIndex);
                 UpdateSelectedItem();
+            }
+        }
+
+        // The user opens the picker: it lists a plain list as it is now (its view model may have changed it since it was bound).
+        void ResetItemsIfChanged()
+        {
+            if (ItemsSource != null && !(ItemsSource is INotifyCollectionChanged) && !Snapshot(ItemsSource).Select(GetDisplayText).SequenceEqual(_items))
+            {
+                ResetItems();
+            }
+        }
+
+        static List<object> Snapshot(IList source)
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    return source.Cast<object>().ToList();
+                }
+                catch (InvalidOperationException) when (attempt < 100)
+                {
+                    System.Threading.Thread.Sleep(1);
+                }
             }
         }
 

@@ -48,6 +48,7 @@ namespace ebank.Modules
             navService.RegisterViewMapping(typeof(ViewModels.LoanaApplicationConfirmationViewModel), typeof(Views.LoanaApplicationConfirmationPage));
             navService.RegisterViewMapping(typeof(ViewModels.LoanCalculatorViewModel), typeof(Views.LoanCalculatorPage));
             navService.RegisterViewMapping(typeof(ViewModels.LoanOperationForPaymentViewModel), typeof(Views.LoanOperationForPaymentPage));
+            navService.RegisterViewMapping(typeof(ViewModels.LoanPaymentViewModel), typeof(Views.LoanPaymentPage));
 
             navService.RegisterViewMapping(typeof(ViewModels.DeductionsViewModel), typeof(Views.DeductionsProcessPage));
             navService.RegisterViewMapping(typeof(ViewModels.DeductionDetailViewModel), typeof(Views.DeductionsDetailPage));

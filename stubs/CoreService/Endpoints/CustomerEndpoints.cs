@@ -56,9 +56,9 @@ public static class CustomerEndpoints
         {
             throw new CoreFault("Solo puede actualizar sus propios datos.");
         }
-        if (string.IsNullOrWhiteSpace((string)data["Person_FirstName1"]) || string.IsNullOrWhiteSpace((string)data["Person_LastName1"]))
+        if (string.IsNullOrWhiteSpace((string)data["FullName"]))
         {
-            throw new CoreFault("El nombre y el primer apellido son obligatorios.");
+            throw new CoreFault("El nombre es obligatorio.");
         }
         var person = (JObject)c.Customer["Person"];
         foreach (var property in data.Properties().Where(p => p.Value.Type != JTokenType.Null && p.Name != "FullName" && !(p.Value.Type == JTokenType.Date && (DateTime)p.Value == DateTime.MinValue)))

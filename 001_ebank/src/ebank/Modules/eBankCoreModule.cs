@@ -44,9 +44,11 @@ namespace ebank.Modules
 
             tinyIoCContainer.Register<DividendsProcessViewModel>();
             tinyIoCContainer.Register<DividendsDetailViewModel>();
+            tinyIoCContainer.Register<DividendsDetailViewModelZALLABEX>();
 
             tinyIoCContainer.Register<ProfileViewModel>();
             tinyIoCContainer.Register<CountrySelectionViewModel>();
+            tinyIoCContainer.Register<AddressViewModel>();
 
             tinyIoCContainer.Register<SavingsAccountsViewModel>();
             tinyIoCContainer.Register<SavingsAccountDetailViewModel>();

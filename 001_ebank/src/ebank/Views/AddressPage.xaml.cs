@@ -23,13 +23,19 @@ namespace ebank.Views
 			saveItem.SetBinding (Xamarin.Forms.MenuItem.CommandProperty, nameof (AddressViewModel.SaveCommand));
 			ToolbarItems.Add (saveItem);
 
-			var addressTypePicker = CreatePicker (nameof (AddressViewModel.AddressType), nameof (AddressViewModel.AddressTypeSelected));
-			var countryPicker = CreatePicker (nameof (AddressViewModel.Country), nameof (AddressViewModel.CountrySelected));
-			var division1Picker = CreatePicker (nameof (AddressViewModel.PoliticalDivisionL1), nameof (AddressViewModel.PoliticalDivision1Selected));
-			var division2Picker = CreatePicker (nameof (AddressViewModel.PoliticalDivisionL2), nameof (AddressViewModel.PoliticalDivision2Selected));
-			var division3Picker = CreatePicker (nameof (AddressViewModel.PoliticalDivisionL3), nameof (AddressViewModel.PoliticalDivision3Selected));
+			var addressTypePicker = CreatePicker (nameof (AddressViewModel.AddressType), nameof (AddressViewModel.AddressTypeSelected), nameof (AddressType.AddressType_Name));
+			var countryPicker = CreatePicker (nameof (AddressViewModel.Country), nameof (AddressViewModel.CountrySelected), nameof (CountryItem.Country_Name));
+			var division1Picker = CreatePicker (nameof (AddressViewModel.PoliticalDivisionL1), nameof (AddressViewModel.PoliticalDivision1Selected), nameof (PoliticalDivisionL1.PoliticalDivisionL1_Name));
+			var division2Picker = CreatePicker (nameof (AddressViewModel.PoliticalDivisionL2), nameof (AddressViewModel.PoliticalDivision2Selected), nameof (PoliticalDivisionL2.PoliticalDivisionL2_Name));
+			var division3Picker = CreatePicker (nameof (AddressViewModel.PoliticalDivisionL3), nameof (AddressViewModel.PoliticalDivision3Selected), nameof (PoliticalDivisionL3.PoliticalDivisionL3_Name));
 
-			var detailedAddressEntry = new Entry ();
+			addressTypePicker.Title = "Tipo de dirección";
+			countryPicker.Title = "País";
+			division1Picker.SetBinding (Picker.TitleProperty, "CountrySelected.Country_PoliticalDivisionL1_Name");
+			division2Picker.SetBinding (Picker.TitleProperty, "CountrySelected.Country_PoliticalDivisionL2_Name");
+			division3Picker.SetBinding (Picker.TitleProperty, "CountrySelected.Country_PoliticalDivisionL3_Name");
+
+			var detailedAddressEntry = new Entry { Placeholder = "Otras señas" };
 			detailedAddressEntry.SetBinding (Entry.TextProperty, nameof (AddressViewModel.EntityAddress_DetailedAddress));
 
 			xConfirmButton = new Button { Text = "Confirm" };
@@ -57,9 +63,20 @@ namespace ebank.Views
 			};
 		}
 
-		private static Picker CreatePicker (string itemsPath, string selectedPath)
+		private AddressViewModel _vm => BindingContext as AddressViewModel;
+
+		protected override async void OnAppearing ()
 		{
-			var picker = new Picker ();
+			base.OnAppearing ();
+			if (_vm != null && _vm.AddressType == null)
+			{
+				await _vm.Init ();
+			}
+		}
+
+		private static Picker CreatePicker (string itemsPath, string selectedPath, string displayPath)
+		{
+			var picker = new Picker { ItemDisplayBinding = new Binding (displayPath) };
 			picker.SetBinding (Picker.ItemsSourceProperty, itemsPath);
 			picker.SetBinding (Picker.SelectedItemProperty, selectedPath);
 			return picker;

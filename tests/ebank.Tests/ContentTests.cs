@@ -1,0 +1,96 @@
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace ebank.Tests
+{
+    // Issue 20: files, commercial agreements, sale invoices, external links.
+    public class ContentTests
+    {
+        [Fact]
+        public async Task FilesOpenAFolderSearchAndOpenADocument()
+        {
+            using var phone = PhoneSteps.Start();
+            phone.LogIn();
+            phone.Open("Documentos");
+
+            var folder = phone.Run("item xFilesList 0");
+            Assert.Contains("[Label] Reglamentos", folder);
+            Assert.Contains("#1 Reglamento de ahorro | Versión 2025", folder);
+            phone.Run("back");
+
+            phone.Run("type searchBar xyz");
+            var nothing = phone.Run("enter searchBar");
+            Assert.Contains("#0 Reglamentos | Reglamentos vigentes", nothing);
+
+            phone.Run("type searchBar crédito");
+            var found = phone.Run("enter searchBar");
+            Assert.Contains("[ListView xFilesList] 1 item", found);
+
+            var opened = phone.Run("item xFilesList 0");
+            var url = opened.Split('\n').Single(l => l.StartsWith("[OpenUri]")).Substring("[OpenUri] ".Length).Trim();
+            Assert.EndsWith("api/Files/GetFileDetail/0/2", url);
+            using var http = new HttpClient();
+            var reply = await http.GetAsync(url);
+            Assert.True(reply.IsSuccessStatusCode);
+            Assert.Equal("application/pdf", reply.Content.Headers.ContentType.MediaType);
+        }
+
+        [Fact]
+        public void CommercialAgreementsCategorySubCategoryCouponsAndInfo()
+        {
+            using var phone = PhoneSteps.Start();
+            phone.LogIn();
+            phone.Open("Convenios");
+
+            var sub = phone.Run("item searchResults 0");
+            Assert.Contains("[Label] Salud", sub);
+            Assert.Contains("#1 Ópticas", sub);
+
+            var coupons = phone.Run("item searchResults 0");
+            Assert.Contains("(CommercialAgreementPage)", coupons);
+            Assert.Contains("5 % en cuidado personal - 5.00%", coupons);
+
+            var info = phone.Run("item xCommercialAgreementsList 1");
+            Assert.Contains("--- popup (CommercialAgreementCouponInfoPage) ---", info);
+            Assert.Contains("[Label] Un cupón por compra.", info);
+
+            Assert.DoesNotContain("popup", phone.Run("tap Cerrar"));
+        }
+
+        [Fact]
+        public void SaleInvoicesForTheLastDaysAndTheirDetail()
+        {
+            using var phone = PhoneSteps.Start();
+            phone.LogIn();
+            var list = phone.Open("Facturas");
+            Assert.Contains("[ListView xInvoiceList] 2 items", list);
+
+            var detail = phone.Run("item xInvoiceList 0");
+            Assert.Contains("--- popup (PopupInvoicePage) ---", detail);
+            Assert.Contains("Refresco natural", detail);
+            Assert.Contains("Total: 4 520,00", detail);
+            phone.Run("tap Cerrar");
+
+            phone.Run("type xDaysEntry 90");
+            var wider = phone.Run("tap Buscar");
+            Assert.Contains("#2 Factura 100003", wider);
+
+            phone.Run("type xDaysEntry abc");
+            Assert.Contains("[ListView xInvoiceList] 3 items", phone.Run("tap Buscar"));
+        }
+
+        [Fact]
+        public void ExternalLinksListAndOpenOne()
+        {
+            using var phone = PhoneSteps.Start();
+            phone.LogIn();
+            var list = phone.Open("Enlaces");
+            Assert.Contains("[ListView xLinkList] 3 items", list);
+
+            var opened = phone.Run("item xLinkList 1");
+            Assert.Contains("[OpenUri] https://www.coopeana.example/reglamentos", opened);
+        }
+    }
+}
