@@ -116,7 +116,9 @@ internal sealed class CommandRunner
 
     private string Pick(string target, string choice)
     {
-        var element = Find(target, e => e is Picker, "Picker", out var error);
+        // (a Picker with no name, title or choice yet is known by its options)
+        var element = Find(target, e => e is Picker, "Picker", out var error)
+            ?? Layer.Current().SelectMany(l => l.Elements()).OfType<Picker>().FirstOrDefault(p => p.Items.Any(t => Contains(t, target)));
         if (element == null)
         {
             return error;
@@ -204,10 +206,13 @@ internal sealed class CommandRunner
         return target.Length == 0 ? null : Layer.Current()
             .SelectMany(layer => layer.Elements().Where(e => Lists.Kind(e) != null))
             .SelectMany(Lists.Views)
-            .Where(row => Tree.Walk(row).Any(e => Same(Tree.Text(e), target) || Contains(Tree.Text(e), target)))
-            .Select(row => Tree.Walk(row).FirstOrDefault(e => e is Switch || e is CheckBox))
+            .Where(row => Shows(row, target) && !Tree.Walk(row).Skip(1).Any(e => Lists.Kind(e) != null && Lists.Views(e).Any(inner => Shows(inner, target))))
+            .Select(row => Tree.Walk(row).FirstOrDefault(e => e is Switch || e is CheckBox || e is RadioButton))
             .FirstOrDefault(e => e != null);
     }
+
+    // (a row inside a row, e.g. a question's answers: the innermost row showing TARGET is the one meant)
+    private static bool Shows(Element row, string target) => Tree.Walk(row).Any(e => Same(Tree.Text(e), target) || Contains(Tree.Text(e), target));
 
     private string Date(string target, string text)
     {

@@ -119,7 +119,7 @@ namespace ebank.Tests
             lock (state.Sync)
             {
                 var fees = CoreState.List(state.Customer("ana"), "Fees");
-                foreach (var paid in fees.OfType<JObject>().Where(f => (decimal)f["CustomerFee_Balance"] == 0).ToList())
+                foreach (var paid in fees.OfType<JObject>().Where(f => (int)f["MFEE_CustomerFeeStatusType_Id"] == 2).ToList())
                 {
                     paid.Remove();
                 }

@@ -311,7 +311,12 @@ public static class LoanaEndpoints
         var requested = c.Get("LOANA_LoanApplication") as JObject ?? throw new CoreFault("No se recibió la solicitud de crédito.");
         var application = Draft(c, (long?)requested["LOANA_LoanApplication_Id"] ?? 0);
         var type = LoanEndpoints.LoanType(c, (int)application["LOAN_LoanType_Id"]);
-        if ((decimal?)requested["LoanApplication_RequestAmount"] > 0)
+        if (c.Dec("NetAmount") > 0)
+        {
+            // The amount the customer asks for is net: the loan also covers the balances of the loans it refunds.
+            application["LoanApplication_RequestAmount"] = c.Dec("NetAmount") + Refunds(c, application).Sum(l => (decimal)l["LoanOperation_Balance"]);
+        }
+        else if ((decimal?)requested["LoanApplication_RequestAmount"] > 0)
         {
             application["LoanApplication_RequestAmount"] = requested["LoanApplication_RequestAmount"];
         }

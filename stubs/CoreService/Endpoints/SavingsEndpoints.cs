@@ -177,12 +177,13 @@ public static class SavingsEndpoints
         var fee = Fee(c, account, capital);
         return new
         {
-            SavingsAccountInfo = new { TELEDOLAR_SinpeCalculations = new { CompanySinpeFeeAmount = 0m, TeledolarSinpeFeeAmount = 0m, Transaction = (object)null } },
+            // No tax rule in the contract (core-service.md §2): the tax is 0 and the net is the amount less the fee.
+            SavingsAccountInfo = new { TELEDOLAR_SinpeCalculations = new { CompanySinpeFeeAmount = 0m, TeledolarSinpeFeeAmount = 0m, Transaction = (object)null }, SavingsAccount_TotalAmountTax = 0m, TotalAmountToRefund = capital + interest - fee },
             InterestCalculationList = new JArray(),
             CapitalBalance = Available(account),
             InterestBalance = (decimal)account["SavingsAccount_InterestBalance"],
             CapitalHoldAmount = (decimal)account["SavingsAccount_HoldAmount"],
-            NewSavingsAccount_CapitalBalanceP = Available(account) - capital - fee,
+            NewSavingsAccount_CapitalBalanceP = (decimal)account["SavingsAccount_CapitalBalance"] - capital - fee,
             NewSavingsAccount_InterestBalanceP = (decimal)account["SavingsAccount_InterestBalance"] - interest,
             FeeAmount = fee,
         };

@@ -134,7 +134,7 @@ namespace ebank.Modules
             tinyIoCContainer.Register<PersonChildrenEditionViewModel>();
 
             tinyIoCContainer.Register<FilesViewModel>();
-            tinyIoCContainer.Register<TabbedFormInformationViewModel>();
+            tinyIoCContainer.Register<TabbedFormInformationViewModel>().AsSingleton();
             tinyIoCContainer.Register<TabbedEndViewModel>();
 
             tinyIoCContainer.Register<IAnalyticsService, AnalyticsService>().AsSingleton();

@@ -19,6 +19,12 @@ namespace ebank.Models.Base
         public string ImageUrl { get; set; }
         public ICommand ChangeElectedCommand { get; set; }
 
+        public BallotCandidate()
+        {
+            // tapping the candidate's row marks or unmarks it, as its check box does
+            ChangeElectedCommand = new Xamarin.Forms.Command(() => Elected = !Elected);
+        }
+
         public bool Elected
         {
             get => _Elected;
