@@ -1,25 +1,8 @@
-using System;
-using System.Globalization;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using ebank.Converters;
 
 namespace ebank.Helpers
 {
-    public class InverseBoolConverter : IValueConverter, IMarkupExtension
+    public class InverseBoolConverter : ReverseBooleanConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return !(value is bool b && b);
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return !(value is bool b && b);
-        }
-
-        public object ProvideValue(IServiceProvider serviceProvider)
-        {
-            return this;
-        }
     }
 }
