@@ -80,7 +80,7 @@ namespace ebank.Tests
             phone.Run("item 0");
             phone.Run("answer Ok");
             phone.Run("check WithdrawalProcessingSwitch");
-            phone.Run("pick \"FORMA DE PAGO\" Transferencia bancaria");
+            phone.Run("pick Transferencia Transferencia bancaria");
             phone.Run("tap SELECCIONE CUENTA BANCARIA");
             phone.Run("item 0");
             Assert.Contains("[Alert] Tarjeta redimida con éxito /", phone.Run("tap Procesar Tarjeta"));
