@@ -65,8 +65,6 @@ namespace Acr.UserDialogs
                 Title = config.Title,
                 Message = config.Message,
                 Buttons = new[] { config.OkText ?? PromptConfig.DefaultOkText, config.CancelText ?? PromptConfig.DefaultCancelText },
-                Placeholder = config.Placeholder,
-                InitialValue = config.Text,
                 Cancellation = cancelToken ?? CancellationToken.None
             };
             var answer = await Host.AskAsync(question);

@@ -5,9 +5,5 @@ namespace Acr.UserDialogs
 {
     public interface IProgressDialog : IDisposable
     {
-        string Title { get; set; }
-        bool IsShowing { get; }
-        void Show();
-        void Hide();
     }
 }

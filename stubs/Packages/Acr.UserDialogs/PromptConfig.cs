@@ -8,8 +8,6 @@ namespace Acr.UserDialogs
 
         public string Title { get; set; }
         public string Message { get; set; }
-        public string Text { get; set; }
-        public string Placeholder { get; set; }
         public string OkText { get; set; } = DefaultOkText;
         public string CancelText { get; set; } = DefaultCancelText;
         public InputType InputType { get; set; } = InputType.Default;

@@ -1,4 +1,4 @@
-// Stand-in for Com.OneSignal: OneSignal.Current, the push-notification client; it records the calls (Calls), nothing more.
+// Stand-in for Com.OneSignal: OneSignal.Current, the push-notification client; it records the calls, nothing more.
 namespace Com.OneSignal
 {
     public static class OneSignal

@@ -1,4 +1,4 @@
-// Stand-in for Com.OneSignal: the implementation behind OneSignal.Current; records each call in Calls as
+// Stand-in for Com.OneSignal: the implementation behind OneSignal.Current; records each call as
 // "SendTags: key=value, ...".
 using System.Collections.Generic;
 using System.Linq;
@@ -9,25 +9,6 @@ namespace Com.OneSignal
     public sealed class RecordingOneSignal : IOneSignal
     {
         private static readonly List<string> Recorded = new List<string>();
-
-        public static IReadOnlyList<string> Calls
-        {
-            get
-            {
-                lock (Recorded)
-                {
-                    return Recorded.ToArray();
-                }
-            }
-        }
-
-        public static void Clear()
-        {
-            lock (Recorded)
-            {
-                Recorded.Clear();
-            }
-        }
 
         public void SendTags(IDictionary<string, string> tags)
         {

@@ -1,6 +1,4 @@
 // Stand-in for FFImageLoading.Forms: CachedImage, an Image-like view (its source is a name or URL; nothing is loaded).
-using System.Collections.Generic;
-using FFImageLoading.Work;
 using Xamarin.Forms;
 
 namespace FFImageLoading.Forms
@@ -16,18 +14,11 @@ namespace FFImageLoading.Forms
         public static readonly BindableProperty LoadingPlaceholderProperty =
             BindableProperty.Create(nameof(LoadingPlaceholder), typeof(ImageSource), typeof(CachedImage), null);
 
-        public static readonly BindableProperty ErrorPlaceholderProperty =
-            BindableProperty.Create(nameof(ErrorPlaceholder), typeof(ImageSource), typeof(CachedImage), null);
-
         public static readonly BindableProperty DownsampleToViewSizeProperty =
             BindableProperty.Create(nameof(DownsampleToViewSize), typeof(bool), typeof(CachedImage), false);
 
         public static readonly BindableProperty RetryCountProperty =
             BindableProperty.Create(nameof(RetryCount), typeof(int), typeof(CachedImage), 3);
-
-        public static readonly BindableProperty TransformationsProperty =
-            BindableProperty.Create(nameof(Transformations), typeof(List<ITransformation>), typeof(CachedImage), null,
-                defaultValueCreator: b => new List<ITransformation>());
 
         public ImageSource Source
         {
@@ -47,12 +38,6 @@ namespace FFImageLoading.Forms
             set => SetValue(LoadingPlaceholderProperty, value);
         }
 
-        public ImageSource ErrorPlaceholder
-        {
-            get => (ImageSource)GetValue(ErrorPlaceholderProperty);
-            set => SetValue(ErrorPlaceholderProperty, value);
-        }
-
         public bool DownsampleToViewSize
         {
             get => (bool)GetValue(DownsampleToViewSizeProperty);
@@ -63,12 +48,6 @@ namespace FFImageLoading.Forms
         {
             get => (int)GetValue(RetryCountProperty);
             set => SetValue(RetryCountProperty, value);
-        }
-
-        public List<ITransformation> Transformations
-        {
-            get => (List<ITransformation>)GetValue(TransformationsProperty);
-            set => SetValue(TransformationsProperty, value);
         }
     }
 }

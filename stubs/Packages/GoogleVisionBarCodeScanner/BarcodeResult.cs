@@ -3,8 +3,6 @@ namespace GoogleVisionBarCodeScanner
 {
     public class BarcodeResult
     {
-        public BarcodeFormats BarcodeFormat { get; set; }
         public string DisplayValue { get; set; }
-        public string RawValue { get; set; }
     }
 }

@@ -18,8 +18,7 @@ namespace GoogleVisionBarCodeScanner
                 propertyChanged: (b, o, n) => ((CameraView)b).OnAutoStartScanningChanged((bool)n));
 
         public static readonly BindableProperty DefaultTorchOnProperty =
-            BindableProperty.Create(nameof(DefaultTorchOn), typeof(bool), typeof(CameraView), false,
-                propertyChanged: (b, o, n) => ((CameraView)b).IsTorchOn = (bool)n);
+            BindableProperty.Create(nameof(DefaultTorchOn), typeof(bool), typeof(CameraView), false);
 
         public static readonly BindableProperty VibrationOnDetectedProperty =
             BindableProperty.Create(nameof(VibrationOnDetected), typeof(bool), typeof(CameraView), true);
@@ -81,8 +80,6 @@ namespace GoogleVisionBarCodeScanner
 
         // Not in the package: what the host shows of the camera.
         public bool IsScanning { get; private set; }
-
-        public bool IsTorchOn { get; internal set; }
 
         internal void SetIsScanning(bool value)
         {
@@ -213,7 +210,7 @@ namespace GoogleVisionBarCodeScanner
             {
                 return;
             }
-            var result = new BarcodeResult { DisplayValue = code, RawValue = code, BarcodeFormat = BarcodeFormats.QRCode };
+            var result = new BarcodeResult { DisplayValue = code };
             OnDetected?.Invoke(this, new OnDetectedEventArg { BarcodeResults = new List<BarcodeResult> { result } });
         }
     }

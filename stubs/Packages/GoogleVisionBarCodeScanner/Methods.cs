@@ -1,5 +1,5 @@
-// Stand-in for GoogleVisionBarCodeScanner: Methods, the static controls of the camera (acting on the CameraView
-// created or shown last).
+// Stand-in for GoogleVisionBarCodeScanner: Methods, the static controls of the camera (SetIsScanning acts on the
+// CameraView created or shown last; the formats and the flashlight change nothing here).
 using System.Threading.Tasks;
 
 namespace GoogleVisionBarCodeScanner
@@ -8,13 +8,10 @@ namespace GoogleVisionBarCodeScanner
     {
         internal static CameraView Current { get; set; }
 
-        internal static BarcodeFormats SupportedFormats { get; private set; } = BarcodeFormats.All;
-
         public static Task<bool> AskForRequiredPermission() => Task.FromResult(true);
 
         public static void SetSupportBarcodeFormat(BarcodeFormats formats)
         {
-            SupportedFormats = formats;
         }
 
         public static void SetIsScanning(bool isScanning)
@@ -24,10 +21,6 @@ namespace GoogleVisionBarCodeScanner
 
         public static void ToggleFlashlight()
         {
-            if (Current != null)
-            {
-                Current.IsTorchOn = !Current.IsTorchOn;
-            }
         }
     }
 }

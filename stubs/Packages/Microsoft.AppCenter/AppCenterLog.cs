@@ -1,5 +1,5 @@
 // Stand-in for Microsoft.AppCenter (not a type of the package): the calls the app made to AppCenter, recorded in
-// order as "Member: details", for the host and the tests to read.
+// order as "Member: details".
 using System.Collections.Generic;
 
 namespace Microsoft.AppCenter
@@ -7,25 +7,6 @@ namespace Microsoft.AppCenter
     public static class AppCenterLog
     {
         private static readonly List<string> Recorded = new List<string>();
-
-        public static IReadOnlyList<string> Calls
-        {
-            get
-            {
-                lock (Recorded)
-                {
-                    return Recorded.ToArray();
-                }
-            }
-        }
-
-        public static void Clear()
-        {
-            lock (Recorded)
-            {
-                Recorded.Clear();
-            }
-        }
 
         internal static void Record(string member, string details)
         {

@@ -10,14 +10,6 @@ namespace Plugin.Media
 {
     internal sealed class HostMedia : IMedia
     {
-        public bool IsCameraAvailable => true;
-
-        public bool IsTakePhotoSupported => true;
-
-        public bool IsPickPhotoSupported => true;
-
-        public Task<bool> Initialize() => Task.FromResult(true);
-
         public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options)
         {
             return Ask("Tomar foto", "camera");

@@ -13,8 +13,6 @@ namespace Plugin.Media.Abstractions
 
         public string Path { get; }
 
-        public string AlbumPath => Path;
-
         public Stream GetStream() => File.OpenRead(Path);
 
         public Stream GetStreamWithImageRotatedForExternalStorage() => GetStream();

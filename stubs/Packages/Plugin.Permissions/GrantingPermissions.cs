@@ -13,11 +13,6 @@ namespace Plugin.Permissions
             return Task.FromResult(PermissionStatus.Granted);
         }
 
-        public Task<PermissionStatus> RequestPermissionAsync<T>() where T : BasePermission, new()
-        {
-            return Task.FromResult(PermissionStatus.Granted);
-        }
-
         public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission)
         {
             return Task.FromResult(PermissionStatus.Granted);

@@ -7,7 +7,6 @@ namespace Plugin.Permissions.Abstractions
     public interface IPermissions
     {
         Task<PermissionStatus> CheckPermissionStatusAsync<T>() where T : BasePermission, new();
-        Task<PermissionStatus> RequestPermissionAsync<T>() where T : BasePermission, new();
         Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission);
         Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions);
     }

@@ -6,11 +6,6 @@ namespace Rg.Plugins.Popup.Animations
 {
     public class MoveAnimation : IPopupAnimation
     {
-        public MoveAnimation()
-            : this(MoveAnimationOptions.Bottom, MoveAnimationOptions.Bottom)
-        {
-        }
-
         public MoveAnimation(MoveAnimationOptions positionIn, MoveAnimationOptions positionOut)
         {
             PositionIn = positionIn;
@@ -19,8 +14,5 @@ namespace Rg.Plugins.Popup.Animations
 
         public MoveAnimationOptions PositionIn { get; set; }
         public MoveAnimationOptions PositionOut { get; set; }
-        public uint DurationIn { get; set; } = 300;
-        public uint DurationOut { get; set; } = 300;
-        public bool HasBackgroundAnimation { get; set; } = true;
     }
 }

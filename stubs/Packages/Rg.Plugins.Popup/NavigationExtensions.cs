@@ -1,27 +1,8 @@
 // Stand-in for Rg.Plugins.Popup.Extensions: the INavigation extensions onto PopupNavigation.Instance (the app only
 // imports the namespace).
-using System.Threading.Tasks;
-using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
-using Xamarin.Forms;
-
 namespace Rg.Plugins.Popup.Extensions
 {
     public static class NavigationExtensions
     {
-        public static Task PushPopupAsync(this INavigation navigation, PopupPage page, bool animate = true)
-        {
-            return PopupNavigation.Instance.PushAsync(page, animate);
-        }
-
-        public static Task PopPopupAsync(this INavigation navigation, bool animate = true)
-        {
-            return PopupNavigation.Instance.PopAsync(animate);
-        }
-
-        public static Task PopAllPopupAsync(this INavigation navigation, bool animate = true)
-        {
-            return PopupNavigation.Instance.PopAllAsync(animate);
-        }
     }
 }

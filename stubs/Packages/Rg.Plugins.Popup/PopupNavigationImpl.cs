@@ -33,15 +33,6 @@ namespace Rg.Plugins.Popup.Services
             return Task.CompletedTask;
         }
 
-        public Task PopAsync(bool animate = true)
-        {
-            if (_stack.Count == 0)
-            {
-                throw new IndexOutOfRangeException("No Page in PopupStack");
-            }
-            return RemovePageAsync(_stack[_stack.Count - 1], animate);
-        }
-
         public async Task PopAllAsync(bool animate = true)
         {
             foreach (var page in _stack.AsEnumerable().Reverse().ToList())

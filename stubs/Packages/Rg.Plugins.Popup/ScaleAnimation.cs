@@ -9,8 +9,5 @@ namespace Rg.Plugins.Popup.Animations
             : base(MoveAnimationOptions.Center, MoveAnimationOptions.Center)
         {
         }
-
-        public double ScaleIn { get; set; } = 0.8;
-        public double ScaleOut { get; set; } = 0.8;
     }
 }

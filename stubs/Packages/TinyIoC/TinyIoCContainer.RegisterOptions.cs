@@ -1,4 +1,4 @@
-// Stand-in for TinyIoC: TinyIoCContainer.RegisterOptions, returned by Register to change a type registration's lifetime.
+// Stand-in for TinyIoC: TinyIoCContainer.RegisterOptions, returned by Register to make a type registration a singleton.
 namespace TinyIoC
 {
     public sealed partial class TinyIoCContainer
@@ -17,12 +17,6 @@ namespace TinyIoC
             public RegisterOptions AsSingleton()
             {
                 _container.SetSingleton(_type, true);
-                return this;
-            }
-
-            public RegisterOptions AsMultiInstance()
-            {
-                _container.SetSingleton(_type, false);
                 return this;
             }
         }

@@ -1,6 +1,6 @@
 // Stand-in for TinyIoC: TinyIoCContainer, a small real container. Register<T>() of a concrete type is multi-instance,
-// Register<TInterface, TImpl>() is a singleton, Register(instance) keeps that instance; .AsSingleton()/.AsMultiInstance()
-// change a type registration. Resolve builds concrete types (registered or not) through the greediest public
+// Register<TInterface, TImpl>() is a singleton, Register(instance) keeps that instance; .AsSingleton() makes a
+// type registration a singleton. Resolve builds concrete types (registered or not) through the greediest public
 // constructor whose parameters it can all resolve. Registering a type again replaces its registration.
 using System;
 using System.Collections.Generic;
@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace TinyIoC
 {
-    public sealed partial class TinyIoCContainer : IDisposable
+    public sealed partial class TinyIoCContainer
     {
         private readonly Dictionary<Type, Registration> _registrations = new Dictionary<Type, Registration>();
         private readonly object _lock = new object();
@@ -18,8 +18,6 @@ namespace TinyIoC
         {
             Register<TinyIoCContainer>(this);
         }
-
-        public static TinyIoCContainer Current { get; } = new TinyIoCContainer();
 
         public RegisterOptions Register<TRegister>()
             where TRegister : class
@@ -72,14 +70,6 @@ namespace TinyIoC
             lock (_lock)
             {
                 return ResolveCore(resolveType, new Stack<Type>());
-            }
-        }
-
-        public void Dispose()
-        {
-            lock (_lock)
-            {
-                _registrations.Clear();
             }
         }
 

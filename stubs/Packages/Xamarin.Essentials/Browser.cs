@@ -1,5 +1,4 @@
 // Stand-in for Xamarin.Essentials: Browser. Opening a page tells the host (notice "openuri" with the URI).
-using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -11,12 +10,6 @@ namespace Xamarin.Essentials
         {
             Host.Notify("openuri", uri);
             return Task.CompletedTask;
-        }
-
-        public static async Task<bool> OpenAsync(Uri uri, BrowserLaunchMode launchMode = BrowserLaunchMode.SystemPreferred)
-        {
-            await OpenAsync(uri.ToString(), launchMode);
-            return true;
         }
     }
 }

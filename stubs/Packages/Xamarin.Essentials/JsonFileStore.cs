@@ -27,14 +27,6 @@ namespace Xamarin.Essentials
             }
         }
 
-        public bool ContainsKey(string key)
-        {
-            lock (_lock)
-            {
-                return Load().ContainsKey(key);
-            }
-        }
-
         public void Set(string key, JToken value)
         {
             lock (_lock)
@@ -51,15 +43,6 @@ namespace Xamarin.Essentials
                 var removed = Load().Remove(key);
                 Save();
                 return removed;
-            }
-        }
-
-        public void Clear()
-        {
-            lock (_lock)
-            {
-                Load().Clear();
-                Save();
             }
         }
 

@@ -10,8 +10,6 @@ namespace Xamarin.Essentials
     {
         public static Task<bool> CanOpenAsync(string uri) => Task.FromResult(true);
 
-        public static Task<bool> CanOpenAsync(Uri uri) => Task.FromResult(true);
-
         public static Task OpenAsync(string uri)
         {
             Host.Notify("openuri", uri);

@@ -5,7 +5,6 @@ namespace Xamarin.Essentials
 {
     public class OpenFileRequest
     {
-        public string Title { get; set; }
         public ReadOnlyFile File { get; set; }
         public Rectangle PresentationSourceBounds { get; set; }
     }

@@ -8,21 +8,11 @@ namespace Xamarin.Essentials
     {
         private static readonly JsonFileStore Store = new JsonFileStore("preferences.json");
 
-        public static bool ContainsKey(string key) => Store.ContainsKey(key);
-
-        public static void Remove(string key) => Store.Remove(key);
-
-        public static void Clear() => Store.Clear();
-
         public static string Get(string key, string defaultValue) => Get<string>(key, defaultValue);
 
         public static bool Get(string key, bool defaultValue) => Get<bool>(key, defaultValue);
 
         public static int Get(string key, int defaultValue) => Get<int>(key, defaultValue);
-
-        public static long Get(string key, long defaultValue) => Get<long>(key, defaultValue);
-
-        public static double Get(string key, double defaultValue) => Get<double>(key, defaultValue);
 
         public static void Set(string key, string value)
         {
@@ -36,13 +26,7 @@ namespace Xamarin.Essentials
             }
         }
 
-        public static void Set(string key, bool value) => Store.Set(key, new JValue(value));
-
         public static void Set(string key, int value) => Store.Set(key, new JValue(value));
-
-        public static void Set(string key, long value) => Store.Set(key, new JValue(value));
-
-        public static void Set(string key, double value) => Store.Set(key, new JValue(value));
 
         private static T Get<T>(string key, T defaultValue)
         {

@@ -3,13 +3,11 @@ namespace Xamarin.Essentials
 {
     public class ReadOnlyFile
     {
-        public ReadOnlyFile(string fullPath, string contentType = null)
+        public ReadOnlyFile(string fullPath)
         {
             FullPath = fullPath;
-            ContentType = contentType;
         }
 
         public string FullPath { get; }
-        public string ContentType { get; }
     }
 }

@@ -23,9 +23,5 @@ namespace Xamarin.Essentials
             Store.Set(key, new JValue(value));
             return Task.CompletedTask;
         }
-
-        public static bool Remove(string key) => Store.Remove(key);
-
-        public static void RemoveAll() => Store.Clear();
     }
 }
