@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Reflection;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -13,12 +12,6 @@ namespace ebank.Behaviors
 
         public static readonly BindableProperty CommandProperty =
             BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(EventToCommandBehavior), null);
-
-        public static readonly BindableProperty CommandParameterProperty =
-            BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(EventToCommandBehavior), null);
-
-        public static readonly BindableProperty ConverterProperty =
-            BindableProperty.Create(nameof(Converter), typeof(IValueConverter), typeof(EventToCommandBehavior), null);
 
         View _associatedObject;
         EventInfo _eventInfo;
@@ -34,18 +27,6 @@ namespace ebank.Behaviors
         {
             get => (ICommand)GetValue(CommandProperty);
             set => SetValue(CommandProperty, value);
-        }
-
-        public object CommandParameter
-        {
-            get => GetValue(CommandParameterProperty);
-            set => SetValue(CommandParameterProperty, value);
-        }
-
-        public IValueConverter Converter
-        {
-            get => (IValueConverter)GetValue(ConverterProperty);
-            set => SetValue(ConverterProperty, value);
         }
 
         protected override void OnAttachedTo(View bindable)
@@ -104,16 +85,9 @@ namespace ebank.Behaviors
             {
                 return;
             }
-            var parameter = CommandParameter;
-            if (parameter == null)
+            if (command.CanExecute(eventArgs))
             {
-                parameter = Converter != null
-                    ? Converter.Convert(eventArgs, typeof(object), null, CultureInfo.CurrentUICulture)
-                    : eventArgs;
-            }
-            if (command.CanExecute(parameter))
-            {
-                command.Execute(parameter);
+                command.Execute(eventArgs);
             }
         }
 

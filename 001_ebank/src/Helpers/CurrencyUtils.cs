@@ -13,7 +13,7 @@ namespace ebank.Helpers
 
         public static string GetCurrencySymbol(string currencyCode)
         {
-            switch ((currencyCode ?? string.Empty).Trim().ToUpperInvariant())
+            switch (currencyCode.Trim().ToUpperInvariant())
             {
                 case "CRC":
                     return "₡";
@@ -21,8 +21,6 @@ namespace ebank.Helpers
                     return "$";
                 case "EUR":
                     return "€";
-                case "":
-                    return string.Empty;
                 default:
                     return currencyCode.Trim().ToUpperInvariant() + " ";
             }

@@ -13,17 +13,7 @@ namespace ebank.Infrastructure.Extensions
     {
         #region Fields
 
-        private readonly TVM _source;
         private View _target;
-
-        #endregion
-
-        #region Constructors
-
-        public BindingBuilder(TVM source)
-        {
-            _source = source;
-        }
 
         #endregion
 
@@ -51,7 +41,7 @@ namespace ebank.Infrastructure.Extensions
 
             void Refresh()
             {
-                TVM vm = _source ?? target.BindingContext as TVM;
+                TVM vm = target.BindingContext as TVM;
                 SetText(target, vm == null ? null : Format(value(vm)));
             }
 
@@ -73,13 +63,8 @@ namespace ebank.Infrastructure.Extensions
                 Refresh();
             }
 
-            if (_source != null)
-                Observe(_source);
-            else
-            {
-                target.BindingContextChanged += (sender, e) => Observe(target.BindingContext as TVM);
-                Observe(target.BindingContext as TVM);
-            }
+            target.BindingContextChanged += (sender, e) => Observe(target.BindingContext as TVM);
+            Observe(target.BindingContext as TVM);
 
             return this;
         }

@@ -6,11 +6,11 @@ namespace ebank.Infrastructure.Extensions
     public static class BindingHelper
     {
         /// <summary>
-        /// Starts the bindings against the given view model; when it is null the views follow their BindingContext.
+        /// Starts the bindings; the views follow their BindingContext (the one caller passes null as source).
         /// </summary>
         public static BindingBuilder<TVM> WithSource<TVM>(TVM source) where TVM : class
         {
-            return new BindingBuilder<TVM>(source);
+            return new BindingBuilder<TVM>();
         }
     }
 }

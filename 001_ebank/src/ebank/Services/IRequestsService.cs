@@ -6,12 +6,6 @@ namespace ebank.Services
     {
         Task<TResult> GetAsync<TResult>(string uri);
 
-        Task<TResult> PostAsync<TResult>(string uri, TResult data);
-
         Task<TResult> PostAsync<TRequest, TResult>(string uri, TRequest data);
-
-        Task<TResult> PutAsync<TResult>(string uri, TResult data);
-
-        Task<TResult> PutAsync<TRequest, TResult>(string uri, TRequest data);
     }
 }
