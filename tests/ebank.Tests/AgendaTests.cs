@@ -34,8 +34,8 @@ namespace ebank.Tests
             phone.LogIn();
             Assert.Contains("#0 Tardes (14:00-15:00)", Search(phone, "Diego Rojas"));
 
-            Assert.Contains("[Button] RESERVAR", phone.Run("item 0"));
-            phone.Run("tap RESERVAR");
+            Assert.Contains("[Button] Book", phone.Run("item 0"));
+            phone.Run("tap Book");
             Assert.Contains("Su campo ha sido reservado.", phone.Run("answer SI"));
             Assert.Equal(1, (int)Slot(phone, 2)["ServiceTypeAgenda_CurrentPeople"]);
 
@@ -56,9 +56,9 @@ namespace ebank.Tests
             Assert.Contains("#0 Mañanas (9:00-10:00)", Search(phone, "Laura Vargas"));
 
             var screen = phone.Run("item 0");
-            Assert.Contains("[Button] LISTA DE ESPERA", screen);
-            Assert.DoesNotContain("RESERVAR", screen);
-            phone.Run("tap LISTA DE ESPERA");
+            Assert.Contains("[Button] Join waiting list", screen);
+            Assert.DoesNotContain("[Button] Book", screen);
+            phone.Run("tap Join waiting list");
             Assert.Contains("Se ha incluido a lista de espera.", phone.Run("answer SI"));
             var customerId = (int)phone.Service.State.Customer("ana")["CustomerId"];
             Assert.Contains(customerId, ((JArray)Slot(phone, 1)["WaitingList"]).Values<int>());

@@ -27,15 +27,15 @@ namespace ebank.Views
             xServiceFrame = CreateDetailFrame("eEventItem.ServiceType");
             xProfessionalFrame = CreateDetailFrame("eEventItem.Professional");
 
-            xProcessButton = new Button { Text = "RESERVAR" };
+            xProcessButton = new Button { Text = "Book" };
             xProcessButton.SetBinding(Button.CommandProperty, nameof(AgendaReservationViewModel.InsertAgendaProcessCommand));
             xProcessButton.SetBinding(VisualElement.IsVisibleProperty, nameof(AgendaReservationViewModel.isVisibleIA));
 
-            var waitingListButton = new Button { Text = "LISTA DE ESPERA" };
+            var waitingListButton = new Button { Text = "Join waiting list" };
             waitingListButton.SetBinding(Button.CommandProperty, nameof(AgendaReservationViewModel.WaitingListProcessCommand));
             waitingListButton.SetBinding(VisualElement.IsVisibleProperty, nameof(AgendaReservationViewModel.isVisibleWL));
 
-            xBackButton = new Button { Text = "REGRESAR" };
+            xBackButton = new Button { Text = "Back" };
             xBackButton.SetBinding(Button.CommandProperty, nameof(AgendaReservationViewModel.BackProcessCommand));
 
             Content = new ScrollView
