@@ -133,6 +133,8 @@ namespace Xamarin.Forms
             {
                 newNotifier.CollectionChanged += OnItemsSourceCollectionChanged;
             }
+            // A replaced items source clears the selection, as in Xamarin.Forms.
+            SelectedIndex = -1;
             ResetItems();
         }
 
