@@ -32,15 +32,16 @@ namespace ebank.Tests
         {
             using var phone = PhoneSteps.Start();
             phone.LogIn();
-            Assert.Contains("#0 Tardes (14:00-15:00)", Search(phone, "Diego Rojas"));
+            Assert.Matches(@"#0 Tardes \(14:00-15:00\) \| .* \| Campos Disponibles: 3", Search(phone, "Diego Rojas"));
 
             Assert.Contains("[Button] Book", phone.Run("item 0"));
             phone.Run("tap Book");
             Assert.Contains("Su campo ha sido reservado.", phone.Run("answer SI"));
             Assert.Equal(1, (int)Slot(phone, 2)["ServiceTypeAgenda_CurrentPeople"]);
 
+            // Back on the search, the filters are kept: the same slot, one place fewer.
             phone.Run("answer OK");
-            phone.Run("back");
+            Assert.Matches(@"#0 Tardes \(14:00-15:00\) \| .* \| Campos Disponibles: 2", phone.Run("tap Back"));
             phone.Run("menu");
             phone.Run("tap Citas");
             var screen = phone.Run("item xMenu 1");

@@ -23,10 +23,14 @@ namespace ebank.Views.CustomControls
 
         static object CreateEventCell()
         {
-            var cell = new TextCell();
-            cell.SetBinding(TextCell.TextProperty, "title");
-            cell.SetBinding(TextCell.DetailProperty, "schedule");
-            return cell;
+            return new ViewCell { View = new StackLayout { Children = { CreateLabel("title"), CreateLabel("schedule"), CreateLabel("place") } } };
+        }
+
+        static Label CreateLabel(string path)
+        {
+            var label = new Label();
+            label.SetBinding(Label.TextProperty, path);
+            return label;
         }
     }
 }
