@@ -32,15 +32,16 @@ namespace ebank.Tests
         {
             using var phone = PhoneSteps.Start();
             phone.LogIn();
-            Assert.Contains("#0 Tardes (14:00-15:00)", Search(phone, "Diego Rojas"));
+            Assert.Matches(@"#0 Tardes \(14:00-15:00\) \| .* \| Campos Disponibles: 3", Search(phone, "Diego Rojas"));
 
-            Assert.Contains("[Button] RESERVAR", phone.Run("item 0"));
-            phone.Run("tap RESERVAR");
+            Assert.Contains("[Button] Book", phone.Run("item 0"));
+            phone.Run("tap Book");
             Assert.Contains("Su campo ha sido reservado.", phone.Run("answer SI"));
             Assert.Equal(1, (int)Slot(phone, 2)["ServiceTypeAgenda_CurrentPeople"]);
 
+            // Back on the search, the filters are kept: the same slot, one place fewer.
             phone.Run("answer OK");
-            phone.Run("back");
+            Assert.Matches(@"#0 Tardes \(14:00-15:00\) \| .* \| Campos Disponibles: 2", phone.Run("tap Back"));
             phone.Run("menu");
             phone.Run("tap Citas");
             var screen = phone.Run("item xMenu 1");
@@ -56,9 +57,9 @@ namespace ebank.Tests
             Assert.Contains("#0 Mañanas (9:00-10:00)", Search(phone, "Laura Vargas"));
 
             var screen = phone.Run("item 0");
-            Assert.Contains("[Button] LISTA DE ESPERA", screen);
-            Assert.DoesNotContain("RESERVAR", screen);
-            phone.Run("tap LISTA DE ESPERA");
+            Assert.Contains("[Button] Join waiting list", screen);
+            Assert.DoesNotContain("[Button] Book", screen);
+            phone.Run("tap Join waiting list");
             Assert.Contains("Se ha incluido a lista de espera.", phone.Run("answer SI"));
             var customerId = (int)phone.Service.State.Customer("ana")["CustomerId"];
             Assert.Contains(customerId, ((JArray)Slot(phone, 1)["WaitingList"]).Values<int>());
