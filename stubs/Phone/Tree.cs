@@ -1,5 +1,6 @@
 // Part of the text-mode Phone (the host's part of the app, what a platform head does): reading the element tree as
 // the user sees it: what is visible, the text each element shows, its name (x:Name, kept in StyleId), what a tap does.
+using System.Net;
 using System.Text.RegularExpressions;
 using FFImageLoading.Forms;
 using GoogleVisionBarCodeScanner;
@@ -68,7 +69,7 @@ internal static class Tree
         var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
         if (label.TextType == TextType.Html && text != null)
         {
-            text = Regex.Replace(text, "<[^>]*>", " ");
+            text = WebUtility.HtmlDecode(Regex.Replace(text, "<[^>]*>", " "));
         }
         return Clean(text);
     }
@@ -81,11 +82,18 @@ internal static class Tree
                 return file.File;
             case UriImageSource uri:
                 return uri.Uri?.ToString();
-            case FontImageSource _:
-                return "(icon)";
+            case FontImageSource font:
+                return Icon(font.Glyph);
             default:
                 return null;
         }
+    }
+
+    // A font icon shows no text: it is known by its glyph's code point, e.g. "(icon f061)".
+    public static string Icon(string glyph)
+    {
+        glyph = glyph?.Trim();
+        return string.IsNullOrEmpty(glyph) ? "(icon)" : "(icon " + char.ConvertToUtf32(glyph, 0).ToString("x") + ")";
     }
 
     // The text an element shows, used to find it by text.
@@ -97,7 +105,7 @@ internal static class Tree
                 return LabelText(label);
             case Button button:
                 var text = Clean(button.Text);
-                return string.IsNullOrEmpty(text) ? ImageName(button.ImageSource) ?? "(icon)" : text;
+                return string.IsNullOrEmpty(text) ? ImageName(button.ImageSource) ?? Icon(button.Text) : text;
             case ImageButton imageButton:
                 return ImageName(imageButton.Source);
             case Image image:

@@ -67,10 +67,10 @@ namespace ebank.Tests
             var list = phone.Open("Facturas");
             Assert.Contains("[ListView xInvoiceList] 2 items", list);
 
-            var detail = phone.Run("item xInvoiceList 0");
+            var detail = phone.Run("item xInvoiceList 1");
             Assert.Contains("--- popup (PopupInvoicePage) ---", detail);
-            Assert.Contains("Refresco natural", detail);
-            Assert.Contains("Total: 4 520,00", detail);
+            Assert.Contains("2 Cafés 2 000,00", detail);
+            Assert.Contains("Total: 11 300,00", detail);
             phone.Run("tap Cerrar");
 
             phone.Run("type xDaysEntry 90");

@@ -81,6 +81,7 @@ namespace ebank.Tests
             phone.LogIn();
             phone.Open("Estado de cuenta");
             Assert.Contains("[Label] 1/2", phone.Run("tap btnView"));
+            Assert.Contains("[Label] 2/2", phone.Run("tap (icon f061)"));
             Assert.Contains(DateTime.Today.ToString("yyyyMM") + ".pdf", phone.Run("tap btnDownload"));
 
             // A month with no movements: the statement still has its one page of balances.

@@ -73,10 +73,10 @@ namespace ebank.Tests
             phone.Run("item xMenu 0");
             phone.Run("item xTicketsList 1");
 
-            Assert.Contains("Escriba un comentario.", phone.Run("tap (icon)"));
+            Assert.Contains("Escriba un comentario.", phone.Run("tap (icon f1d8)"));
             phone.Run("answer Aceptar");
             phone.Run("type Comentario ¿Cuándo aplican la devolución?");
-            phone.Run("tap (icon)");
+            phone.Run("tap (icon f1d8)");
             phone.Run("back");
             var screen = phone.Run("item xTicketsList 1");
 
