@@ -329,7 +329,8 @@ internal sealed class CommandRunner
         return null;
     }
 
-    // Finds TARGET in the visible tree, topmost layer first; in a layer: x:Name, then exact text, placeholder, contains.
+    // Finds TARGET in the visible tree, topmost layer first; in a layer: x:Name, then exact text, placeholder, contains,
+    // then the type as printed and the place among those from 0 (an element with no name, text or placeholder: "Entry", "Picker 4").
     private static Element Find(string target, Func<Element, bool> accept, string what, out string error)
     {
         error = null;
@@ -346,7 +347,8 @@ internal sealed class CommandRunner
                 ?? candidates.FirstOrDefault(e => string.Equals(Tree.Name(e), target, StringComparison.OrdinalIgnoreCase))
                 ?? candidates.FirstOrDefault(e => Same(Tree.Text(e), target))
                 ?? candidates.FirstOrDefault(e => Same(Tree.Placeholder(e), target))
-                ?? candidates.FirstOrDefault(e => Contains(Tree.Text(e), target) || Contains(Tree.Placeholder(e), target));
+                ?? candidates.FirstOrDefault(e => Contains(Tree.Text(e), target) || Contains(Tree.Placeholder(e), target))
+                ?? OfType(candidates, target);
             if (found != null)
             {
                 return found;
@@ -354,6 +356,17 @@ internal sealed class CommandRunner
         }
         error = "! no " + what + " '" + target + "' on screen";
         return null;
+    }
+
+    private static Element OfType(List<Element> candidates, string target)
+    {
+        var words = target.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        int index = 0;
+        if (words.Length > 2 || (words.Length == 2 && !int.TryParse(words[1], out index)))
+        {
+            return null;
+        }
+        return candidates.Where(e => string.Equals(Tree.TypeName(e), words[0], StringComparison.OrdinalIgnoreCase)).ElementAtOrDefault(index);
     }
 
     private static bool Same(string text, string target) => text != null && string.Equals(Tree.Clean(text), target, StringComparison.OrdinalIgnoreCase);

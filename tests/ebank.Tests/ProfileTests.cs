@@ -58,28 +58,28 @@ namespace ebank.Tests
             }
             phone.LogIn();
             phone.Open("Mi perfil");
-            Assert.Contains("Otras señas: \"\"", phone.Run("tap xChangeAddressButton"));
-            phone.Run("pick \"Tipo de dirección\" Casa");
-            phone.Run("pick País Costa Rica");
+            Assert.Contains("[Entry] \"\"", phone.Run("tap xChangeAddressButton"));
+            phone.Run("pick Casa Casa");
+            phone.Run("pick \"Costa Rica\" Costa Rica");
             Assert.Contains("[Alert] Provincia requerido", phone.Run("tap Confirm"));
             phone.Run("answer Ok");
-            phone.Run("pick Provincia San José");
-            phone.Run("pick Cantón Escazú");
-            phone.Run("pick Distrito Escazú");
-            phone.Run("type \"Otras señas\" Del parque 100 m sur");
+            phone.Run("pick \"San José\" San José");
+            phone.Run("pick Escazú Escazú");
+            phone.Run("pick \"Picker 4\" Escazú");
+            phone.Run("type Entry Del parque 100 m sur");
             phone.Run("tap Confirm");
             var addresses = CoreState.List(state.Customer("ana"), "Addresses");
             Assert.Single(addresses);
             Assert.Equal("10201", (string)addresses[0]["EntityAddress_PostalCode"]);
 
-            phone.Run("pick \"Tipo de dirección\" Trabajo");
-            phone.Run("type \"Otras señas\" Oficentro, piso 3");
+            phone.Run("pick Casa Trabajo");
+            phone.Run("type \"Del parque\" Oficentro, piso 3");
             phone.Run("tap Confirm");
             phone.Open("Inicio");
             phone.Open("Mi perfil");
             var screen = phone.Run("tap xChangeAddressButton");
-            Assert.Contains("Tipo de dirección: Trabajo", screen);
-            Assert.Contains("Otras señas: \"Oficentro, piso 3\"", screen);
+            Assert.Contains("[Picker] Trabajo", screen);
+            Assert.Contains("[Entry] \"Oficentro, piso 3\"", screen);
             Assert.Single(CoreState.List(state.Customer("ana"), "Addresses"));
         }
 

@@ -29,13 +29,7 @@ namespace ebank.Views
 			var division2Picker = CreatePicker (nameof (AddressViewModel.PoliticalDivisionL2), nameof (AddressViewModel.PoliticalDivision2Selected), nameof (PoliticalDivisionL2.PoliticalDivisionL2_Name));
 			var division3Picker = CreatePicker (nameof (AddressViewModel.PoliticalDivisionL3), nameof (AddressViewModel.PoliticalDivision3Selected), nameof (PoliticalDivisionL3.PoliticalDivisionL3_Name));
 
-			addressTypePicker.Title = "Tipo de dirección";
-			countryPicker.Title = "País";
-			division1Picker.SetBinding (Picker.TitleProperty, "CountrySelected.Country_PoliticalDivisionL1_Name");
-			division2Picker.SetBinding (Picker.TitleProperty, "CountrySelected.Country_PoliticalDivisionL2_Name");
-			division3Picker.SetBinding (Picker.TitleProperty, "CountrySelected.Country_PoliticalDivisionL3_Name");
-
-			var detailedAddressEntry = new Entry { Placeholder = "Otras señas" };
+			var detailedAddressEntry = new Entry ();
 			detailedAddressEntry.SetBinding (Entry.TextProperty, nameof (AddressViewModel.EntityAddress_DetailedAddress));
 
 			xConfirmButton = new Button { Text = "Confirm" };
