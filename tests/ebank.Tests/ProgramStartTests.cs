@@ -103,8 +103,8 @@ namespace ebank.Tests
             using var phone = PhoneSession.Start(apiUrl: service.BaseUrl);
             Assert.Contains("(SearchCompanyPage)", phone.Screen());
 
-            phone.Run("type SearchValue Nadie");
-            Assert.Contains("[Alert]", phone.Run("tap xSearch"));
+            phone.Run("type \"Buscar Compañía\" Nadie");
+            Assert.Contains("No se encontró la compañía \"Nadie\".", phone.Run("tap xSearch"));
             phone.Run("answer Aceptar");
 
             phone.Run("tap Búsqueda por Código QR");
