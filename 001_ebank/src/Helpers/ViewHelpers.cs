@@ -8,16 +8,16 @@ namespace ebank.Helpers
         {
             Element looper = element;
 
-            var absoluteX = element.X + element.Margin.Top;
-            var absoluteY = element.Y + element.Margin.Left;
+            var absoluteX = element.X + element.Margin.Left;
+            var absoluteY = element.Y + element.Margin.Top;
 
             while (looper.Parent != null)
             {
                 looper = looper.Parent;
                 if (looper is View v)
                 {
-                    absoluteX += v.X + v.Margin.Top;
-                    absoluteY += v.Y + v.Margin.Left;
+                    absoluteX += v.X + v.Margin.Left;
+                    absoluteY += v.Y + v.Margin.Top;
                 }
             }
 
