@@ -38,6 +38,13 @@ namespace ebank.Tests
             Assert.Contains("#0 01 | 2025 | 14,275.00", screen);
             Assert.Contains("[Label] 132,685.00", screen);
             Assert.Contains("[Label xInvoice] El 20 % de sus excedentes se capitaliza", screen);
+
+            // A process without the calculation detail still shows its general info.
+            phone.Run("back");
+            phone.Run("back");
+            screen = phone.Run("item xDividendsList 1");
+            Assert.Contains("EXC-2024", screen);
+            Assert.Contains("[Label] 55,125.36", screen);
         }
 
         // The app picks the ZALLABEX detail when its package name says so: its view model must be registered.

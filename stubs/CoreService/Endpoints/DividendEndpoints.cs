@@ -34,8 +34,19 @@ public static class DividendEndpoints
     private static object GeneralInfo(Call c)
     {
         var process = Process(c);
-        var info = CoreState.Find(c.Mine("DividendsGeneral"), "DIVI_DistributionProcess_Id", (int)process["DIVI_DistributionProcess_Id"])
-            ?? throw new CoreFault("No hay información general para este proceso de excedentes.");
+        var info = new JObject
+        {
+            ["DIVI_DistributionProcess_Id"] = process["DIVI_DistributionProcess_Id"],
+            ["DistributionProcess_Code"] = process["DistributionProcess_Code"],
+            ["DistributionProcess_Name"] = process["DistributionProcess_Name"],
+            ["TotalExcedente"] = process["CustomerDividends_CalculatedAmount"],
+            ["Adelantos"] = process["CustomerDividends_PrepaidAmount"],
+            ["Capitalizacion"] = process["CustomerDividends_CapitalizationAmount"],
+            ["Ahorros"] = process["CustomerDividends_SavingsAmount"],
+            ["OtrosMovs"] = process["CustomerDividends_OtherTransactionAmount"],
+            ["MenosIR"] = process["CustomerDividends_TaxAmount"],
+            ["ExcedenteNeto"] = process["CustomerDividends_DividendsLiquidated"],
+        };
         return new { DividendsProcess = new JArray(), CustomerDividendsDetail = new JArray(), GeneralInfo = info };
     }
 }
