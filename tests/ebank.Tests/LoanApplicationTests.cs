@@ -29,7 +29,7 @@ namespace ebank.Tests
             phone.Open("Créditos");
 
             var amounts = phone.Run("tap Solicitar crédito");
-            Assert.Contains("Crédito personal | Disponible: | 5,600,000.00", amounts);
+            Assert.Contains("Crédito personal | Disponible: | 5,600,000.00 | Plazo Máximo: | 120.00 Quincenal", amounts);
 
             var request = phone.Run("item xAvailableAmountsList 0");
             Assert.Contains("(LoanaApplicationRequestPage)", request);
@@ -67,20 +67,25 @@ namespace ebank.Tests
         }
 
         [Fact]
-        public void Request_QuotaGivesTheTerm()
+        public void Request_QuotaGivesTheTerm_SendingKeepsThem()
         {
             using var phone = PhoneSteps.Start();
-            StartApplication(phone);
-            phone.Run("answer No deseo unificar");
-            phone.Run("answer Ok");
-            phone.Run("type xSecondMoneyFormatEntry 500000");
+            phone.LogIn();
+            phone.Open("Créditos");
+            phone.Run("tap Solicitar crédito");
+            phone.Run("item xAvailableAmountsList 1");
+            phone.Run("type xSecondMoneyFormatEntry 1000000");
             phone.Run("check sTermOrQuota");
-            phone.Run("type xSecondTermPeriodicityEntry 20000");
+            phone.Run("type xSecondTermPeriodicityEntry 40000");
             phone.Run("pick xPaymentModePicker Cheque");
             var screen = phone.Run("tap Analizar");
 
-            Assert.Contains("PLAZO: \"28\" (disabled)", screen);
-            Assert.Contains("CUOTA: \"19407.08\"", screen);
+            // 1 000 000 at 9% over 27 fortnights: 39 013,01 (39 013,014...), which "Enviar Solicitud" evaluates again.
+            Assert.Contains("PLAZO: \"27\" (disabled)", screen);
+            Assert.Contains("CUOTA: \"39013.01\"", screen);
+            phone.Run("answer Revisar datos para finalizar");
+            var confirmation = phone.Run("tap Enviar Solicitud");
+            Assert.Contains("[Label] Plazo:\n[Label] 27\n[Label] Cuota:\n[Label] 39,013.01", confirmation);
         }
 
         [Fact]

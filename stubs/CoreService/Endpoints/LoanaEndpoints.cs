@@ -23,6 +23,11 @@ public static class LoanaEndpoints
         return (double)c.State.Data["Periodicity"]["Periodicity_MonthlyFactor"];
     }
 
+    private static double MaximumTerm(Call c, JObject type)
+    {
+        return (double)type["MaximumTerm"] * Factor(c);
+    }
+
     public static decimal Availability(Call c, JObject type)
     {
         var savings = c.Mine("SavingsAccounts").Where(a => (string)a["Currency_Code"] != "USD").Sum(a => (decimal)a["SavingsAccount_CapitalBalance"]);
@@ -44,8 +49,7 @@ public static class LoanaEndpoints
                 LOAN_LoanType_Id = (int)t["LOAN_LoanType_Id"],
                 LoanType_Name = (string)t["LoanType_Name"],
                 AmountAvailable = Availability(c, t),
-                DefAvailability_MaximumTerm = (double)t["MaximumTerm"],
-                MaximumTerm = (double)t["MaximumTerm"],
+                DefAvailability_MaximumTerm = MaximumTerm(c, t),
                 OrdinaryInterestRate = (double)t["InterestRate"],
                 LoanTypeOnlineServiceDefinition_AllowSinpePaymentMode = (int)t["OnlineService"]["LoanTypeOnlineServiceDefinition_AllowSinpePaymentMode"],
                 PeriodicityName = (string)c.State.Data["Periodicity"]["Periodicity_Name"],
@@ -191,7 +195,7 @@ public static class LoanaEndpoints
                 LOAN_LoanType_Id = (int)type["LOAN_LoanType_Id"],
                 LOAN_LoanType_Code = (string)type["LoanType_Code"],
                 LoanType_Name = (string)type["LoanType_Name"],
-                DefAvailability_MaximumTerm = (double)type["MaximumTerm"],
+                DefAvailability_MaximumTerm = MaximumTerm(c, type),
                 DefAvailability_FirstPaymentDate = c.Today.AddMonths(1),
                 AvailableAmount = Availability(c, type),
                 Active = 1,
@@ -256,7 +260,9 @@ public static class LoanaEndpoints
         {
             throw new CoreFault("La cuota indicada no alcanza para cubrir los intereses.");
         }
-        return Math.Ceiling(-Math.Log(1 - ratio) / Math.Log(1 + rate));
+        // The fewest periods whose quota, rounded to the cent as Annuity gives it, the payment covers.
+        var periods = Math.Ceiling(-Math.Log(1 - ratio) / Math.Log(1 + rate));
+        return periods > 1 && LoanEndpoints.Annuity(principal, annualRate, periods - 1, factor) <= payment ? periods - 1 : periods;
     }
 
     private static object CalculateTerm(Call c)
@@ -267,7 +273,7 @@ public static class LoanaEndpoints
         var months = Math.Round(periods / Factor(c), 2);
         if (months > (double)type["MaximumTerm"])
         {
-            throw new CoreFault($"Con esa cuota el plazo supera el máximo de {type["MaximumTerm"]} meses. Aumente la cuota.");
+            throw new CoreFault($"Con esa cuota el plazo supera el máximo de {MaximumTerm(c, type)} cuotas. Aumente la cuota.");
         }
         return new { LoanTermPeriodicity = periods, MonthsTerm = months };
     }
@@ -334,7 +340,7 @@ public static class LoanaEndpoints
         {
             if (months > (double)type["MaximumTerm"])
             {
-                throw new CoreFault($"El plazo máximo para este crédito es de {type["MaximumTerm"]} meses.");
+                throw new CoreFault($"El plazo máximo para este crédito es de {MaximumTerm(c, type)} cuotas.");
             }
             application["LoanApplication_MonthlyTerm"] = Math.Round(months, 2);
         }
