@@ -83,11 +83,6 @@ public sealed class CoreServiceHost : IDisposable, IAsyncDisposable
         return app.WaitForShutdownAsync();
     }
 
-    public void Stop()
-    {
-        app.StopAsync().GetAwaiter().GetResult();
-    }
-
     public void Dispose()
     {
         DisposeAsync().AsTask().GetAwaiter().GetResult();

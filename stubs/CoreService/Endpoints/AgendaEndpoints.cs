@@ -16,7 +16,6 @@ public static class AgendaEndpoints
         router.Post("Agenda/GetCancellationReason", c => new { VloListCancellationReason = c.Catalog("AgendaCancellationReasons") });
         router.Post("Agenda/UpdateCustomerOnAgenda", Cancel);
         router.Post("Agenda/GetAgendasByCustomer", c => new { VloListAgenda = c.Mine("AgendaBookings").Where(b => (string)b["Status"] == "RES").Select(b => Slot(c, (long)b["BKNG_ServiceTypeAgenda_Id"])).Where(s => s != null).Select(Public), updatedCustomer = false });
-        router.Post("Agenda/GetAgendaTemplate", c => new { VloListAgendaTemplate = c.Catalog("AgendaTemplates") });
     }
 
     private static JObject Slot(Call c, long id)

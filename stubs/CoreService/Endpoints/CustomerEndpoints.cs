@@ -22,8 +22,6 @@ public static class CustomerEndpoints
         router.Post("Customer/ProcessTermAndConditionAccomplish", AcceptTerms);
         router.Post("Customer/GetCustomerLastDateUpdate", c => new { CustomerUpdateCampaignData = c.Customer["UpdateCampaign"] });
         router.Post("Customer/InsertDataForCustomerUpdateCampaignDetail", CompleteCampaign);
-        router.Post("Customer/GetCustomerPromotions", c => new { CouponDefinitionList = new JArray(), CustomerCouponList = new JArray() });
-        router.Post("Customer/GetCustomerCommittee", c => new { CustomerCommittees = new JArray(), CommitteeAutorized = new JArray(), TransactionHistory = new JArray() });
     }
 
     private static int Unread(Call c)

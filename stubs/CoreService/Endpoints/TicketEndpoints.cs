@@ -13,7 +13,6 @@ public static class TicketEndpoints
         router.Post("CustomerService/GetCustomerServiceTypes", c => new { CustomerServiceTickets = new JArray(), ServiceTypes = c.Catalog("ServiceTypes").Where(t => (int?)t["Active"] == 1), ServiceTicketTH = new JArray() });
         router.Post("CustomerService/CreateCustomerServiceTicket", Create);
         router.Post("CustomerService/AddCustomerServiceTicketComment", AddComment);
-        router.Post("CustomerService/CloseCustomerServiceTicket", Close);
         router.Get("api/CustomerService/GetFile", File);
     }
 
@@ -119,21 +118,6 @@ public static class TicketEndpoints
         }
         AddRow(c, ticket, c.Str("ServiceTicketComment").Trim());
         return null;
-    }
-
-    private static object Close(Call c)
-    {
-        var ticket = Ticket(c);
-        if ((string)ticket["ServiceTicket_AttentionStatus"] == "FIN")
-        {
-            throw new CoreFault("La solicitud ya está finalizada.");
-        }
-        ticket["ServiceTicket_AttentionStatus"] = "FIN";
-        ticket["CSRV_ServiceRequestStatusType_Description"] = "Finalizada";
-        ticket["ServiceTicket_ResolutionDate"] = c.Now;
-        AddRow(c, ticket, string.IsNullOrWhiteSpace(c.Str("ServiceTicketComment")) ? "Solicitud cerrada por el asociado." : c.Str("ServiceTicketComment").Trim());
-        c.Message = $"La solicitud {ticket["ServiceTicket_AppId"]} quedó finalizada.";
-        return new { CustomerServiceTickets = new JArray(), ServiceTypes = new JArray(), ServiceTicket = ticket, ServiceTicketTH = new JArray() };
     }
 
     private static object File(CoreState state, string[] args)
