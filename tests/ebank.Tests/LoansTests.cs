@@ -18,7 +18,7 @@ namespace ebank.Tests
             var detail = phone.Run("item xLoansList 0");
             Assert.Contains("(LoanOperationDetailPage)", detail);
             Assert.Contains("MOVIMIENTOS", detail);
-            Assert.Contains("Pago de cuota por planilla | 101008", detail);
+            Assert.Contains("Pago de cuota por planilla | 101003", detail);
         }
 
         [Fact]
