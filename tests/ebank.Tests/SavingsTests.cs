@@ -31,6 +31,21 @@ namespace ebank.Tests
         }
 
         [Fact]
+        public void AnOptionThatRequiresTheTokenStartsTheEnrolmentOfACustomerWithoutOne()
+        {
+            using var phone = PhoneSteps.Start();
+            var state = phone.Service.State;
+            lock (state.Sync)
+            {
+                state.Data.SelectToken("MenuSubCategories[?(@.PageName == 'SAV')].MenuItems[?(@.PageName == 'VIEWSAV')]")["ERP_MenuItem_TokenRequired"] = 1;
+            }
+            phone.LogIn();
+            phone.Open("Ahorros");
+            Assert.Contains("se abrirá la App de Token para su activación", phone.Run("item xMenu 0"));
+            Assert.Contains("(TokenActivationPage)", phone.Run("answer"));
+        }
+
+        [Fact]
         public void NewPlanShowsInTheListAndMissingFieldsShowTheScreensMessages()
         {
             using var phone = PhoneSteps.Start();

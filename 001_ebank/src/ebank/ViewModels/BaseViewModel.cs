@@ -226,7 +226,7 @@ namespace ebank.ViewModels
             string secretKey = Data?.UserInfo?.TFA_SecretKey;
             if (string.IsNullOrEmpty(secretKey))
             {
-                GoToSettings?.Execute(null);
+                ((BaseViewModel)Application.Current.MainPage.BindingContext).GoToSettings.Execute(null);
                 return TokenResult.EnrollmentMode;
             }
 
