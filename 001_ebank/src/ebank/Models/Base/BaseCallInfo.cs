@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ebank.Helpers;
 
 namespace ebank.Models.Base
 {
@@ -7,6 +8,8 @@ namespace ebank.Models.Base
         public BaseCallInfo()
         {
             Validations = new List<string>();
+            AppVersionID = App.Container?.Resolve<AppData>().AppVersionInfo?.APP_ServerApplicationVersion_Id ?? 0;
+            CustomerID = Settings.ApiCustomerID;
         }
         public bool IsSuccessFull { get; set; }
         public string Message { get; set; }
