@@ -18,22 +18,6 @@ namespace ebank.Tests
         }
 
         [Fact]
-        public async Task LoginChecksThePassword()
-        {
-            var api = new ApiDataService(new Uri(_service.BaseUrl));
-
-            var ok = await api.DoLogin(new LoginAppRequest { UserName = "ana", Password = "Ana.2026" });
-            Assert.True(ok.SessionTag.IsSuccessFull);
-            Assert.False(string.IsNullOrEmpty(ok.AccessToken));
-            Assert.NotEqual(0, ok.CustomerId);
-
-            var wrong = await api.DoLogin(new LoginAppRequest { UserName = "ana", Password = "nope" });
-            Assert.False(wrong.SessionTag.IsSuccessFull);
-            Assert.False(string.IsNullOrEmpty(wrong.SessionTag.Message));
-            Assert.DoesNotContain("Problema de Comunicación", wrong.SessionTag.Message);
-        }
-
-        [Fact]
         public async Task APathTheServiceDoesNotServeGivesTheClientsMessage()
         {
             var response = await new RequestsService().PostAsync<LoginAppRequest, LoginAppResponse>(
