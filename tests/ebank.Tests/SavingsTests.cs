@@ -124,7 +124,7 @@ namespace ebank.Tests
             Assert.DoesNotContain("(TransferSavingsAccountConfirmationPage", screen);
 
             // the balance drops after the confirmation screen showed: the service refuses
-            phone.Run("type xAmountTransactionEntry 500000");
+            Assert.DoesNotContain("El valor debe estar entre", phone.Run("type xAmountTransactionEntry 500000"));
             Assert.Contains("(TransferSavingsAccountConfirmationPage", phone.Run("tap xConfirmButton"));
             var state = phone.Service.State;
             lock (state.Sync)
@@ -146,7 +146,8 @@ namespace ebank.Tests
             phone.Run("tap xSavingSelectionButton");
             phone.Run("item 1");
             phone.Run("pick xPaymentModePicker Transferencia bancaria");
-            phone.Run("type xObservationsEntry Compra de regalos");
+            Assert.Contains("Descripción Requerida", phone.Run("tap xConfirmButton"));
+            Assert.DoesNotContain("Descripción Requerida", phone.Run("type xObservationsEntry Compra de regalos"));
             phone.Run("type xMoneyFormatEntry 50000");
             // the screen asks the service for the available amount when the account is chosen on a filled form
             phone.Run("tap xSavingSelectionButton");
