@@ -33,7 +33,6 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging();
                 for (int i = _modalPages.Count - 1; i >= 0; i--)
                 {
                     var modal = _modalPages[i];
@@ -86,39 +85,14 @@ namespace Xamarin.Forms
             }
         }
 
-        public IDictionary<string, object> Properties { get; } = new Dictionary<string, object>();
-
         internal IReadOnlyList<Page> ModalPages => _modalPages;
-
-        public Task SavePropertiesAsync()
-        {
-            return Task.CompletedTask;
-        }
 
         public void SendStart()
         {
             OnStart();
         }
 
-        public void SendSleep()
-        {
-            OnSleep();
-        }
-
-        public void SendResume()
-        {
-            OnResume();
-        }
-
         protected virtual void OnStart()
-        {
-        }
-
-        protected virtual void OnSleep()
-        {
-        }
-
-        protected virtual void OnResume()
         {
         }
 

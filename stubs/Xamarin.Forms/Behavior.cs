@@ -5,10 +5,6 @@ namespace Xamarin.Forms
 {
     public abstract class Behavior : BindableObject, IAttachedObject
     {
-        protected Behavior() : this(typeof(BindableObject))
-        {
-        }
-
         internal Behavior(Type associatedType)
         {
             AssociatedType = associatedType;

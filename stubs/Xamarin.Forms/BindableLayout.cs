@@ -44,19 +44,9 @@ namespace Xamarin.Forms
             return (DataTemplateSelector)b.GetValue(ItemTemplateSelectorProperty);
         }
 
-        public static void SetItemTemplateSelector(BindableObject b, DataTemplateSelector value)
-        {
-            b.SetValue(ItemTemplateSelectorProperty, value);
-        }
-
         public static object GetEmptyView(BindableObject b)
         {
             return b.GetValue(EmptyViewProperty);
-        }
-
-        public static void SetEmptyView(BindableObject b, object value)
-        {
-            b.SetValue(EmptyViewProperty, value);
         }
 
         static Controller GetController(BindableObject bindable)

@@ -18,8 +18,6 @@ namespace Xamarin.Forms
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public event PropertyChangingEventHandler PropertyChanging;
-
         public event EventHandler BindingContextChanged;
 
         public object BindingContext
@@ -86,11 +84,6 @@ namespace Xamarin.Forms
             ClearValueCore(property, false);
         }
 
-        public void ClearValue(BindablePropertyKey propertyKey)
-        {
-            ClearValueCore(propertyKey.BindableProperty, false);
-        }
-
         public bool IsSet(BindableProperty property)
         {
             return _slots.TryGetValue(property, out var slot) && slot.HasValue;
@@ -127,11 +120,6 @@ namespace Xamarin.Forms
             }
         }
 
-        public BindingBase GetBinding(BindableProperty property)
-        {
-            return _slots.TryGetValue(property, out var slot) ? slot.Binding?.Binding : null;
-        }
-
         public static void SetInheritedBindingContext(BindableObject bindable, object value)
         {
             bindable._inheritedContext = value;
@@ -158,14 +146,6 @@ namespace Xamarin.Forms
             }
         }
 
-        protected void UnapplyBindings()
-        {
-            foreach (var slot in _slots.Values.ToList())
-            {
-                slot.Binding?.Unapply();
-            }
-        }
-
         protected virtual void OnBindingContextChanged()
         {
             BindingContextChanged?.Invoke(this, EventArgs.Empty);
@@ -174,11 +154,6 @@ namespace Xamarin.Forms
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        protected virtual void OnPropertyChanging([CallerMemberName] string propertyName = null)
-        {
-            PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
         }
 
         internal object GetContextForBinding(BindableProperty property)
@@ -280,7 +255,6 @@ namespace Xamarin.Forms
             if (!same)
             {
                 property.PropertyChanging?.Invoke(this, original, value);
-                OnPropertyChanging(property.PropertyName);
             }
             slot.Value = value;
             slot.HasValue = true;
@@ -329,7 +303,6 @@ namespace Xamarin.Forms
                 return;
             }
             property.PropertyChanging?.Invoke(this, original, value);
-            OnPropertyChanging(property.PropertyName);
             OnPropertyChanged(property.PropertyName);
             property.PropertyChanged?.Invoke(this, original, value);
         }

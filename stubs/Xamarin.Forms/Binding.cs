@@ -6,8 +6,6 @@ namespace Xamarin.Forms
 {
     public sealed class Binding : BindingBase
     {
-        public const string SelfPath = ".";
-
         public Binding()
         {
         }
@@ -30,8 +28,6 @@ namespace Xamarin.Forms
         public object ConverterParameter { get; set; }
 
         public object Source { get; set; }
-
-        public string UpdateSourceEventName { get; set; }
 
         internal override object GetSourceValue(object value, Type targetPropertyType)
         {

@@ -4,11 +4,5 @@ namespace Xamarin.Forms
     [TypeConverter(typeof(BrushTypeConverter))]
     public abstract class Brush : Element
     {
-        public abstract bool IsEmpty { get; }
-
-        public static implicit operator Brush(Color color)
-        {
-            return new SolidColorBrush(color);
-        }
     }
 }

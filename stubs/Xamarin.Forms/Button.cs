@@ -32,13 +32,7 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty TextTransformProperty = BindableProperty.Create(nameof(TextTransform), typeof(TextTransform), typeof(Button), TextTransform.Default);
 
-        public static readonly BindableProperty CharacterSpacingProperty = BindableProperty.Create(nameof(CharacterSpacing), typeof(double), typeof(Button), 0d);
-
         public event EventHandler Clicked;
-
-        public event EventHandler Pressed;
-
-        public event EventHandler Released;
 
         public string Text
         {
@@ -119,12 +113,6 @@ namespace Xamarin.Forms
             set => SetValue(TextTransformProperty, value);
         }
 
-        public double CharacterSpacing
-        {
-            get => (double)GetValue(CharacterSpacingProperty);
-            set => SetValue(CharacterSpacingProperty, value);
-        }
-
         protected override bool IsEnabledCore => base.IsEnabledCore && (Command == null || Command.CanExecute(CommandParameter));
 
         // The user taps the button: Pressed, Command (when it can execute) and Clicked, then Released.
@@ -134,13 +122,11 @@ namespace Xamarin.Forms
             {
                 return;
             }
-            Pressed?.Invoke(this, EventArgs.Empty);
             if (Command != null && Command.CanExecute(CommandParameter))
             {
                 Command.Execute(CommandParameter);
             }
             Clicked?.Invoke(this, EventArgs.Empty);
-            Released?.Invoke(this, EventArgs.Empty);
         }
 
         void OnCommandChanging(ICommand oldCommand)

@@ -11,21 +11,7 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty IndicatorViewProperty = BindableProperty.Create(nameof(IndicatorView), typeof(IndicatorView), typeof(CarouselView), null, propertyChanged: (b, o, n) => ((CarouselView)b).OnItemsRealized());
 
-        public static readonly BindableProperty IsBounceEnabledProperty = BindableProperty.Create(nameof(IsBounceEnabled), typeof(bool), typeof(CarouselView), true);
-
-        public static readonly BindableProperty IsSwipeEnabledProperty = BindableProperty.Create(nameof(IsSwipeEnabled), typeof(bool), typeof(CarouselView), true);
-
-        public static readonly BindableProperty IsScrollAnimatedProperty = BindableProperty.Create(nameof(IsScrollAnimated), typeof(bool), typeof(CarouselView), true);
-
-        public static readonly BindableProperty LoopProperty = BindableProperty.Create(nameof(Loop), typeof(bool), typeof(CarouselView), true);
-
-        public static readonly BindableProperty PeekAreaInsetsProperty = BindableProperty.Create(nameof(PeekAreaInsets), typeof(Thickness), typeof(CarouselView), default(Thickness));
-
         public static readonly BindableProperty ItemsLayoutProperty = BindableProperty.Create(nameof(ItemsLayout), typeof(LinearItemsLayout), typeof(CarouselView), (LinearItemsLayout)LinearItemsLayout.CarouselDefault);
-
-        public event EventHandler<PositionChangedEventArgs> PositionChanged;
-
-        public event EventHandler<CurrentItemChangedEventArgs> CurrentItemChanged;
 
         public int Position
         {
@@ -43,36 +29,6 @@ namespace Xamarin.Forms
         {
             get => (IndicatorView)GetValue(IndicatorViewProperty);
             set => SetValue(IndicatorViewProperty, value);
-        }
-
-        public bool IsBounceEnabled
-        {
-            get => (bool)GetValue(IsBounceEnabledProperty);
-            set => SetValue(IsBounceEnabledProperty, value);
-        }
-
-        public bool IsSwipeEnabled
-        {
-            get => (bool)GetValue(IsSwipeEnabledProperty);
-            set => SetValue(IsSwipeEnabledProperty, value);
-        }
-
-        public bool IsScrollAnimated
-        {
-            get => (bool)GetValue(IsScrollAnimatedProperty);
-            set => SetValue(IsScrollAnimatedProperty, value);
-        }
-
-        public bool Loop
-        {
-            get => (bool)GetValue(LoopProperty);
-            set => SetValue(LoopProperty, value);
-        }
-
-        public Thickness PeekAreaInsets
-        {
-            get => (Thickness)GetValue(PeekAreaInsetsProperty);
-            set => SetValue(PeekAreaInsetsProperty, value);
         }
 
         public LinearItemsLayout ItemsLayout
@@ -121,7 +77,6 @@ namespace Xamarin.Forms
             {
                 IndicatorView.Position = newPosition;
             }
-            PositionChanged?.Invoke(this, new PositionChangedEventArgs(oldPosition, newPosition));
         }
 
         void OnCurrentItemChanged(object oldItem, object newItem)
@@ -139,7 +94,6 @@ namespace Xamarin.Forms
             {
                 Position = index;
             }
-            CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(oldItem, newItem));
         }
     }
 }

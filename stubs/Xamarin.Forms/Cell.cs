@@ -12,8 +12,6 @@ namespace Xamarin.Forms
 
         public event EventHandler Appearing;
 
-        public event EventHandler Disappearing;
-
         public bool IsEnabled
         {
             get => (bool)GetValue(IsEnabledProperty);
@@ -22,21 +20,9 @@ namespace Xamarin.Forms
 
         public double Height { get; set; } = -1;
 
-        public IList<MenuItem> ContextActions { get; } = new List<MenuItem>();
-
         protected internal virtual void OnTapped()
         {
             Tapped?.Invoke(this, EventArgs.Empty);
-        }
-
-        protected virtual void OnAppearing()
-        {
-            Appearing?.Invoke(this, EventArgs.Empty);
-        }
-
-        protected virtual void OnDisappearing()
-        {
-            Disappearing?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -3,7 +3,6 @@ namespace Xamarin.Forms
 {
     public enum ClearButtonVisibility
     {
-        Never,
-        WhileEditing
+        Never
     }
 }

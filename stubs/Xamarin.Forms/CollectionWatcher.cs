@@ -1,4 +1,4 @@
-// Part of the Xamarin.Forms stand-in: follows an items source (and, for grouped lists, its groups) through INotifyCollectionChanged.
+// Part of the Xamarin.Forms stand-in: follows an items source through INotifyCollectionChanged.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +16,7 @@ namespace Xamarin.Forms
             _changed = changed;
         }
 
-        public void Watch(IEnumerable source, IEnumerable<object> groups = null)
+        public void Watch(IEnumerable source)
         {
             foreach (var watched in _watched)
             {
@@ -24,13 +24,6 @@ namespace Xamarin.Forms
             }
             _watched.Clear();
             Add(source);
-            if (groups != null)
-            {
-                foreach (var group in groups)
-                {
-                    Add(group);
-                }
-            }
         }
 
         void Add(object collection)

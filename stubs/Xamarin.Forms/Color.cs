@@ -52,9 +52,7 @@ namespace Xamarin.Forms
         public static readonly Color DarkGray = FromRgb(169, 169, 169);
         public static readonly Color LightGray = FromRgb(211, 211, 211);
         public static readonly Color Orange = FromRgb(255, 165, 0);
-        public static readonly Color Yellow = FromRgb(255, 255, 0);
         public static readonly Color Bisque = FromRgb(255, 228, 196);
-        public static readonly Color Silver = FromRgb(192, 192, 192);
         public static readonly Color Accent = FromRgb(51, 153, 255);
 
         public static Color FromRgb(int r, int g, int b)
@@ -65,16 +63,6 @@ namespace Xamarin.Forms
         public static Color FromRgba(int r, int g, int b, int a)
         {
             return new Color(r / 255.0, g / 255.0, b / 255.0, a / 255.0);
-        }
-
-        public static Color FromRgb(double r, double g, double b)
-        {
-            return new Color(r, g, b, 1);
-        }
-
-        public static Color FromRgba(double r, double g, double b, double a)
-        {
-            return new Color(r, g, b, a);
         }
 
         public static Color FromHex(string hex)
@@ -107,16 +95,6 @@ namespace Xamarin.Forms
             return $"#{Byte(A):X2}{Byte(R):X2}{Byte(G):X2}{Byte(B):X2}";
         }
 
-        public Color MultiplyAlpha(double alpha)
-        {
-            return new Color(R, G, B, A * alpha);
-        }
-
-        public Color WithAlpha(double alpha)
-        {
-            return new Color(R, G, B, alpha);
-        }
-
         public bool Equals(Color other)
         {
             return _isDefault == other._isDefault && R == other.R && G == other.G && B == other.B && A == other.A;
@@ -130,16 +108,6 @@ namespace Xamarin.Forms
         public override int GetHashCode()
         {
             return (R, G, B, A, _isDefault).GetHashCode();
-        }
-
-        public static bool operator ==(Color a, Color b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Color a, Color b)
-        {
-            return !a.Equals(b);
         }
 
         public override string ToString()

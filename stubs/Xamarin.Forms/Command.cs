@@ -50,10 +50,5 @@ namespace Xamarin.Forms
         {
             _execute(parameter);
         }
-
-        public void ChangeCanExecute()
-        {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
-        }
     }
 }

@@ -9,26 +9,12 @@ namespace Xamarin.Forms
         static readonly Dictionary<Type, Type> Implementations = new Dictionary<Type, Type>();
         static readonly Dictionary<Type, object> Instances = new Dictionary<Type, object>();
 
-        public static void Register<T>() where T : class
-        {
-            Register<T, T>();
-        }
-
         public static void Register<T, TImpl>() where T : class where TImpl : class, T
         {
             lock (Implementations)
             {
                 Implementations[typeof(T)] = typeof(TImpl);
                 Instances.Remove(typeof(T));
-            }
-        }
-
-        public static void RegisterSingleton<T>(T instance) where T : class
-        {
-            lock (Implementations)
-            {
-                Implementations[typeof(T)] = instance.GetType();
-                Instances[typeof(T)] = instance;
             }
         }
 

@@ -46,42 +46,6 @@ namespace Xamarin.Forms
             context.Post(_ => action(), null);
         }
 
-        public static Task InvokeOnMainThreadAsync(Action action)
-        {
-            var done = new TaskCompletionSource<object>();
-            BeginInvokeOnMainThread(() =>
-            {
-                try
-                {
-                    action();
-                    done.SetResult(null);
-                }
-                catch (Exception e)
-                {
-                    done.SetException(e);
-                }
-            });
-            return done.Task;
-        }
-
-        public static Task InvokeOnMainThreadAsync(Func<Task> funcTask)
-        {
-            var done = new TaskCompletionSource<object>();
-            BeginInvokeOnMainThread(async () =>
-            {
-                try
-                {
-                    await funcTask();
-                    done.SetResult(null);
-                }
-                catch (Exception e)
-                {
-                    done.SetException(e);
-                }
-            });
-            return done.Task;
-        }
-
         public static void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
@@ -148,11 +112,6 @@ namespace Xamarin.Forms
                 default:
                     return 14;
             }
-        }
-
-        public static double GetNamedSize(NamedSize size, Element targetElement)
-        {
-            return GetNamedSize(size, targetElement?.GetType());
         }
 
         static void StopTimer(Timer timer)

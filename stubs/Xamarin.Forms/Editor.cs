@@ -11,11 +11,7 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty FontFamilyProperty = BindableProperty.Create(nameof(FontFamily), typeof(string), typeof(Editor), null);
 
-        public static readonly BindableProperty AutoSizeProperty = BindableProperty.Create(nameof(AutoSize), typeof(EditorAutoSizeOption), typeof(Editor), EditorAutoSizeOption.Disabled);
-
         public static readonly BindableProperty IsTextPredictionEnabledProperty = BindableProperty.Create(nameof(IsTextPredictionEnabled), typeof(bool), typeof(Editor), true);
-
-        public event EventHandler Completed;
 
         [TypeConverter(typeof(FontSizeConverter))]
         public double FontSize
@@ -36,12 +32,6 @@ namespace Xamarin.Forms
             set => SetValue(FontFamilyProperty, value);
         }
 
-        public EditorAutoSizeOption AutoSize
-        {
-            get => (EditorAutoSizeOption)GetValue(AutoSizeProperty);
-            set => SetValue(AutoSizeProperty, value);
-        }
-
         public bool IsTextPredictionEnabled
         {
             get => (bool)GetValue(IsTextPredictionEnabledProperty);
@@ -50,7 +40,6 @@ namespace Xamarin.Forms
 
         public void SendCompleted()
         {
-            Completed?.Invoke(this, EventArgs.Empty);
         }
     }
 }

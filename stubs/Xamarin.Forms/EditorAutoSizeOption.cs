@@ -1,9 +1,4 @@
 // Part of the Xamarin.Forms stand-in: whether an Editor grows with its text.
 namespace Xamarin.Forms
 {
-    public enum EditorAutoSizeOption
-    {
-        Disabled,
-        TextChanges
-    }
 }

@@ -14,15 +14,7 @@ namespace Xamarin.Forms
 
         public event EventHandler<ElementEventArgs> ChildAdded;
 
-        public event EventHandler<ElementEventArgs> ChildRemoved;
-
-        public Guid Id { get; } = Guid.NewGuid();
-
         public string StyleId { get; set; }
-
-        public string AutomationId { get; set; }
-
-        public string ClassId { get; set; }
 
         // The tree a host walks: a layout's children, a page's or view's content, realised item views, toolbar items.
         public IReadOnlyList<Element> LogicalChildren => _logicalChildren;
@@ -36,7 +28,6 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging(nameof(Parent));
                 _parent = value;
                 if (value != null)
                 {
@@ -72,11 +63,6 @@ namespace Xamarin.Forms
             {
                 SetValueFromDynamicResource(property, value);
             }
-        }
-
-        public void RemoveDynamicResource(BindableProperty property)
-        {
-            SetDynamicResourceKey(property, null);
         }
 
         public bool TryGetResource(string key, out object value)
@@ -119,7 +105,6 @@ namespace Xamarin.Forms
             {
                 child.Parent = null;
             }
-            ChildRemoved?.Invoke(this, new ElementEventArgs(child));
         }
 
         protected override void OnBindingContextChanged()

@@ -14,8 +14,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty IsPasswordProperty = BindableProperty.Create(nameof(IsPassword), typeof(bool), typeof(Entry), false);
 
-        public static readonly BindableProperty ReturnTypeProperty = BindableProperty.Create(nameof(ReturnType), typeof(ReturnType), typeof(Entry), ReturnType.Default);
-
         public static readonly BindableProperty ReturnCommandProperty = BindableProperty.Create(nameof(ReturnCommand), typeof(ICommand), typeof(Entry), null);
 
         public static readonly BindableProperty ReturnCommandParameterProperty = BindableProperty.Create(nameof(ReturnCommandParameter), typeof(object), typeof(Entry), null);
@@ -25,14 +23,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty VerticalTextAlignmentProperty = BindableProperty.Create(nameof(VerticalTextAlignment), typeof(TextAlignment), typeof(Entry), TextAlignment.Center);
 
         public static readonly BindableProperty IsTextPredictionEnabledProperty = BindableProperty.Create(nameof(IsTextPredictionEnabled), typeof(bool), typeof(Entry), true);
-
-        public static readonly BindableProperty ClearButtonVisibilityProperty = BindableProperty.Create(nameof(ClearButtonVisibility), typeof(ClearButtonVisibility), typeof(Entry), ClearButtonVisibility.Never);
-
-        public static readonly BindableProperty CursorPositionProperty = BindableProperty.Create(nameof(CursorPosition), typeof(int), typeof(Entry), 0);
-
-        public static readonly BindableProperty SelectionLengthProperty = BindableProperty.Create(nameof(SelectionLength), typeof(int), typeof(Entry), 0);
-
-        public event EventHandler Completed;
 
         [TypeConverter(typeof(FontSizeConverter))]
         public double FontSize
@@ -57,12 +47,6 @@ namespace Xamarin.Forms
         {
             get => (bool)GetValue(IsPasswordProperty);
             set => SetValue(IsPasswordProperty, value);
-        }
-
-        public ReturnType ReturnType
-        {
-            get => (ReturnType)GetValue(ReturnTypeProperty);
-            set => SetValue(ReturnTypeProperty, value);
         }
 
         public ICommand ReturnCommand
@@ -95,31 +79,12 @@ namespace Xamarin.Forms
             set => SetValue(IsTextPredictionEnabledProperty, value);
         }
 
-        public ClearButtonVisibility ClearButtonVisibility
-        {
-            get => (ClearButtonVisibility)GetValue(ClearButtonVisibilityProperty);
-            set => SetValue(ClearButtonVisibilityProperty, value);
-        }
-
-        public int CursorPosition
-        {
-            get => (int)GetValue(CursorPositionProperty);
-            set => SetValue(CursorPositionProperty, value);
-        }
-
-        public int SelectionLength
-        {
-            get => (int)GetValue(SelectionLengthProperty);
-            set => SetValue(SelectionLengthProperty, value);
-        }
-
         public void SendCompleted()
         {
             if (!IsEnabled)
             {
                 return;
             }
-            Completed?.Invoke(this, EventArgs.Empty);
             if (ReturnCommand != null && ReturnCommand.CanExecute(ReturnCommandParameter))
             {
                 ReturnCommand.Execute(ReturnCommandParameter);

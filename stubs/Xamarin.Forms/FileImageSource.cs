@@ -12,18 +12,6 @@ namespace Xamarin.Forms
             set => SetValue(FileProperty, value);
         }
 
-        public override bool IsEmpty => string.IsNullOrEmpty(File);
-
-        public static implicit operator FileImageSource(string file)
-        {
-            return (FileImageSource)FromFile(file);
-        }
-
-        public static implicit operator string(FileImageSource file)
-        {
-            return file?.File;
-        }
-
         public override string ToString()
         {
             return "File: " + File;

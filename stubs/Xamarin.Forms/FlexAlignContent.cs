@@ -7,8 +7,6 @@ namespace Xamarin.Forms
         Center = 2,
         Start = 3,
         End = 4,
-        SpaceBetween = 5,
-        SpaceAround = 6,
-        SpaceEvenly = 7
+        SpaceAround = 6
     }
 }

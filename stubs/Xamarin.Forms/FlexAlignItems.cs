@@ -3,7 +3,6 @@ namespace Xamarin.Forms
 {
     public enum FlexAlignItems
     {
-        Stretch = 1,
         Center = 2,
         Start = 3,
         End = 4

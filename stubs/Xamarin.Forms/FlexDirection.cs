@@ -4,8 +4,6 @@ namespace Xamarin.Forms
     public enum FlexDirection
     {
         Row,
-        RowReverse,
-        Column,
-        ColumnReverse
+        Column
     }
 }

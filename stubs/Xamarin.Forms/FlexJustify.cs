@@ -6,8 +6,6 @@ namespace Xamarin.Forms
         Start = 1,
         Center = 2,
         End = 3,
-        SpaceBetween = 4,
-        SpaceAround = 5,
-        SpaceEvenly = 6
+        SpaceAround = 5
     }
 }

@@ -9,8 +9,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty AlignContentProperty = BindableProperty.Create(nameof(AlignContent), typeof(FlexAlignContent), typeof(FlexLayout), FlexAlignContent.Stretch);
 
-        public static readonly BindableProperty AlignItemsProperty = BindableProperty.Create(nameof(AlignItems), typeof(FlexAlignItems), typeof(FlexLayout), FlexAlignItems.Stretch);
-
         public static readonly BindableProperty WrapProperty = BindableProperty.Create(nameof(Wrap), typeof(FlexWrap), typeof(FlexLayout), FlexWrap.NoWrap);
 
         public FlexDirection Direction
@@ -29,12 +27,6 @@ namespace Xamarin.Forms
         {
             get => (FlexAlignContent)GetValue(AlignContentProperty);
             set => SetValue(AlignContentProperty, value);
-        }
-
-        public FlexAlignItems AlignItems
-        {
-            get => (FlexAlignItems)GetValue(AlignItemsProperty);
-            set => SetValue(AlignItemsProperty, value);
         }
 
         public FlexWrap Wrap

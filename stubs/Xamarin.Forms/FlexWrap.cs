@@ -4,7 +4,6 @@ namespace Xamarin.Forms
     public enum FlexWrap
     {
         NoWrap,
-        Wrap,
-        Reverse
+        Wrap
     }
 }

@@ -3,10 +3,6 @@ namespace Xamarin.Forms
 {
     public enum FlyoutLayoutBehavior
     {
-        Default,
-        SplitOnLandscape,
-        Split,
-        Popover,
-        SplitOnPortrait
+        Default
     }
 }

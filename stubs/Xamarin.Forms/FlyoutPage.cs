@@ -12,13 +12,8 @@ namespace Xamarin.Forms
         public static readonly BindableProperty IsPresentedProperty = BindableProperty.Create(nameof(IsPresented), typeof(bool), typeof(FlyoutPage), false,
             BindingMode.TwoWay, propertyChanged: (b, o, n) => ((FlyoutPage)b).OnIsPresentedChanged());
 
-        public static readonly BindableProperty FlyoutLayoutBehaviorProperty = BindableProperty.Create(nameof(FlyoutLayoutBehavior), typeof(FlyoutLayoutBehavior),
-            typeof(FlyoutPage), FlyoutLayoutBehavior.Default);
-
         Page _flyout;
         Page _detail;
-
-        public event EventHandler IsPresentedChanged;
 
         public Page Flyout
         {
@@ -33,7 +28,6 @@ namespace Xamarin.Forms
                 {
                     throw new InvalidOperationException("Title property must be set on Flyout page");
                 }
-                OnPropertyChanging();
                 var old = _flyout;
                 if (old != null)
                 {
@@ -74,7 +68,6 @@ namespace Xamarin.Forms
                 {
                     throw new InvalidOperationException("Detail must not already have a parent.");
                 }
-                OnPropertyChanging();
                 var old = _detail;
                 if (old != null)
                 {
@@ -104,12 +97,6 @@ namespace Xamarin.Forms
             set => SetValue(IsPresentedProperty, value);
         }
 
-        public FlyoutLayoutBehavior FlyoutLayoutBehavior
-        {
-            get => (FlyoutLayoutBehavior)GetValue(FlyoutLayoutBehaviorProperty);
-            set => SetValue(FlyoutLayoutBehaviorProperty, value);
-        }
-
         internal override IEnumerable<Page> ShownPages => new[] { _flyout, _detail }.Where(p => p != null);
 
         public new IPlatformElementConfiguration<T, FlyoutPage> On<T>() where T : IConfigPlatform
@@ -137,7 +124,6 @@ namespace Xamarin.Forms
             {
                 SetChildShown(_flyout, IsPresented, 0);
             }
-            IsPresentedChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

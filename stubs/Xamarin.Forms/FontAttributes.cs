@@ -7,7 +7,6 @@ namespace Xamarin.Forms
     public enum FontAttributes
     {
         None = 0,
-        Bold = 1 << 0,
-        Italic = 1 << 1
+        Bold = 1 << 0
     }
 }

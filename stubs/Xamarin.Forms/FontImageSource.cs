@@ -11,8 +11,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty SizeProperty = BindableProperty.Create(nameof(Size), typeof(double), typeof(FontImageSource), 30d);
 
-        public override bool IsEmpty => string.IsNullOrEmpty(Glyph);
-
         public Color Color
         {
             get => (Color)GetValue(ColorProperty);

@@ -18,16 +18,6 @@ namespace Xamarin.Forms
 
         public IList<Span> Spans => _spans;
 
-        public static implicit operator FormattedString(string text)
-        {
-            return new FormattedString { Spans = { new Span { Text = text } } };
-        }
-
-        public static explicit operator string(FormattedString formatted)
-        {
-            return formatted?.ToString();
-        }
-
         public override string ToString()
         {
             return string.Concat(_spans.Select(s => s.Text));

@@ -4,8 +4,6 @@ namespace Xamarin.Forms
     public enum GestureStatus
     {
         Started = 0,
-        Running = 1,
-        Completed = 2,
-        Canceled = 3
+        Running = 1
     }
 }

@@ -16,8 +16,6 @@ namespace Xamarin.Forms
             set => SetValue(GradientStopsProperty, value);
         }
 
-        public override bool IsEmpty => GradientStops.Count == 0;
-
         GradientStopCollection CreateStops()
         {
             var stops = new GradientStopCollection();

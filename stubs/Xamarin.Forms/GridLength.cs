@@ -28,17 +28,6 @@ namespace Xamarin.Forms
 
         public GridUnitType GridUnitType { get; }
 
-        public bool IsAbsolute => GridUnitType == GridUnitType.Absolute;
-
-        public bool IsAuto => GridUnitType == GridUnitType.Auto;
-
-        public bool IsStar => GridUnitType == GridUnitType.Star;
-
-        public static implicit operator GridLength(double absoluteValue)
-        {
-            return new GridLength(absoluteValue);
-        }
-
         public bool Equals(GridLength other)
         {
             return Value == other.Value && GridUnitType == other.GridUnitType;

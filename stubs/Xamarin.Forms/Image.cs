@@ -7,10 +7,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty AspectProperty = BindableProperty.Create(nameof(Aspect), typeof(Aspect), typeof(Image), Aspect.AspectFit);
 
-        public static readonly BindableProperty IsOpaqueProperty = BindableProperty.Create(nameof(IsOpaque), typeof(bool), typeof(Image), false);
-
-        public static readonly BindableProperty IsAnimationPlayingProperty = BindableProperty.Create(nameof(IsAnimationPlaying), typeof(bool), typeof(Image), false);
-
         public ImageSource Source
         {
             get => (ImageSource)GetValue(SourceProperty);
@@ -21,18 +17,6 @@ namespace Xamarin.Forms
         {
             get => (Aspect)GetValue(AspectProperty);
             set => SetValue(AspectProperty, value);
-        }
-
-        public bool IsOpaque
-        {
-            get => (bool)GetValue(IsOpaqueProperty);
-            set => SetValue(IsOpaqueProperty, value);
-        }
-
-        public bool IsAnimationPlaying
-        {
-            get => (bool)GetValue(IsAnimationPlayingProperty);
-            set => SetValue(IsAnimationPlayingProperty, value);
         }
     }
 }

@@ -24,10 +24,6 @@ namespace Xamarin.Forms
 
         public event EventHandler Clicked;
 
-        public event EventHandler Pressed;
-
-        public event EventHandler Released;
-
         public ImageSource Source
         {
             get => (ImageSource)GetValue(SourceProperty);
@@ -85,13 +81,11 @@ namespace Xamarin.Forms
             {
                 return;
             }
-            Pressed?.Invoke(this, EventArgs.Empty);
             if (Command != null && Command.CanExecute(CommandParameter))
             {
                 Command.Execute(CommandParameter);
             }
             Clicked?.Invoke(this, EventArgs.Empty);
-            Released?.Invoke(this, EventArgs.Empty);
         }
 
         void OnCommandChanging(ICommand oldCommand)

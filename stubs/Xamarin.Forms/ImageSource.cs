@@ -10,8 +10,6 @@ namespace Xamarin.Forms
     [TypeConverter(typeof(ImageSourceConverter))]
     public abstract class ImageSource : Element
     {
-        public virtual bool IsEmpty => false;
-
         public static ImageSource FromFile(string file)
         {
             return new FileImageSource { File = file };
@@ -31,29 +29,9 @@ namespace Xamarin.Forms
             return new StreamImageSource { Stream = token => Task.Run(stream, token) };
         }
 
-        public static ImageSource FromResource(string resource, Assembly sourceAssembly = null)
-        {
-            var assembly = sourceAssembly ?? Assembly.GetCallingAssembly();
-            return new StreamImageSource { Stream = token => Task.FromResult(assembly.GetManifestResourceStream(resource)), ResourceName = resource };
-        }
-
-        public static ImageSource FromResource(string resource, Type resolvingType)
-        {
-            return FromResource(resource, resolvingType.GetTypeInfo().Assembly);
-        }
-
         public static implicit operator ImageSource(string source)
         {
             return Uri.TryCreate(source, UriKind.Absolute, out var uri) && uri.Scheme != "file" ? FromUri(uri) : FromFile(source);
-        }
-
-        public static implicit operator ImageSource(Uri uri)
-        {
-            if (uri == null)
-            {
-                return null;
-            }
-            return uri.IsAbsoluteUri ? FromUri(uri) : FromFile(uri.OriginalString);
         }
     }
 }

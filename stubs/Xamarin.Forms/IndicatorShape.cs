@@ -1,9 +1,4 @@
 // Part of the Xamarin.Forms stand-in: the shape of an IndicatorView dot.
 namespace Xamarin.Forms
 {
-    public enum IndicatorShape
-    {
-        Circle,
-        Square
-    }
 }

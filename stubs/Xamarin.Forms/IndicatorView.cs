@@ -15,16 +15,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(IndicatorView), null);
 
-        public static readonly BindableProperty IndicatorSizeProperty = BindableProperty.Create(nameof(IndicatorSize), typeof(double), typeof(IndicatorView), 6d);
-
-        public static readonly BindableProperty IndicatorsShapeProperty = BindableProperty.Create(nameof(IndicatorsShape), typeof(IndicatorShape), typeof(IndicatorView), IndicatorShape.Circle);
-
-        public static readonly BindableProperty MaximumVisibleProperty = BindableProperty.Create(nameof(MaximumVisible), typeof(int), typeof(IndicatorView), int.MaxValue);
-
-        public static readonly BindableProperty HideSingleProperty = BindableProperty.Create(nameof(HideSingle), typeof(bool), typeof(IndicatorView), true);
-
-        public static readonly BindableProperty IndicatorTemplateProperty = BindableProperty.Create(nameof(IndicatorTemplate), typeof(DataTemplate), typeof(IndicatorView), null);
-
         public Color IndicatorColor
         {
             get => (Color)GetValue(IndicatorColorProperty);
@@ -53,36 +43,6 @@ namespace Xamarin.Forms
         {
             get => (IEnumerable)GetValue(ItemsSourceProperty);
             set => SetValue(ItemsSourceProperty, value);
-        }
-
-        public double IndicatorSize
-        {
-            get => (double)GetValue(IndicatorSizeProperty);
-            set => SetValue(IndicatorSizeProperty, value);
-        }
-
-        public IndicatorShape IndicatorsShape
-        {
-            get => (IndicatorShape)GetValue(IndicatorsShapeProperty);
-            set => SetValue(IndicatorsShapeProperty, value);
-        }
-
-        public int MaximumVisible
-        {
-            get => (int)GetValue(MaximumVisibleProperty);
-            set => SetValue(MaximumVisibleProperty, value);
-        }
-
-        public bool HideSingle
-        {
-            get => (bool)GetValue(HideSingleProperty);
-            set => SetValue(HideSingleProperty, value);
-        }
-
-        public DataTemplate IndicatorTemplate
-        {
-            get => (DataTemplate)GetValue(IndicatorTemplateProperty);
-            set => SetValue(IndicatorTemplateProperty, value);
         }
     }
 }

@@ -23,8 +23,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty TextTransformProperty = BindableProperty.Create(nameof(TextTransform), typeof(TextTransform), typeof(InputView), TextTransform.Default);
 
-        public static readonly BindableProperty CharacterSpacingProperty = BindableProperty.Create(nameof(CharacterSpacing), typeof(double), typeof(InputView), 0d);
-
         public event EventHandler<TextChangedEventArgs> TextChanged;
 
         public string Text
@@ -80,12 +78,6 @@ namespace Xamarin.Forms
         {
             get => (TextTransform)GetValue(TextTransformProperty);
             set => SetValue(TextTransformProperty, value);
-        }
-
-        public double CharacterSpacing
-        {
-            get => (double)GetValue(CharacterSpacingProperty);
-            set => SetValue(CharacterSpacingProperty, value);
         }
 
         protected virtual void OnTextChanged(string oldValue, string newValue)

@@ -1,9 +1,4 @@
 // Part of the Xamarin.Forms stand-in: how item sizes are measured.
 namespace Xamarin.Forms
 {
-    public enum ItemSizingStrategy
-    {
-        MeasureAllItems,
-        MeasureFirstItem
-    }
 }

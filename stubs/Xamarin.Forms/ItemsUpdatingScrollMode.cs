@@ -4,7 +4,6 @@ namespace Xamarin.Forms
     public enum ItemsUpdatingScrollMode
     {
         KeepItemsInView,
-        KeepScrollOffset,
         KeepLastItemInView
     }
 }

@@ -27,15 +27,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty HorizontalScrollBarVisibilityProperty = BindableProperty.Create(nameof(HorizontalScrollBarVisibility),
             typeof(ScrollBarVisibility), typeof(ItemsView), ScrollBarVisibility.Default);
 
-        public static readonly BindableProperty VerticalScrollBarVisibilityProperty = BindableProperty.Create(nameof(VerticalScrollBarVisibility),
-            typeof(ScrollBarVisibility), typeof(ItemsView), ScrollBarVisibility.Default);
-
-        public static readonly BindableProperty RemainingItemsThresholdProperty = BindableProperty.Create(nameof(RemainingItemsThreshold), typeof(int),
-            typeof(ItemsView), -1);
-
-        public static readonly BindableProperty RemainingItemsThresholdReachedCommandProperty = BindableProperty.Create(nameof(RemainingItemsThresholdReachedCommand),
-            typeof(ICommand), typeof(ItemsView), null);
-
         readonly List<View> _itemViews = new List<View>();
         readonly List<object> _items = new List<object>();
         readonly CollectionWatcher _watcher;
@@ -81,34 +72,12 @@ namespace Xamarin.Forms
             set => SetValue(HorizontalScrollBarVisibilityProperty, value);
         }
 
-        public ScrollBarVisibility VerticalScrollBarVisibility
-        {
-            get => (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty);
-            set => SetValue(VerticalScrollBarVisibilityProperty, value);
-        }
-
-        public int RemainingItemsThreshold
-        {
-            get => (int)GetValue(RemainingItemsThresholdProperty);
-            set => SetValue(RemainingItemsThresholdProperty, value);
-        }
-
-        public ICommand RemainingItemsThresholdReachedCommand
-        {
-            get => (ICommand)GetValue(RemainingItemsThresholdReachedCommandProperty);
-            set => SetValue(RemainingItemsThresholdReachedCommandProperty, value);
-        }
-
-        // The realised views of the items, in order (headers, footers, group headers and the empty view excluded).
+        // The realised views of the items, in order (headers, footers and the empty view excluded).
         public IReadOnlyList<View> ItemViews => _itemViews.ToList();
 
         internal IReadOnlyList<object> Items => _items;
 
         public void ScrollTo(int index, int groupIndex = -1, ScrollToPosition position = ScrollToPosition.MakeVisible, bool animate = true)
-        {
-        }
-
-        public void ScrollTo(object item, object group = null, ScrollToPosition position = ScrollToPosition.MakeVisible, bool animate = true)
         {
         }
 
@@ -119,10 +88,6 @@ namespace Xamarin.Forms
         internal virtual void AddFooter()
         {
         }
-
-        internal virtual bool IsGroupedSource => false;
-
-        internal virtual DataTemplate GroupHeaderTemplateForRealize => null;
 
         internal virtual void OnItemsRealized()
         {
@@ -135,34 +100,14 @@ namespace Xamarin.Forms
             _items.Clear();
             AddHeader();
             var source = ItemsSource;
-            var groups = new List<object>();
             if (source != null)
             {
                 foreach (var entry in source)
                 {
-                    if (IsGroupedSource)
-                    {
-                        groups.Add(entry);
-                        var header = RealizeContent(entry, GroupHeaderTemplateForRealize, false);
-                        if (header != null)
-                        {
-                            AddLogicalChild(header);
-                        }
-                        if (entry is IEnumerable groupItems)
-                        {
-                            foreach (var item in groupItems)
-                            {
-                                AddItem(item);
-                            }
-                        }
-                    }
-                    else
-                    {
-                        AddItem(entry);
-                    }
+                    AddItem(entry);
                 }
             }
-            _watcher.Watch(source, groups);
+            _watcher.Watch(source);
             if (_items.Count == 0)
             {
                 var empty = RealizeContent(EmptyView, EmptyViewTemplate, false);

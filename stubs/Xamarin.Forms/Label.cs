@@ -32,10 +32,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Label), default(Thickness));
 
-        public static readonly BindableProperty LineHeightProperty = BindableProperty.Create(nameof(LineHeight), typeof(double), typeof(Label), -1d);
-
-        public static readonly BindableProperty CharacterSpacingProperty = BindableProperty.Create(nameof(CharacterSpacing), typeof(double), typeof(Label), 0d);
-
         public string Text
         {
             get => (string)GetValue(TextProperty);
@@ -119,24 +115,6 @@ namespace Xamarin.Forms
         {
             get => (Thickness)GetValue(PaddingProperty);
             set => SetValue(PaddingProperty, value);
-        }
-
-        public double LineHeight
-        {
-            get => (double)GetValue(LineHeightProperty);
-            set => SetValue(LineHeightProperty, value);
-        }
-
-        public double CharacterSpacing
-        {
-            get => (double)GetValue(CharacterSpacingProperty);
-            set => SetValue(CharacterSpacingProperty, value);
-        }
-
-        public TextAlignment XAlign
-        {
-            get => HorizontalTextAlignment;
-            set => HorizontalTextAlignment = value;
         }
 
         public TextAlignment YAlign

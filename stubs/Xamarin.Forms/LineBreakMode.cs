@@ -5,8 +5,6 @@ namespace Xamarin.Forms
     {
         NoWrap,
         WordWrap,
-        CharacterWrap,
-        HeadTruncation,
         TailTruncation,
         MiddleTruncation
     }

@@ -3,14 +3,6 @@ namespace Xamarin.Forms
 {
     public class LinearItemsLayout : ItemsLayout
     {
-        public static readonly BindableProperty ItemSpacingProperty = BindableProperty.Create(nameof(ItemSpacing), typeof(double), typeof(LinearItemsLayout), 0d);
-
-        public double ItemSpacing
-        {
-            get => (double)GetValue(ItemSpacingProperty);
-            set => SetValue(ItemSpacingProperty, value);
-        }
-
         public static readonly IItemsLayout Vertical = new LinearItemsLayout(ItemsLayoutOrientation.Vertical);
 
         public static readonly IItemsLayout Horizontal = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal);

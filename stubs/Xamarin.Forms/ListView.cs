@@ -31,35 +31,16 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty RefreshCommandProperty = BindableProperty.Create(nameof(RefreshCommand), typeof(ICommand), typeof(ListView), null);
 
-        public static readonly BindableProperty RefreshControlColorProperty = BindableProperty.Create(nameof(RefreshControlColor), typeof(Color), typeof(ListView),
-            Color.Default);
-
         public static readonly BindableProperty HeaderProperty = BindableProperty.Create(nameof(Header), typeof(object), typeof(ListView), null,
-            propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
-
-        public static readonly BindableProperty HeaderTemplateProperty = BindableProperty.Create(nameof(HeaderTemplate), typeof(DataTemplate), typeof(ListView), null,
             propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
 
         public static readonly BindableProperty FooterProperty = BindableProperty.Create(nameof(Footer), typeof(object), typeof(ListView), null,
             propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
 
-        public static readonly BindableProperty FooterTemplateProperty = BindableProperty.Create(nameof(FooterTemplate), typeof(DataTemplate), typeof(ListView), null,
-            propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
-
-        public static readonly BindableProperty IsGroupingEnabledProperty = BindableProperty.Create(nameof(IsGroupingEnabled), typeof(bool), typeof(ListView), false,
-            propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
-
-        public static readonly BindableProperty GroupHeaderTemplateProperty = BindableProperty.Create(nameof(GroupHeaderTemplate), typeof(DataTemplate), typeof(ListView),
-            null, propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
-
         public static readonly BindableProperty HorizontalScrollBarVisibilityProperty = BindableProperty.Create(nameof(HorizontalScrollBarVisibility),
             typeof(ScrollBarVisibility), typeof(ListView), ScrollBarVisibility.Default);
 
-        public static readonly BindableProperty VerticalScrollBarVisibilityProperty = BindableProperty.Create(nameof(VerticalScrollBarVisibility),
-            typeof(ScrollBarVisibility), typeof(ListView), ScrollBarVisibility.Default);
-
         readonly List<Row> _rows = new List<Row>();
-        BindingBase _groupDisplayBinding;
 
         public ListView()
         {
@@ -73,8 +54,6 @@ namespace Xamarin.Forms
         public event EventHandler<ItemTappedEventArgs> ItemTapped;
 
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
-
-        public event EventHandler Refreshing;
 
         public ListViewCachingStrategy CachingStrategy { get; set; }
 
@@ -132,22 +111,10 @@ namespace Xamarin.Forms
             set => SetValue(RefreshCommandProperty, value);
         }
 
-        public Color RefreshControlColor
-        {
-            get => (Color)GetValue(RefreshControlColorProperty);
-            set => SetValue(RefreshControlColorProperty, value);
-        }
-
         public object Header
         {
             get => GetValue(HeaderProperty);
             set => SetValue(HeaderProperty, value);
-        }
-
-        public DataTemplate HeaderTemplate
-        {
-            get => (DataTemplate)GetValue(HeaderTemplateProperty);
-            set => SetValue(HeaderTemplateProperty, value);
         }
 
         public object Footer
@@ -156,47 +123,13 @@ namespace Xamarin.Forms
             set => SetValue(FooterProperty, value);
         }
 
-        public DataTemplate FooterTemplate
-        {
-            get => (DataTemplate)GetValue(FooterTemplateProperty);
-            set => SetValue(FooterTemplateProperty, value);
-        }
-
-        public bool IsGroupingEnabled
-        {
-            get => (bool)GetValue(IsGroupingEnabledProperty);
-            set => SetValue(IsGroupingEnabledProperty, value);
-        }
-
-        public DataTemplate GroupHeaderTemplate
-        {
-            get => (DataTemplate)GetValue(GroupHeaderTemplateProperty);
-            set => SetValue(GroupHeaderTemplateProperty, value);
-        }
-
-        public BindingBase GroupDisplayBinding
-        {
-            get => _groupDisplayBinding;
-            set
-            {
-                _groupDisplayBinding = value;
-                OnItemsChanged();
-            }
-        }
-
         public ScrollBarVisibility HorizontalScrollBarVisibility
         {
             get => (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty);
             set => SetValue(HorizontalScrollBarVisibilityProperty, value);
         }
 
-        public ScrollBarVisibility VerticalScrollBarVisibility
-        {
-            get => (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty);
-            set => SetValue(VerticalScrollBarVisibilityProperty, value);
-        }
-
-        // The cells of the items, in order (group header cells excluded); row n of NotifyRowTapped.
+        // The cells of the items, in order; row n of NotifyRowTapped.
         public IReadOnlyList<Cell> ItemCells => _rows.Select(r => r.Cell).ToList();
 
         // The user taps row n: it becomes the selected item (ItemSelected), the cell is tapped, ItemTapped is raised.
@@ -212,30 +145,10 @@ namespace Xamarin.Forms
                 SetValue(SelectedItemProperty, row.Item);
             }
             row.Cell.OnTapped();
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(row.Group, row.Item, index));
-        }
-
-        public void BeginRefresh()
-        {
-            IsRefreshing = true;
-            var command = RefreshCommand;
-            if (command != null && command.CanExecute(null))
-            {
-                command.Execute(null);
-            }
-            Refreshing?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void EndRefresh()
-        {
-            IsRefreshing = false;
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, row.Item, index));
         }
 
         public void ScrollTo(object item, ScrollToPosition position, bool animated)
-        {
-        }
-
-        public void ScrollTo(object item, object group, ScrollToPosition position, bool animated)
         {
         }
 
@@ -243,50 +156,31 @@ namespace Xamarin.Forms
         {
             ClearLogicalChildren();
             _rows.Clear();
-            var header = Realize(Header, HeaderTemplate);
+            var header = Realize(Header);
             if (header != null)
             {
                 AddLogicalChild(header);
             }
             var source = ItemsSource;
-            var groups = new List<object>();
             if (source != null)
             {
-                if (IsGroupingEnabled)
+                foreach (var item in source)
                 {
-                    foreach (var group in source)
-                    {
-                        groups.Add(group);
-                        AddLogicalChild(CreateGroupHeader(group));
-                        if (group is IEnumerable items)
-                        {
-                            foreach (var item in items)
-                            {
-                                AddRow(group, item);
-                            }
-                        }
-                    }
-                }
-                else
-                {
-                    foreach (var item in source)
-                    {
-                        AddRow(null, item);
-                    }
+                    AddRow(item);
                 }
             }
-            Watcher.Watch(source, groups);
-            var footer = Realize(Footer, FooterTemplate);
+            Watcher.Watch(source);
+            var footer = Realize(Footer);
             if (footer != null)
             {
                 AddLogicalChild(footer);
             }
         }
 
-        void AddRow(object group, object item)
+        void AddRow(object item)
         {
             var cell = CreateCell(item, ItemTemplate);
-            _rows.Add(new Row { Group = group, Item = item, Cell = cell });
+            _rows.Add(new Row { Item = item, Cell = cell });
             AddLogicalChild(cell);
         }
 
@@ -298,34 +192,11 @@ namespace Xamarin.Forms
             return cell;
         }
 
-        Cell CreateGroupHeader(object group)
-        {
-            if (GroupHeaderTemplate != null)
-            {
-                return CreateCell(group, GroupHeaderTemplate);
-            }
-            var cell = new TextCell { BindingContext = group };
-            if (_groupDisplayBinding != null)
-            {
-                cell.SetBinding(TextCell.TextProperty, _groupDisplayBinding);
-            }
-            else
-            {
-                cell.Text = group?.ToString();
-            }
-            return cell;
-        }
-
-        Element Realize(object content, DataTemplate template)
+        Element Realize(object content)
         {
             if (content is View view)
             {
                 return view;
-            }
-            if (content != null && template != null && DataTemplate.Resolve(template, content, this)?.CreateContent() is View templated)
-            {
-                templated.BindingContext = content;
-                return templated;
             }
             return null;
         }
@@ -338,7 +209,6 @@ namespace Xamarin.Forms
 
         sealed class Row
         {
-            public object Group;
             public object Item;
             public Cell Cell;
         }

@@ -6,8 +6,6 @@ namespace Xamarin.Forms
     [Flags]
     public enum ListViewCachingStrategy
     {
-        RetainElement = 0,
-        RecycleElement = 1 << 0,
-        RecycleElementAndDataTemplate = RecycleElement | 1 << 1
+        RecycleElement = 1 << 0
     }
 }

@@ -17,8 +17,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource), typeof(MenuItem), null);
 
-        public static readonly BindableProperty IsDestructiveProperty = BindableProperty.Create(nameof(IsDestructive), typeof(bool), typeof(MenuItem), false);
-
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(MenuItem), true);
 
         public event EventHandler Clicked;
@@ -45,12 +43,6 @@ namespace Xamarin.Forms
         {
             get => (ImageSource)GetValue(IconImageSourceProperty);
             set => SetValue(IconImageSourceProperty, value);
-        }
-
-        public bool IsDestructive
-        {
-            get => (bool)GetValue(IsDestructiveProperty);
-            set => SetValue(IsDestructiveProperty, value);
         }
 
         public bool IsEnabled

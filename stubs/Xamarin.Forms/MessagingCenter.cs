@@ -18,15 +18,6 @@ namespace Xamarin.Forms
             Deliver(message, typeof(TSender), typeof(TArgs), sender, args);
         }
 
-        public static void Send<TSender>(TSender sender, string message) where TSender : class
-        {
-            if (sender == null)
-            {
-                throw new ArgumentNullException(nameof(sender));
-            }
-            Deliver(message, typeof(TSender), null, sender, null);
-        }
-
         public static void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback, TSender source = null)
             where TSender : class
         {
@@ -41,27 +32,9 @@ namespace Xamarin.Forms
             Add(subscriber, message, typeof(TSender), typeof(TArgs), source, (s, a) => callback((TSender)s, (TArgs)a));
         }
 
-        public static void Subscribe<TSender>(object subscriber, string message, Action<TSender> callback, TSender source = null) where TSender : class
-        {
-            if (subscriber == null)
-            {
-                throw new ArgumentNullException(nameof(subscriber));
-            }
-            if (callback == null)
-            {
-                throw new ArgumentNullException(nameof(callback));
-            }
-            Add(subscriber, message, typeof(TSender), null, source, (s, a) => callback((TSender)s));
-        }
-
         public static void Unsubscribe<TSender, TArgs>(object subscriber, string message) where TSender : class
         {
             Remove(subscriber, message, typeof(TSender), typeof(TArgs));
-        }
-
-        public static void Unsubscribe<TSender>(object subscriber, string message) where TSender : class
-        {
-            Remove(subscriber, message, typeof(TSender), null);
         }
 
         static void Add(object subscriber, string message, Type senderType, Type argsType, object source, Action<object, object> callback)

@@ -21,8 +21,6 @@ namespace Xamarin.Forms
             _children.CollectionChanged += OnChildrenChanged;
         }
 
-        public event EventHandler CurrentPageChanged;
-
         public IList<T> Children => _children;
 
         public object SelectedItem
@@ -40,7 +38,6 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging();
                 var old = _current;
                 if (old != null)
                 {
@@ -60,7 +57,6 @@ namespace Xamarin.Forms
                     }
                 }
                 OnPropertyChanged();
-                CurrentPageChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 

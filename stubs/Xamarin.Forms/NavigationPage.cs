@@ -12,11 +12,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty HasBackButtonProperty = BindableProperty.CreateAttached("HasBackButton", typeof(bool), typeof(NavigationPage), true);
 
-        public static readonly BindableProperty BackButtonTitleProperty = BindableProperty.CreateAttached("BackButtonTitle", typeof(string), typeof(Page), null);
-
-        public static readonly BindableProperty TitleIconImageSourceProperty = BindableProperty.CreateAttached("TitleIconImageSource", typeof(ImageSource),
-            typeof(NavigationPage), null);
-
         public static readonly BindableProperty TitleViewProperty = BindableProperty.CreateAttached("TitleView", typeof(View), typeof(NavigationPage), null,
             propertyChanged: OnTitleViewChanged);
 
@@ -46,12 +41,6 @@ namespace Xamarin.Forms
             UpdateCurrent();
         }
 
-        public event EventHandler<NavigationEventArgs> Pushed;
-
-        public event EventHandler<NavigationEventArgs> Popped;
-
-        public event EventHandler<NavigationEventArgs> PoppedToRoot;
-
         public Color BarBackgroundColor
         {
             get => (Color)GetValue(BarBackgroundColorProperty);
@@ -72,89 +61,14 @@ namespace Xamarin.Forms
 
         internal override IEnumerable<Page> ShownPages => CurrentPage == null ? Enumerable.Empty<Page>() : new[] { CurrentPage };
 
-        public static bool GetHasNavigationBar(BindableObject page)
-        {
-            return (bool)page.GetValue(HasNavigationBarProperty);
-        }
-
-        public static void SetHasNavigationBar(BindableObject page, bool value)
-        {
-            page.SetValue(HasNavigationBarProperty, value);
-        }
-
-        public static bool GetHasBackButton(Page page)
-        {
-            return (bool)page.GetValue(HasBackButtonProperty);
-        }
-
-        public static void SetHasBackButton(Page page, bool value)
-        {
-            page.SetValue(HasBackButtonProperty, value);
-        }
-
-        public static string GetBackButtonTitle(BindableObject page)
-        {
-            return (string)page.GetValue(BackButtonTitleProperty);
-        }
-
-        public static void SetBackButtonTitle(BindableObject page, string value)
-        {
-            page.SetValue(BackButtonTitleProperty, value);
-        }
-
-        public static ImageSource GetTitleIconImageSource(BindableObject bindable)
-        {
-            return (ImageSource)bindable.GetValue(TitleIconImageSourceProperty);
-        }
-
-        public static void SetTitleIconImageSource(BindableObject bindable, ImageSource value)
-        {
-            bindable.SetValue(TitleIconImageSourceProperty, value);
-        }
-
         public static View GetTitleView(BindableObject bindable)
         {
             return (View)bindable.GetValue(TitleViewProperty);
         }
 
-        public static void SetTitleView(BindableObject bindable, View value)
-        {
-            bindable.SetValue(TitleViewProperty, value);
-        }
-
         public new IPlatformElementConfiguration<T, NavigationPage> On<T>() where T : IConfigPlatform
         {
             return new PlatformElementConfiguration<T, NavigationPage>(this);
-        }
-
-        public Task PushAsync(Page page)
-        {
-            return PushCoreAsync(page);
-        }
-
-        public Task PushAsync(Page page, bool animated)
-        {
-            return PushCoreAsync(page);
-        }
-
-        public Task<Page> PopAsync()
-        {
-            return PopCoreAsync();
-        }
-
-        public Task<Page> PopAsync(bool animated)
-        {
-            return PopCoreAsync();
-        }
-
-        public Task PopToRootAsync()
-        {
-            return PopToRootCoreAsync();
-        }
-
-        public Task PopToRootAsync(bool animated)
-        {
-            return PopToRootCoreAsync();
         }
 
         protected override bool OnBackButtonPressed()
@@ -185,7 +99,6 @@ namespace Xamarin.Forms
                 hidden?.SendDisappearing();
                 page.SendAppearing();
             }
-            Pushed?.Invoke(this, new NavigationEventArgs(page));
             return Task.CompletedTask;
         }
 
@@ -204,7 +117,6 @@ namespace Xamarin.Forms
                 CurrentPage.SendAppearing();
             }
             RemoveInternalChild(page);
-            Popped?.Invoke(this, new NavigationEventArgs(page));
             return Task.FromResult(page);
         }
 
@@ -227,7 +139,6 @@ namespace Xamarin.Forms
             {
                 RemoveInternalChild(page);
             }
-            PoppedToRoot?.Invoke(this, new NavigationEventArgs(CurrentPage));
             return Task.CompletedTask;
         }
 

@@ -14,8 +14,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource), typeof(Page), null);
 
-        public static readonly BindableProperty BackgroundImageSourceProperty = BindableProperty.Create(nameof(BackgroundImageSource), typeof(ImageSource), typeof(Page), null);
-
         public static readonly BindableProperty IsBusyProperty = BindableProperty.Create(nameof(IsBusy), typeof(bool), typeof(Page), false);
 
         public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Page), default(Thickness));
@@ -30,8 +28,6 @@ namespace Xamarin.Forms
 
         public event EventHandler Appearing;
 
-        public event EventHandler Disappearing;
-
         public string Title
         {
             get => (string)GetValue(TitleProperty);
@@ -42,12 +38,6 @@ namespace Xamarin.Forms
         {
             get => (ImageSource)GetValue(IconImageSourceProperty);
             set => SetValue(IconImageSourceProperty, value);
-        }
-
-        public ImageSource BackgroundImageSource
-        {
-            get => (ImageSource)GetValue(BackgroundImageSourceProperty);
-            set => SetValue(BackgroundImageSourceProperty, value);
         }
 
         public bool IsBusy
@@ -90,40 +80,6 @@ namespace Xamarin.Forms
             return answer != null && answer == accept;
         }
 
-        public Task<string> DisplayActionSheet(string title, string cancel, string destruction, params string[] buttons)
-        {
-            var offered = new List<string>();
-            if (destruction != null)
-            {
-                offered.Add(destruction);
-            }
-            if (cancel != null)
-            {
-                offered.Add(cancel);
-            }
-            offered.AddRange(buttons ?? new string[0]);
-            return Host.AskAsync(new HostQuestion
-            {
-                Kind = HostQuestionKind.ActionSheet,
-                Title = title,
-                Buttons = offered.ToArray()
-            });
-        }
-
-        public Task<string> DisplayPromptAsync(string title, string message, string accept = "OK", string cancel = "Cancel", string placeholder = null,
-            int maxLength = -1, Keyboard keyboard = null, string initialValue = "")
-        {
-            return Host.AskAsync(new HostQuestion
-            {
-                Kind = HostQuestionKind.Prompt,
-                Title = title,
-                Message = message,
-                Buttons = new[] { accept, cancel },
-                Placeholder = placeholder,
-                InitialValue = initialValue
-            });
-        }
-
         public IPlatformElementConfiguration<T, Page> On<T>() where T : IConfigPlatform
         {
             return new PlatformElementConfiguration<T, Page>(this);
@@ -163,7 +119,6 @@ namespace Xamarin.Forms
                 child.SendDisappearing();
             }
             OnDisappearing();
-            Disappearing?.Invoke(this, EventArgs.Empty);
             FindApplication()?.OnPageDisappearing(this);
         }
 

@@ -6,10 +6,5 @@ namespace Xamarin.Forms
     public sealed class PinchGestureRecognizer : GestureRecognizer
     {
         public event EventHandler<PinchGestureUpdatedEventArgs> PinchUpdated;
-
-        public void SendPinch(View sender, PinchGestureUpdatedEventArgs args)
-        {
-            PinchUpdated?.Invoke(sender, args);
-        }
     }
 }

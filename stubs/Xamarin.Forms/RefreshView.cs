@@ -12,10 +12,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(RefreshView), null);
 
-        public static readonly BindableProperty RefreshColorProperty = BindableProperty.Create(nameof(RefreshColor), typeof(Color), typeof(RefreshView), Color.Default);
-
-        public event EventHandler Refreshing;
-
         public bool IsRefreshing
         {
             get => (bool)GetValue(IsRefreshingProperty);
@@ -32,22 +28,6 @@ namespace Xamarin.Forms
         {
             get => GetValue(CommandParameterProperty);
             set => SetValue(CommandParameterProperty, value);
-        }
-
-        public Color RefreshColor
-        {
-            get => (Color)GetValue(RefreshColorProperty);
-            set => SetValue(RefreshColorProperty, value);
-        }
-
-        public void SendRefreshing()
-        {
-            IsRefreshing = true;
-            if (Command != null && Command.CanExecute(CommandParameter))
-            {
-                Command.Execute(CommandParameter);
-            }
-            Refreshing?.Invoke(this, EventArgs.Empty);
         }
     }
 }

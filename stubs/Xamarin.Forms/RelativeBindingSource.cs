@@ -14,8 +14,6 @@ namespace Xamarin.Forms
 
         public static RelativeBindingSource Self { get; } = new RelativeBindingSource(RelativeBindingSourceMode.Self);
 
-        public static RelativeBindingSource TemplatedParent { get; } = new RelativeBindingSource(RelativeBindingSourceMode.TemplatedParent);
-
         public RelativeBindingSourceMode Mode { get; }
 
         public Type AncestorType { get; }

@@ -29,8 +29,6 @@ namespace Xamarin.Forms
 
         public ICollection<ResourceDictionary> MergedDictionaries => _merged;
 
-        public IList<StyleSheet> StyleSheets => _styleSheets;
-
         public int Count => _inner.Count;
 
         public bool IsReadOnly => false;
@@ -75,16 +73,6 @@ namespace Xamarin.Forms
                 throw new ArgumentException("An implicit style needs a TargetType.");
             }
             this[style.TargetType.FullName] = style;
-        }
-
-        public void Add(ResourceDictionary mergedResourceDictionary)
-        {
-            _merged.Add(mergedResourceDictionary);
-        }
-
-        public void Add(StyleSheet styleSheet)
-        {
-            _styleSheets.Add(styleSheet);
         }
 
         public void Add(KeyValuePair<string, object> item)

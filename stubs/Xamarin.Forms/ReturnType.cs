@@ -3,11 +3,6 @@ namespace Xamarin.Forms
 {
     public enum ReturnType
     {
-        Default,
-        Done,
-        Go,
-        Next,
-        Search,
-        Send
+        Default
     }
 }

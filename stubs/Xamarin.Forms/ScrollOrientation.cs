@@ -4,8 +4,6 @@ namespace Xamarin.Forms
     public enum ScrollOrientation
     {
         Vertical,
-        Horizontal,
-        Both,
-        Neither
+        Horizontal
     }
 }

@@ -13,10 +13,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty HorizontalScrollBarVisibilityProperty = BindableProperty.Create(nameof(HorizontalScrollBarVisibility), typeof(ScrollBarVisibility), typeof(ScrollView), ScrollBarVisibility.Default);
 
-        public static readonly BindableProperty VerticalScrollBarVisibilityProperty = BindableProperty.Create(nameof(VerticalScrollBarVisibility), typeof(ScrollBarVisibility), typeof(ScrollView), ScrollBarVisibility.Default);
-
-        public event EventHandler<ScrolledEventArgs> Scrolled;
-
         public View Content
         {
             get => (View)GetValue(ContentProperty);
@@ -33,30 +29,6 @@ namespace Xamarin.Forms
         {
             get => (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty);
             set => SetValue(HorizontalScrollBarVisibilityProperty, value);
-        }
-
-        public ScrollBarVisibility VerticalScrollBarVisibility
-        {
-            get => (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty);
-            set => SetValue(VerticalScrollBarVisibilityProperty, value);
-        }
-
-        public double ScrollX { get; private set; }
-
-        public double ScrollY { get; private set; }
-
-        public Task ScrollToAsync(double x, double y, bool animated)
-        {
-            ScrollX = x;
-            ScrollY = y;
-            Scrolled?.Invoke(this, new ScrolledEventArgs(x, y));
-            return Task.CompletedTask;
-        }
-
-        public Task ScrollToAsync(Element element, ScrollToPosition position, bool animated)
-        {
-            Scrolled?.Invoke(this, new ScrolledEventArgs(ScrollX, ScrollY));
-            return Task.CompletedTask;
         }
 
         void OnContentChanged(View oldContent, View newContent)

@@ -16,13 +16,9 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty SearchCommandParameterProperty = BindableProperty.Create(nameof(SearchCommandParameter), typeof(object), typeof(SearchBar), null);
 
-        public static readonly BindableProperty CancelButtonColorProperty = BindableProperty.Create(nameof(CancelButtonColor), typeof(Color), typeof(SearchBar), Color.Default);
-
         public static readonly BindableProperty HorizontalTextAlignmentProperty = BindableProperty.Create(nameof(HorizontalTextAlignment), typeof(TextAlignment), typeof(SearchBar), TextAlignment.Start);
 
         public static readonly BindableProperty VerticalTextAlignmentProperty = BindableProperty.Create(nameof(VerticalTextAlignment), typeof(TextAlignment), typeof(SearchBar), TextAlignment.Center);
-
-        public event EventHandler SearchButtonPressed;
 
         [TypeConverter(typeof(FontSizeConverter))]
         public double FontSize
@@ -55,12 +51,6 @@ namespace Xamarin.Forms
             set => SetValue(SearchCommandParameterProperty, value);
         }
 
-        public Color CancelButtonColor
-        {
-            get => (Color)GetValue(CancelButtonColorProperty);
-            set => SetValue(CancelButtonColorProperty, value);
-        }
-
         public TextAlignment HorizontalTextAlignment
         {
             get => (TextAlignment)GetValue(HorizontalTextAlignmentProperty);
@@ -83,7 +73,6 @@ namespace Xamarin.Forms
             {
                 SearchCommand.Execute(SearchCommandParameter);
             }
-            SearchButtonPressed?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -14,8 +14,6 @@ namespace Xamarin.Forms
 
         public object Value { get; set; }
 
-        public string TargetName { get; set; }
-
         internal void ApplyFromStyle(BindableObject target)
         {
             if (Property == null)

@@ -5,10 +5,6 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty ColorProperty = BindableProperty.Create(nameof(Color), typeof(Color), typeof(SolidColorBrush), Color.Default);
 
-        public SolidColorBrush()
-        {
-        }
-
         public SolidColorBrush(Color color)
         {
             Color = color;
@@ -19,7 +15,5 @@ namespace Xamarin.Forms
             get => (Color)GetValue(ColorProperty);
             set => SetValue(ColorProperty, value);
         }
-
-        public override bool IsEmpty => Color.IsDefault;
     }
 }

@@ -19,8 +19,6 @@ namespace Xamarin.Forms
 
         internal string ResourceName { get; set; }
 
-        public override bool IsEmpty => Stream == null;
-
         public override string ToString()
         {
             return ResourceName != null ? "Resource: " + ResourceName : "Stream";

@@ -16,11 +16,7 @@ namespace Xamarin.Forms
 
         public Style BasedOn { get; set; }
 
-        public string BaseResourceKey { get; set; }
-
         public bool ApplyToDerivedTypes { get; set; }
-
-        public bool CanCascade { get; set; }
 
         public string Class { get; set; }
 

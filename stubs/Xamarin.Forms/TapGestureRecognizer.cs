@@ -10,8 +10,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(TapGestureRecognizer), null);
 
-        public static readonly BindableProperty NumberOfTapsRequiredProperty = BindableProperty.Create(nameof(NumberOfTapsRequired), typeof(int), typeof(TapGestureRecognizer), 1);
-
         public event EventHandler Tapped;
 
         public ICommand Command
@@ -24,12 +22,6 @@ namespace Xamarin.Forms
         {
             get => GetValue(CommandParameterProperty);
             set => SetValue(CommandParameterProperty, value);
-        }
-
-        public int NumberOfTapsRequired
-        {
-            get => (int)GetValue(NumberOfTapsRequiredProperty);
-            set => SetValue(NumberOfTapsRequiredProperty, value);
         }
 
         public void SendTapped(View sender)

@@ -3,11 +3,7 @@ namespace Xamarin.Forms
 {
     public enum TargetIdiom
     {
-        Unsupported,
         Phone,
-        Tablet,
-        Desktop,
-        TV,
-        Watch
+        Tablet
     }
 }

@@ -7,7 +7,6 @@ namespace Xamarin.Forms
     public enum TextDecorations
     {
         None = 0,
-        Underline = 1 << 0,
-        Strikethrough = 1 << 1
+        Underline = 1 << 0
     }
 }

@@ -5,7 +5,6 @@ namespace Xamarin.Forms
     {
         None,
         Default,
-        Lowercase,
         Uppercase
     }
 }

@@ -30,15 +30,6 @@ namespace Xamarin.Forms
 
         public double Bottom { get; set; }
 
-        public double HorizontalThickness => Left + Right;
-
-        public double VerticalThickness => Top + Bottom;
-
-        public static implicit operator Thickness(double uniformSize)
-        {
-            return new Thickness(uniformSize);
-        }
-
         public bool Equals(Thickness other)
         {
             return Left == other.Left && Top == other.Top && Right == other.Right && Bottom == other.Bottom;
@@ -52,16 +43,6 @@ namespace Xamarin.Forms
         public override int GetHashCode()
         {
             return (Left, Top, Right, Bottom).GetHashCode();
-        }
-
-        public static bool operator ==(Thickness a, Thickness b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Thickness a, Thickness b)
-        {
-            return !a.Equals(b);
         }
 
         public override string ToString()

@@ -4,7 +4,6 @@ namespace Xamarin.Forms
     public enum ToolbarItemOrder
     {
         Default,
-        Primary,
-        Secondary
+        Primary
     }
 }

@@ -5,11 +5,6 @@ namespace Xamarin.Forms
 {
     public abstract class TypeConverter
     {
-        public virtual bool CanConvertFrom(Type sourceType)
-        {
-            return sourceType == typeof(string);
-        }
-
         public virtual object ConvertFromInvariantString(string value)
         {
             throw new NotSupportedException();

@@ -12,12 +12,6 @@ namespace Xamarin.Forms
             ConverterType = type;
         }
 
-        public TypeConverterAttribute(string typeName)
-        {
-            ConverterTypeName = typeName;
-            ConverterType = Type.GetType(typeName);
-        }
-
         public string ConverterTypeName { get; }
 
         public Type ConverterType { get; }

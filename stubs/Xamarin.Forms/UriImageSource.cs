@@ -13,12 +13,6 @@ namespace Xamarin.Forms
             set => SetValue(UriProperty, value);
         }
 
-        public bool CachingEnabled { get; set; } = true;
-
-        public TimeSpan CacheValidity { get; set; } = TimeSpan.FromDays(1);
-
-        public override bool IsEmpty => Uri == null;
-
         public override string ToString()
         {
             return "Uri: " + Uri;

@@ -15,7 +15,6 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging();
                 RemoveLogicalChild(_view);
                 _view = value;
                 if (value != null)

@@ -6,8 +6,6 @@ namespace Xamarin.Forms
 {
     public class VisualElement : NavigableElement
     {
-        public static readonly BindableProperty InputTransparentProperty = BindableProperty.Create(nameof(InputTransparent), typeof(bool), typeof(VisualElement), false);
-
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(VisualElement), true,
             coerceValue: (b, v) => ((VisualElement)b).CoerceIsEnabled((bool)v));
 
@@ -25,23 +23,15 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty MinimumWidthRequestProperty = BindableProperty.Create(nameof(MinimumWidthRequest), typeof(double), typeof(VisualElement), -1d);
 
-        public static readonly BindableProperty MinimumHeightRequestProperty = BindableProperty.Create(nameof(MinimumHeightRequest), typeof(double), typeof(VisualElement), -1d);
-
         public static readonly BindableProperty TranslationXProperty = BindableProperty.Create(nameof(TranslationX), typeof(double), typeof(VisualElement), 0d);
 
         public static readonly BindableProperty TranslationYProperty = BindableProperty.Create(nameof(TranslationY), typeof(double), typeof(VisualElement), 0d);
 
         public static readonly BindableProperty RotationProperty = BindableProperty.Create(nameof(Rotation), typeof(double), typeof(VisualElement), 0d);
 
-        public static readonly BindableProperty RotationXProperty = BindableProperty.Create(nameof(RotationX), typeof(double), typeof(VisualElement), 0d);
-
         public static readonly BindableProperty RotationYProperty = BindableProperty.Create(nameof(RotationY), typeof(double), typeof(VisualElement), 0d);
 
         public static readonly BindableProperty ScaleProperty = BindableProperty.Create(nameof(Scale), typeof(double), typeof(VisualElement), 1d);
-
-        public static readonly BindableProperty ScaleXProperty = BindableProperty.Create(nameof(ScaleX), typeof(double), typeof(VisualElement), 1d);
-
-        public static readonly BindableProperty ScaleYProperty = BindableProperty.Create(nameof(ScaleY), typeof(double), typeof(VisualElement), 1d);
 
         public static readonly BindableProperty AnchorXProperty = BindableProperty.Create(nameof(AnchorX), typeof(double), typeof(VisualElement), 0.5d);
 
@@ -78,12 +68,6 @@ namespace Xamarin.Forms
         public event EventHandler<FocusEventArgs> Focused;
 
         public event EventHandler<FocusEventArgs> Unfocused;
-
-        public bool InputTransparent
-        {
-            get => (bool)GetValue(InputTransparentProperty);
-            set => SetValue(InputTransparentProperty, value);
-        }
 
         public bool IsEnabled
         {
@@ -133,12 +117,6 @@ namespace Xamarin.Forms
             set => SetValue(MinimumWidthRequestProperty, value);
         }
 
-        public double MinimumHeightRequest
-        {
-            get => (double)GetValue(MinimumHeightRequestProperty);
-            set => SetValue(MinimumHeightRequestProperty, value);
-        }
-
         public double TranslationX
         {
             get => (double)GetValue(TranslationXProperty);
@@ -157,12 +135,6 @@ namespace Xamarin.Forms
             set => SetValue(RotationProperty, value);
         }
 
-        public double RotationX
-        {
-            get => (double)GetValue(RotationXProperty);
-            set => SetValue(RotationXProperty, value);
-        }
-
         public double RotationY
         {
             get => (double)GetValue(RotationYProperty);
@@ -173,18 +145,6 @@ namespace Xamarin.Forms
         {
             get => (double)GetValue(ScaleProperty);
             set => SetValue(ScaleProperty, value);
-        }
-
-        public double ScaleX
-        {
-            get => (double)GetValue(ScaleXProperty);
-            set => SetValue(ScaleXProperty, value);
-        }
-
-        public double ScaleY
-        {
-            get => (double)GetValue(ScaleYProperty);
-            set => SetValue(ScaleYProperty, value);
         }
 
         public double AnchorX

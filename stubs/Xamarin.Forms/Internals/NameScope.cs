@@ -34,10 +34,5 @@ namespace Xamarin.Forms.Internals
             }
             _names[name] = scopedElement;
         }
-
-        public void UnregisterName(string name)
-        {
-            _names.Remove(name);
-        }
     }
 }

@@ -4,10 +4,5 @@ namespace Xamarin.Forms.StyleSheets
     public sealed class StyleSheet
     {
         public string Text { get; set; }
-
-        public static StyleSheet FromString(string stylesheet)
-        {
-            return new StyleSheet { Text = stylesheet };
-        }
     }
 }

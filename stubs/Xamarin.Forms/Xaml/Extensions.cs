@@ -17,12 +17,6 @@ namespace Xamarin.Forms.Xaml
             return view;
         }
 
-        public static TXaml LoadFromXaml<TXaml>(this TXaml view, string xaml)
-        {
-            XamlBuilder.Load(view, Parse(xaml, "XAML string"), "XAML string", view.GetType().Assembly, null);
-            return view;
-        }
-
         internal static XDocument Parse(string text, string name)
         {
             try

@@ -3,8 +3,4 @@ using System;
 
 namespace Xamarin.Forms.Xaml
 {
-    public interface IMarkupExtension<out T> : IMarkupExtension
-    {
-        new T ProvideValue(IServiceProvider serviceProvider);
-    }
 }

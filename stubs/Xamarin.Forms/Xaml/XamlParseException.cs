@@ -6,11 +6,6 @@ namespace Xamarin.Forms.Xaml
 {
     public class XamlParseException : Exception
     {
-        public XamlParseException(string message, IXmlLineInfo xmlInfo, Exception innerException = null)
-            : this(message, null, xmlInfo, innerException)
-        {
-        }
-
         public XamlParseException(string message, string file, IXmlLineInfo xmlInfo, Exception innerException = null)
             : base(Format(message, file, xmlInfo), innerException)
         {

@@ -4,15 +4,5 @@ namespace Xamarin.Forms.PlatformConfiguration.AndroidSpecific
     public static class Button
     {
         public static readonly BindableProperty UseDefaultShadowProperty = BindableProperty.Create("UseDefaultShadow", typeof(bool), typeof(Button), false);
-
-        public static bool GetUseDefaultShadow(BindableObject element)
-        {
-            return (bool)element.GetValue(UseDefaultShadowProperty);
-        }
-
-        public static void SetUseDefaultShadow(BindableObject element, bool value)
-        {
-            element.SetValue(UseDefaultShadowProperty, value);
-        }
     }
 }

@@ -5,15 +5,5 @@ namespace Xamarin.Forms.PlatformConfiguration.iOSSpecific
     {
         public static readonly BindableProperty AdjustsFontSizeToFitWidthProperty = BindableProperty.Create("AdjustsFontSizeToFitWidth", typeof(bool),
             typeof(Entry), false);
-
-        public static bool GetAdjustsFontSizeToFitWidth(BindableObject element)
-        {
-            return (bool)element.GetValue(AdjustsFontSizeToFitWidthProperty);
-        }
-
-        public static void SetAdjustsFontSizeToFitWidth(BindableObject element, bool value)
-        {
-            element.SetValue(AdjustsFontSizeToFitWidthProperty, value);
-        }
     }
 }

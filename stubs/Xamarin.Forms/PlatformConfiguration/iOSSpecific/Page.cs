@@ -7,11 +7,6 @@ namespace Xamarin.Forms.PlatformConfiguration.iOSSpecific
     {
         public static readonly BindableProperty UseSafeAreaProperty = BindableProperty.Create("UseSafeArea", typeof(bool), typeof(Page), false);
 
-        public static bool GetUseSafeArea(BindableObject element)
-        {
-            return (bool)element.GetValue(UseSafeAreaProperty);
-        }
-
         public static void SetUseSafeArea(BindableObject element, bool value)
         {
             element.SetValue(UseSafeAreaProperty, value);
@@ -21,11 +16,6 @@ namespace Xamarin.Forms.PlatformConfiguration.iOSSpecific
         {
             SetUseSafeArea(config.Element, value);
             return config;
-        }
-
-        public static bool UsingSafeArea(this IPlatformElementConfiguration<iOS, FormsElement> config)
-        {
-            return GetUseSafeArea(config.Element);
         }
     }
 }
