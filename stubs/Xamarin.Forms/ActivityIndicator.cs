@@ -5,18 +5,10 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty IsRunningProperty = BindableProperty.Create(nameof(IsRunning), typeof(bool), typeof(ActivityIndicator), false);
 
-        public static readonly BindableProperty ColorProperty = BindableProperty.Create(nameof(Color), typeof(Color), typeof(ActivityIndicator), Color.Default);
-
         public bool IsRunning
         {
             get => (bool)GetValue(IsRunningProperty);
             set => SetValue(IsRunningProperty, value);
-        }
-
-        public Color Color
-        {
-            get => (Color)GetValue(ColorProperty);
-            set => SetValue(ColorProperty, value);
         }
     }
 }

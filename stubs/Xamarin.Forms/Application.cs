@@ -1,4 +1,4 @@
-// Part of the Xamarin.Forms stand-in: Application (Current, MainPage shown when set, modal stack, resources, properties, lifecycle).
+// Part of the Xamarin.Forms stand-in: Application (Current, MainPage shown when set, modal stack, resources, lifecycle).
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

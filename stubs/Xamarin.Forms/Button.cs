@@ -12,8 +12,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(nameof(FontSize), typeof(double), typeof(Button), 14d);
 
-        public static readonly BindableProperty FontAttributesProperty = BindableProperty.Create(nameof(FontAttributes), typeof(FontAttributes), typeof(Button), FontAttributes.None);
-
         public static readonly BindableProperty FontFamilyProperty = BindableProperty.Create(nameof(FontFamily), typeof(string), typeof(Button), null);
 
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(Button), null, propertyChanging: (b, o, n) => ((Button)b).OnCommandChanging((ICommand)o), propertyChanged: (b, o, n) => ((Button)b).OnCommandChanged());
@@ -27,10 +25,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(int), typeof(Button), -1);
 
         public static readonly BindableProperty ImageSourceProperty = BindableProperty.Create(nameof(ImageSource), typeof(ImageSource), typeof(Button), null);
-
-        public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Button), default(Thickness));
-
-        public static readonly BindableProperty TextTransformProperty = BindableProperty.Create(nameof(TextTransform), typeof(TextTransform), typeof(Button), TextTransform.Default);
 
         public event EventHandler Clicked;
 
@@ -51,12 +45,6 @@ namespace Xamarin.Forms
         {
             get => (double)GetValue(FontSizeProperty);
             set => SetValue(FontSizeProperty, value);
-        }
-
-        public FontAttributes FontAttributes
-        {
-            get => (FontAttributes)GetValue(FontAttributesProperty);
-            set => SetValue(FontAttributesProperty, value);
         }
 
         public string FontFamily
@@ -101,21 +89,9 @@ namespace Xamarin.Forms
             set => SetValue(ImageSourceProperty, value);
         }
 
-        public Thickness Padding
-        {
-            get => (Thickness)GetValue(PaddingProperty);
-            set => SetValue(PaddingProperty, value);
-        }
-
-        public TextTransform TextTransform
-        {
-            get => (TextTransform)GetValue(TextTransformProperty);
-            set => SetValue(TextTransformProperty, value);
-        }
-
         protected override bool IsEnabledCore => base.IsEnabledCore && (Command == null || Command.CanExecute(CommandParameter));
 
-        // The user taps the button: Pressed, Command (when it can execute) and Clicked, then Released.
+        // The user taps the button: Command (when it can execute), then Clicked.
         public void SendClicked()
         {
             if (!IsEnabled)

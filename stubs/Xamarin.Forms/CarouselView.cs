@@ -11,8 +11,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty IndicatorViewProperty = BindableProperty.Create(nameof(IndicatorView), typeof(IndicatorView), typeof(CarouselView), null, propertyChanged: (b, o, n) => ((CarouselView)b).OnItemsRealized());
 
-        public static readonly BindableProperty ItemsLayoutProperty = BindableProperty.Create(nameof(ItemsLayout), typeof(LinearItemsLayout), typeof(CarouselView), (LinearItemsLayout)LinearItemsLayout.CarouselDefault);
-
         public int Position
         {
             get => (int)GetValue(PositionProperty);
@@ -29,12 +27,6 @@ namespace Xamarin.Forms
         {
             get => (IndicatorView)GetValue(IndicatorViewProperty);
             set => SetValue(IndicatorViewProperty, value);
-        }
-
-        public LinearItemsLayout ItemsLayout
-        {
-            get => (LinearItemsLayout)GetValue(ItemsLayoutProperty);
-            set => SetValue(ItemsLayoutProperty, value);
         }
 
         public void SelectItemAt(int index)

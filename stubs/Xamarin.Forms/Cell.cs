@@ -8,8 +8,6 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(Cell), true);
 
-        public event EventHandler Tapped;
-
         public event EventHandler Appearing;
 
         public bool IsEnabled
@@ -18,11 +16,8 @@ namespace Xamarin.Forms
             set => SetValue(IsEnabledProperty, value);
         }
 
-        public double Height { get; set; } = -1;
-
         protected internal virtual void OnTapped()
         {
-            Tapped?.Invoke(this, EventArgs.Empty);
         }
     }
 }

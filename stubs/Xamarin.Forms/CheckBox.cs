@@ -1,15 +1,13 @@
-// Part of the Xamarin.Forms stand-in: CheckBox (set IsChecked to check it; raises CheckedChanged).
+// Part of the Xamarin.Forms stand-in: CheckBox (set IsChecked to check it).
 using System;
 
 namespace Xamarin.Forms
 {
     public class CheckBox : View
     {
-        public static readonly BindableProperty IsCheckedProperty = BindableProperty.Create(nameof(IsChecked), typeof(bool), typeof(CheckBox), false, BindingMode.TwoWay, propertyChanged: (b, o, n) => ((CheckBox)b).CheckedChanged?.Invoke(b, new CheckedChangedEventArgs((bool)n)));
+        public static readonly BindableProperty IsCheckedProperty = BindableProperty.Create(nameof(IsChecked), typeof(bool), typeof(CheckBox), false, BindingMode.TwoWay);
 
         public static readonly BindableProperty ColorProperty = BindableProperty.Create(nameof(Color), typeof(Color), typeof(CheckBox), Color.Default);
-
-        public event EventHandler<CheckedChangedEventArgs> CheckedChanged;
 
         public bool IsChecked
         {

@@ -32,8 +32,6 @@ namespace Xamarin.Forms
 
         public static Color Default => new Color(-1, -1, -1, -1, true);
 
-        public bool IsDefault => _isDefault;
-
         public double R { get; }
 
         public double G { get; }
@@ -53,8 +51,6 @@ namespace Xamarin.Forms
         public static readonly Color LightGray = FromRgb(211, 211, 211);
         public static readonly Color Orange = FromRgb(255, 165, 0);
         public static readonly Color Bisque = FromRgb(255, 228, 196);
-        public static readonly Color Accent = FromRgb(51, 153, 255);
-
         public static Color FromRgb(int r, int g, int b)
         {
             return FromRgba(r, g, b, 255);

@@ -7,7 +7,6 @@ namespace Xamarin.Forms
     public class Command : ICommand
     {
         readonly Action<object> _execute;
-        readonly Func<object, bool> _canExecute;
 
         public Command(Action<object> execute)
         {
@@ -22,28 +21,11 @@ namespace Xamarin.Forms
             }
         }
 
-        public Command(Action<object> execute, Func<object, bool> canExecute) : this(execute)
-        {
-            _canExecute = canExecute ?? throw new ArgumentNullException(nameof(canExecute));
-        }
-
-        public Command(Action execute, Func<bool> canExecute) : this(o => execute(), o => canExecute())
-        {
-            if (execute == null)
-            {
-                throw new ArgumentNullException(nameof(execute));
-            }
-            if (canExecute == null)
-            {
-                throw new ArgumentNullException(nameof(canExecute));
-            }
-        }
-
         public event EventHandler CanExecuteChanged;
 
         public bool CanExecute(object parameter)
         {
-            return _canExecute == null || _canExecute(parameter);
+            return true;
         }
 
         public void Execute(object parameter)

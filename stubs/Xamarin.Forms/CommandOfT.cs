@@ -20,24 +20,6 @@ namespace Xamarin.Forms
             }
         }
 
-        public Command(Action<T> execute, Func<T, bool> canExecute) : base(o =>
-        {
-            if (IsValidParameter(o))
-            {
-                execute((T)o);
-            }
-        }, o => IsValidParameter(o) && canExecute((T)o))
-        {
-            if (execute == null)
-            {
-                throw new ArgumentNullException(nameof(execute));
-            }
-            if (canExecute == null)
-            {
-                throw new ArgumentNullException(nameof(canExecute));
-            }
-        }
-
         static bool IsValidParameter(object o)
         {
             if (o != null)

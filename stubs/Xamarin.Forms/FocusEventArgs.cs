@@ -1,4 +1,4 @@
-// Part of the Xamarin.Forms stand-in: the argument of Focused/Unfocused.
+// Part of the Xamarin.Forms stand-in: the argument of Focused.
 using System;
 
 namespace Xamarin.Forms

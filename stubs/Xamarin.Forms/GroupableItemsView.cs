@@ -1,4 +1,4 @@
-// Part of the Xamarin.Forms stand-in: GroupableItemsView, an items view whose source may be a list of groups.
+// Part of the Xamarin.Forms stand-in: GroupableItemsView, the base of CollectionView (no grouping here).
 namespace Xamarin.Forms
 {
     public class GroupableItemsView : SelectableItemsView

@@ -8,8 +8,6 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(ImageSource), typeof(ImageButton), null);
 
-        public static readonly BindableProperty AspectProperty = BindableProperty.Create(nameof(Aspect), typeof(Aspect), typeof(ImageButton), Aspect.AspectFit);
-
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(ImageButton), null, propertyChanging: (b, o, n) => ((ImageButton)b).OnCommandChanging((ICommand)o), propertyChanged: (b, o, n) => ((ImageButton)b).OnCommandChanged());
 
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(ImageButton), null, propertyChanged: (b, o, n) => ((ImageButton)b).RefreshIsEnabledProperty());
@@ -20,20 +18,10 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(int), typeof(ImageButton), -1);
 
-        public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(ImageButton), default(Thickness));
-
-        public event EventHandler Clicked;
-
         public ImageSource Source
         {
             get => (ImageSource)GetValue(SourceProperty);
             set => SetValue(SourceProperty, value);
-        }
-
-        public Aspect Aspect
-        {
-            get => (Aspect)GetValue(AspectProperty);
-            set => SetValue(AspectProperty, value);
         }
 
         public ICommand Command
@@ -66,15 +54,9 @@ namespace Xamarin.Forms
             set => SetValue(CornerRadiusProperty, value);
         }
 
-        public Thickness Padding
-        {
-            get => (Thickness)GetValue(PaddingProperty);
-            set => SetValue(PaddingProperty, value);
-        }
-
         protected override bool IsEnabledCore => base.IsEnabledCore && (Command == null || Command.CanExecute(CommandParameter));
 
-        // The user taps the button: Pressed, Command (when it can execute) and Clicked, then Released.
+        // The user taps the button: Command (when it can execute).
         public void SendClicked()
         {
             if (!IsEnabled)
@@ -85,7 +67,6 @@ namespace Xamarin.Forms
             {
                 Command.Execute(CommandParameter);
             }
-            Clicked?.Invoke(this, EventArgs.Empty);
         }
 
         void OnCommandChanging(ICommand oldCommand)

@@ -13,8 +13,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty CountProperty = BindableProperty.Create(nameof(Count), typeof(int), typeof(IndicatorView), 0);
 
-        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(IndicatorView), null);
-
         public Color IndicatorColor
         {
             get => (Color)GetValue(IndicatorColorProperty);
@@ -37,12 +35,6 @@ namespace Xamarin.Forms
         {
             get => (int)GetValue(CountProperty);
             set => SetValue(CountProperty, value);
-        }
-
-        public IEnumerable ItemsSource
-        {
-            get => (IEnumerable)GetValue(ItemsSourceProperty);
-            set => SetValue(ItemsSourceProperty, value);
         }
     }
 }

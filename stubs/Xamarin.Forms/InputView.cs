@@ -21,8 +21,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty IsSpellCheckEnabledProperty = BindableProperty.Create(nameof(IsSpellCheckEnabled), typeof(bool), typeof(InputView), true);
 
-        public static readonly BindableProperty TextTransformProperty = BindableProperty.Create(nameof(TextTransform), typeof(TextTransform), typeof(InputView), TextTransform.Default);
-
         public event EventHandler<TextChangedEventArgs> TextChanged;
 
         public string Text
@@ -72,12 +70,6 @@ namespace Xamarin.Forms
         {
             get => (bool)GetValue(IsSpellCheckEnabledProperty);
             set => SetValue(IsSpellCheckEnabledProperty, value);
-        }
-
-        public TextTransform TextTransform
-        {
-            get => (TextTransform)GetValue(TextTransformProperty);
-            set => SetValue(TextTransformProperty, value);
         }
 
         protected virtual void OnTextChanged(string oldValue, string newValue)

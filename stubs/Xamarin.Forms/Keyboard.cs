@@ -23,8 +23,6 @@ namespace Xamarin.Forms
 
         public static Keyboard Text { get; } = new Keyboard("Text");
 
-        public static Keyboard Url { get; } = new Keyboard("Url");
-
         public string Name { get; }
 
         public KeyboardFlags Flags { get; private set; }

@@ -7,8 +7,6 @@ namespace Xamarin.Forms
 
         public static readonly IItemsLayout Horizontal = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal);
 
-        public static readonly IItemsLayout CarouselDefault = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal);
-
         public LinearItemsLayout(ItemsLayoutOrientation orientation) : base(orientation)
         {
         }

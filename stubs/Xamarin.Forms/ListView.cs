@@ -23,8 +23,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty SeparatorVisibilityProperty = BindableProperty.Create(nameof(SeparatorVisibility), typeof(SeparatorVisibility),
             typeof(ListView), SeparatorVisibility.Default);
 
-        public static readonly BindableProperty SeparatorColorProperty = BindableProperty.Create(nameof(SeparatorColor), typeof(Color), typeof(ListView), Color.Default);
-
         public static readonly BindableProperty IsPullToRefreshEnabledProperty = BindableProperty.Create(nameof(IsPullToRefreshEnabled), typeof(bool), typeof(ListView), false);
 
         public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create(nameof(IsRefreshing), typeof(bool), typeof(ListView), false, BindingMode.TwoWay);
@@ -36,9 +34,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty FooterProperty = BindableProperty.Create(nameof(Footer), typeof(object), typeof(ListView), null,
             propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
-
-        public static readonly BindableProperty HorizontalScrollBarVisibilityProperty = BindableProperty.Create(nameof(HorizontalScrollBarVisibility),
-            typeof(ScrollBarVisibility), typeof(ListView), ScrollBarVisibility.Default);
 
         readonly List<Row> _rows = new List<Row>();
 
@@ -87,12 +82,6 @@ namespace Xamarin.Forms
             set => SetValue(SeparatorVisibilityProperty, value);
         }
 
-        public Color SeparatorColor
-        {
-            get => (Color)GetValue(SeparatorColorProperty);
-            set => SetValue(SeparatorColorProperty, value);
-        }
-
         public bool IsPullToRefreshEnabled
         {
             get => (bool)GetValue(IsPullToRefreshEnabledProperty);
@@ -121,12 +110,6 @@ namespace Xamarin.Forms
         {
             get => GetValue(FooterProperty);
             set => SetValue(FooterProperty, value);
-        }
-
-        public ScrollBarVisibility HorizontalScrollBarVisibility
-        {
-            get => (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty);
-            set => SetValue(HorizontalScrollBarVisibilityProperty, value);
         }
 
         // The cells of the items, in order; row n of NotifyRowTapped.

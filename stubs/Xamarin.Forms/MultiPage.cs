@@ -10,9 +10,6 @@ namespace Xamarin.Forms
     [ContentProperty("Children")]
     public abstract class MultiPage<T> : Page, IPageContainer<T> where T : Page
     {
-        public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(MultiPage<>), null,
-            BindingMode.TwoWay);
-
         readonly ObservableCollection<T> _children = new ObservableCollection<T>();
         T _current;
 
@@ -22,12 +19,6 @@ namespace Xamarin.Forms
         }
 
         public IList<T> Children => _children;
-
-        public object SelectedItem
-        {
-            get => GetValue(SelectedItemProperty);
-            set => SetValue(SelectedItemProperty, value);
-        }
 
         public T CurrentPage
         {

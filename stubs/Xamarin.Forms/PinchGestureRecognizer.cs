@@ -1,4 +1,4 @@
-// Part of the Xamarin.Forms stand-in: PinchGestureRecognizer (SendPinch(view, args) is the user pinching the view).
+// Part of the Xamarin.Forms stand-in: PinchGestureRecognizer.
 using System;
 
 namespace Xamarin.Forms

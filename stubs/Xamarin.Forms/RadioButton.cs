@@ -17,18 +17,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty TextColorProperty = BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(RadioButton), Color.Default);
 
-        public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(RadioButton), Color.Default);
-
-        public static readonly BindableProperty BorderWidthProperty = BindableProperty.Create(nameof(BorderWidth), typeof(double), typeof(RadioButton), -1d);
-
-        public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(int), typeof(RadioButton), -1);
-
-        public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(nameof(FontSize), typeof(double), typeof(RadioButton), 14d);
-
-        public static readonly BindableProperty FontAttributesProperty = BindableProperty.Create(nameof(FontAttributes), typeof(FontAttributes), typeof(RadioButton), FontAttributes.None);
-
-        public static readonly BindableProperty FontFamilyProperty = BindableProperty.Create(nameof(FontFamily), typeof(string), typeof(RadioButton), null);
-
         public event EventHandler<CheckedChangedEventArgs> CheckedChanged;
 
         public object Content
@@ -59,43 +47,6 @@ namespace Xamarin.Forms
         {
             get => (Color)GetValue(TextColorProperty);
             set => SetValue(TextColorProperty, value);
-        }
-
-        public Color BorderColor
-        {
-            get => (Color)GetValue(BorderColorProperty);
-            set => SetValue(BorderColorProperty, value);
-        }
-
-        public double BorderWidth
-        {
-            get => (double)GetValue(BorderWidthProperty);
-            set => SetValue(BorderWidthProperty, value);
-        }
-
-        public int CornerRadius
-        {
-            get => (int)GetValue(CornerRadiusProperty);
-            set => SetValue(CornerRadiusProperty, value);
-        }
-
-        [TypeConverter(typeof(FontSizeConverter))]
-        public double FontSize
-        {
-            get => (double)GetValue(FontSizeProperty);
-            set => SetValue(FontSizeProperty, value);
-        }
-
-        public FontAttributes FontAttributes
-        {
-            get => (FontAttributes)GetValue(FontAttributesProperty);
-            set => SetValue(FontAttributesProperty, value);
-        }
-
-        public string FontFamily
-        {
-            get => (string)GetValue(FontFamilyProperty);
-            set => SetValue(FontFamilyProperty, value);
         }
 
         void OnIsCheckedChanged(bool isChecked)

@@ -1,4 +1,4 @@
-// Part of the Xamarin.Forms stand-in: Switch (set IsToggled to flip it; raises Toggled).
+// Part of the Xamarin.Forms stand-in: Switch (set IsToggled to flip it).
 using System;
 
 namespace Xamarin.Forms

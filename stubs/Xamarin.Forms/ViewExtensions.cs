@@ -1,4 +1,4 @@
-// Part of the Xamarin.Forms stand-in: the view animations; each waits its length, then sets the end value (true = cancelled).
+// Part of the Xamarin.Forms stand-in: the view animations; each waits its length, then sets the end value.
 using System;
 using System.Threading.Tasks;
 

@@ -67,8 +67,6 @@ namespace Xamarin.Forms
 
         public event EventHandler<FocusEventArgs> Focused;
 
-        public event EventHandler<FocusEventArgs> Unfocused;
-
         public bool IsEnabled
         {
             get => (bool)GetValue(IsEnabledProperty);
@@ -248,10 +246,6 @@ namespace Xamarin.Forms
             if (focused)
             {
                 Focused?.Invoke(this, new FocusEventArgs(this, true));
-            }
-            else
-            {
-                Unfocused?.Invoke(this, new FocusEventArgs(this, false));
             }
         }
 

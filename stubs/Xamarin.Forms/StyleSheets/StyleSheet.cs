@@ -1,8 +1,7 @@
-// Part of the Xamarin.Forms stand-in: a CSS style sheet; kept in its dictionary, its rules are not applied.
+// Part of the Xamarin.Forms stand-in: a CSS style sheet; the XAML loader skips it.
 namespace Xamarin.Forms.StyleSheets
 {
     public sealed class StyleSheet
     {
-        public string Text { get; set; }
     }
 }

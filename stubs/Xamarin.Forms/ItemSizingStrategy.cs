@@ -1,4 +1,0 @@
-// Part of the Xamarin.Forms stand-in: how item sizes are measured.
-namespace Xamarin.Forms
-{
-}

@@ -1,6 +1,0 @@
-// Part of the Xamarin.Forms stand-in: a typed markup extension.
-using System;
-
-namespace Xamarin.Forms.Xaml
-{
-}
