@@ -1,7 +1,6 @@
 // Part of the Xamarin.Forms stand-in: Application (Current, MainPage shown when set, modal stack, resources, lifecycle).
 using System;
 using System.Collections.Generic;
-using System.Threading.Tasks;
 
 namespace Xamarin.Forms
 {

@@ -14,9 +14,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty ItemTemplateSelectorProperty = BindableProperty.CreateAttached("ItemTemplateSelector", typeof(DataTemplateSelector),
             typeof(Layout<View>), null, propertyChanged: (b, o, n) => GetController(b).Realize());
 
-        public static readonly BindableProperty EmptyViewProperty = BindableProperty.CreateAttached("EmptyView", typeof(object), typeof(Layout<View>), null,
-            propertyChanged: (b, o, n) => GetController(b).Realize());
-
         static readonly BindableProperty ControllerProperty = BindableProperty.CreateAttached("BindableLayoutController", typeof(Controller), typeof(Layout<View>), null);
 
         public static IEnumerable GetItemsSource(BindableObject b)
@@ -42,11 +39,6 @@ namespace Xamarin.Forms
         public static DataTemplateSelector GetItemTemplateSelector(BindableObject b)
         {
             return (DataTemplateSelector)b.GetValue(ItemTemplateSelectorProperty);
-        }
-
-        public static object GetEmptyView(BindableObject b)
-        {
-            return b.GetValue(EmptyViewProperty);
         }
 
         static Controller GetController(BindableObject bindable)
@@ -84,27 +76,13 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                bool any = false;
                 foreach (var item in source)
                 {
-                    any = true;
                     var template = GetItemTemplateSelector(_layout) ?? GetItemTemplate(_layout);
                     var content = DataTemplate.Resolve(template, item, _layout)?.CreateContent();
                     var view = content as View ?? (content as ViewCell)?.View ?? new Label { Text = item?.ToString() };
                     view.BindingContext = item;
                     layout.Children.Add(view);
-                }
-                if (!any)
-                {
-                    var empty = GetEmptyView(_layout);
-                    if (empty is View emptyView)
-                    {
-                        layout.Children.Add(emptyView);
-                    }
-                    else if (empty != null)
-                    {
-                        layout.Children.Add(new Label { Text = empty.ToString() });
-                    }
                 }
             }
         }

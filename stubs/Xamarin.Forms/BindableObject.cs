@@ -238,10 +238,6 @@ namespace Xamarin.Forms
                 }
                 throw new ArgumentException($"Value was an invalid value for {property.PropertyName}", nameof(value));
             }
-            if (property.ValidateValue != null && !property.ValidateValue(this, value))
-            {
-                throw new ArgumentException($"Value was an invalid value for {property.PropertyName}", nameof(value));
-            }
             if (property.CoerceValue != null)
             {
                 value = property.CoerceValue(this, value);

@@ -14,12 +14,10 @@ namespace Xamarin.Forms
 
         public delegate object CreateDefaultValueDelegate(BindableObject bindable);
 
-        public delegate bool ValidateValueDelegate(BindableObject bindable, object value);
-
         public static readonly object UnsetValue = new object();
 
         BindableProperty(string propertyName, Type returnType, Type declaringType, object defaultValue, BindingMode defaultBindingMode,
-            ValidateValueDelegate validateValue, BindingPropertyChangedDelegate propertyChanged, BindingPropertyChangingDelegate propertyChanging,
+            BindingPropertyChangedDelegate propertyChanged, BindingPropertyChangingDelegate propertyChanging,
             CoerceValueDelegate coerceValue, CreateDefaultValueDelegate defaultValueCreator, bool isReadOnly, bool isAttached)
         {
             if (propertyName == null)
@@ -43,7 +41,6 @@ namespace Xamarin.Forms
             DeclaringType = declaringType;
             DefaultValue = defaultValue;
             DefaultBindingMode = defaultBindingMode;
-            ValidateValue = validateValue;
             PropertyChanged = propertyChanged;
             PropertyChanging = propertyChanging;
             CoerceValue = coerceValue;
@@ -66,8 +63,6 @@ namespace Xamarin.Forms
 
         public bool IsAttached { get; }
 
-        public ValidateValueDelegate ValidateValue { get; }
-
         public BindingPropertyChangedDelegate PropertyChanged { get; }
 
         public BindingPropertyChangingDelegate PropertyChanging { get; }
@@ -77,30 +72,30 @@ namespace Xamarin.Forms
         public CreateDefaultValueDelegate DefaultValueCreator { get; }
 
         public static BindableProperty Create(string propertyName, Type returnType, Type declaringType, object defaultValue = null,
-            BindingMode defaultBindingMode = BindingMode.OneWay, ValidateValueDelegate validateValue = null,
+            BindingMode defaultBindingMode = BindingMode.OneWay,
             BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangingDelegate propertyChanging = null,
             CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null)
         {
-            return new BindableProperty(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, validateValue,
+            return new BindableProperty(propertyName, returnType, declaringType, defaultValue, defaultBindingMode,
                 propertyChanged, propertyChanging, coerceValue, defaultValueCreator, false, false);
         }
 
         public static BindableProperty CreateAttached(string propertyName, Type returnType, Type declaringType, object defaultValue,
-            BindingMode defaultBindingMode = BindingMode.OneWay, ValidateValueDelegate validateValue = null,
+            BindingMode defaultBindingMode = BindingMode.OneWay,
             BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangingDelegate propertyChanging = null,
             CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null)
         {
-            return new BindableProperty(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, validateValue,
+            return new BindableProperty(propertyName, returnType, declaringType, defaultValue, defaultBindingMode,
                 propertyChanged, propertyChanging, coerceValue, defaultValueCreator, false, true);
         }
 
         public static BindablePropertyKey CreateReadOnly(string propertyName, Type returnType, Type declaringType, object defaultValue,
-            BindingMode defaultBindingMode = BindingMode.OneWayToSource, ValidateValueDelegate validateValue = null,
+            BindingMode defaultBindingMode = BindingMode.OneWayToSource,
             BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangingDelegate propertyChanging = null,
             CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null)
         {
             return new BindablePropertyKey(new BindableProperty(propertyName, returnType, declaringType, defaultValue, defaultBindingMode,
-                validateValue, propertyChanged, propertyChanging, coerceValue, defaultValueCreator, true, false));
+                propertyChanged, propertyChanging, coerceValue, defaultValueCreator, true, false));
         }
 
         public override string ToString()

@@ -1,6 +1,5 @@
 // Part of the Xamarin.Forms stand-in: Cell, a row of a ListView.
 using System;
-using System.Collections.Generic;
 
 namespace Xamarin.Forms
 {
@@ -14,10 +13,6 @@ namespace Xamarin.Forms
         {
             get => (bool)GetValue(IsEnabledProperty);
             set => SetValue(IsEnabledProperty, value);
-        }
-
-        protected internal virtual void OnTapped()
-        {
         }
     }
 }

@@ -1,6 +1,4 @@
 // Part of the Xamarin.Forms stand-in: CheckBox (set IsChecked to check it).
-using System;
-
 namespace Xamarin.Forms
 {
     public class CheckBox : View

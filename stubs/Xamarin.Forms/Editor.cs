@@ -1,6 +1,4 @@
 // Part of the Xamarin.Forms stand-in: Editor, a multi-line text input.
-using System;
-
 namespace Xamarin.Forms
 {
     public class Editor : InputView

@@ -1,5 +1,4 @@
 // Part of the Xamarin.Forms stand-in: Entry, a one-line text input (set Text to type; SendCompleted() is the return key).
-using System;
 using System.Windows.Input;
 
 namespace Xamarin.Forms
@@ -11,8 +10,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty IsPasswordProperty = BindableProperty.Create(nameof(IsPassword), typeof(bool), typeof(Entry), false);
 
         public static readonly BindableProperty ReturnCommandProperty = BindableProperty.Create(nameof(ReturnCommand), typeof(ICommand), typeof(Entry), null);
-
-        public static readonly BindableProperty ReturnCommandParameterProperty = BindableProperty.Create(nameof(ReturnCommandParameter), typeof(object), typeof(Entry), null);
 
         public static readonly BindableProperty HorizontalTextAlignmentProperty = BindableProperty.Create(nameof(HorizontalTextAlignment), typeof(TextAlignment), typeof(Entry), TextAlignment.Start);
 
@@ -37,12 +34,6 @@ namespace Xamarin.Forms
             set => SetValue(ReturnCommandProperty, value);
         }
 
-        public object ReturnCommandParameter
-        {
-            get => GetValue(ReturnCommandParameterProperty);
-            set => SetValue(ReturnCommandParameterProperty, value);
-        }
-
         public TextAlignment HorizontalTextAlignment
         {
             get => (TextAlignment)GetValue(HorizontalTextAlignmentProperty);
@@ -61,9 +52,9 @@ namespace Xamarin.Forms
             {
                 return;
             }
-            if (ReturnCommand != null && ReturnCommand.CanExecute(ReturnCommandParameter))
+            if (ReturnCommand != null && ReturnCommand.CanExecute(null))
             {
-                ReturnCommand.Execute(ReturnCommandParameter);
+                ReturnCommand.Execute(null);
             }
         }
     }

@@ -5,14 +5,5 @@ namespace Xamarin.Forms
 {
     public class FocusEventArgs : EventArgs
     {
-        public FocusEventArgs(VisualElement visualElement, bool isFocused)
-        {
-            VisualElement = visualElement;
-            IsFocused = isFocused;
-        }
-
-        public bool IsFocused { get; }
-
-        public VisualElement VisualElement { get; }
     }
 }

@@ -1,7 +1,6 @@
 // Part of the Xamarin.Forms stand-in: ImageSource (file, URI, stream, font glyph); images are names only.
 using System;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 

@@ -1,6 +1,4 @@
 // Part of the Xamarin.Forms stand-in: IndicatorView, the dots under a CarouselView.
-using System.Collections;
-
 namespace Xamarin.Forms
 {
     public class IndicatorView : TemplatedView

@@ -74,7 +74,7 @@ namespace Xamarin.Forms
 
         protected virtual void OnTextChanged(string oldValue, string newValue)
         {
-            TextChanged?.Invoke(this, new TextChangedEventArgs(oldValue, newValue));
+            TextChanged?.Invoke(this, new TextChangedEventArgs(newValue));
         }
     }
 }

@@ -5,17 +5,11 @@ namespace Xamarin.Forms
 {
     public class ItemTappedEventArgs : EventArgs
     {
-        public ItemTappedEventArgs(object group, object item, int itemIndex)
+        public ItemTappedEventArgs(object item)
         {
-            Group = group;
             Item = item;
-            ItemIndex = itemIndex;
         }
 
-        public object Group { get; }
-
         public object Item { get; }
-
-        public int ItemIndex { get; }
     }
 }

@@ -1,6 +1,5 @@
 // Part of the Xamarin.Forms stand-in: ListView, a cell per item of ItemsSource (NotifyRowTapped(n) is the user tapping row n).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
@@ -115,7 +114,7 @@ namespace Xamarin.Forms
         // The cells of the items, in order; row n of NotifyRowTapped.
         public IReadOnlyList<Cell> ItemCells => _rows.Select(r => r.Cell).ToList();
 
-        // The user taps row n: it becomes the selected item (ItemSelected), the cell is tapped, ItemTapped is raised.
+        // The user taps row n: it becomes the selected item (ItemSelected), ItemTapped is raised.
         public void NotifyRowTapped(int index)
         {
             if (index < 0 || index >= _rows.Count)
@@ -127,8 +126,7 @@ namespace Xamarin.Forms
             {
                 SetValue(SelectedItemProperty, row.Item);
             }
-            row.Cell.OnTapped();
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, row.Item, index));
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs(row.Item));
         }
 
         public void ScrollTo(object item, ScrollToPosition position, bool animated)
@@ -186,8 +184,7 @@ namespace Xamarin.Forms
 
         void OnSelectedItemChanged(object item)
         {
-            int index = _rows.FindIndex(r => Equals(r.Item, item));
-            ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs(item, index));
+            ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs(item));
         }
 
         sealed class Row

@@ -12,9 +12,6 @@ namespace Xamarin.Forms
             propertyChanging: (b, o, n) => ((MenuItem)b).OnCommandChanging((ICommand)o),
             propertyChanged: (b, o, n) => ((MenuItem)b).OnCommandChanged((ICommand)n));
 
-        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(MenuItem), null,
-            propertyChanged: (b, o, n) => ((MenuItem)b).OnCanExecuteChanged(b, EventArgs.Empty));
-
         public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource), typeof(MenuItem), null);
 
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(MenuItem), true);
@@ -31,12 +28,6 @@ namespace Xamarin.Forms
         {
             get => (ICommand)GetValue(CommandProperty);
             set => SetValue(CommandProperty, value);
-        }
-
-        public object CommandParameter
-        {
-            get => GetValue(CommandParameterProperty);
-            set => SetValue(CommandParameterProperty, value);
         }
 
         public ImageSource IconImageSource
@@ -56,7 +47,7 @@ namespace Xamarin.Forms
         {
             if (Command != null && IsEnabled)
             {
-                Command.Execute(CommandParameter);
+                Command.Execute(null);
             }
             OnClicked();
         }
@@ -86,7 +77,7 @@ namespace Xamarin.Forms
         void OnCanExecuteChanged(object sender, EventArgs e)
         {
             var command = Command;
-            IsEnabled = command == null || command.CanExecute(CommandParameter);
+            IsEnabled = command == null || command.CanExecute(null);
         }
     }
 }

@@ -1,5 +1,4 @@
 // Part of the Xamarin.Forms stand-in: MultiPage<T>, pages of which one (CurrentPage) is shown.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;

@@ -1,5 +1,4 @@
 // Part of the Xamarin.Forms stand-in: NavigableElement (Navigation, Style, implicit styles, style classes).
-using System;
 using System.Collections.Generic;
 
 namespace Xamarin.Forms
@@ -58,13 +57,9 @@ namespace Xamarin.Forms
         void ApplyImplicitStyle()
         {
             Style found = null;
-            for (Type type = GetType(); type != null && type != typeof(NavigableElement); type = type.BaseType)
+            if (TryGetResource(GetType().FullName, out var value) && value is Style style)
             {
-                if (TryGetResource(type.FullName, out var value) && value is Style style && (type == GetType() || style.ApplyToDerivedTypes))
-                {
-                    found = style;
-                    break;
-                }
+                found = style;
             }
             if (found == _implicitStyle)
             {

@@ -1,5 +1,4 @@
 // Part of the Xamarin.Forms stand-in: ScrollView, a scrolling view holding one view.
-using System;
 using System.Threading.Tasks;
 
 namespace Xamarin.Forms

@@ -1,5 +1,4 @@
 // Part of the Xamarin.Forms stand-in: SearchBar, a search text input (SendSearchButtonPressed() is the search key).
-using System;
 using System.Windows.Input;
 
 namespace Xamarin.Forms

@@ -17,8 +17,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty SelectionChangedCommandProperty = BindableProperty.Create(nameof(SelectionChangedCommand), typeof(ICommand), typeof(SelectableItemsView), null);
 
-        public static readonly BindableProperty SelectionChangedCommandParameterProperty = BindableProperty.Create(nameof(SelectionChangedCommandParameter), typeof(object), typeof(SelectableItemsView), null);
-
         public event EventHandler<SelectionChangedEventArgs> SelectionChanged;
 
         public SelectionMode SelectionMode
@@ -43,12 +41,6 @@ namespace Xamarin.Forms
         {
             get => (ICommand)GetValue(SelectionChangedCommandProperty);
             set => SetValue(SelectionChangedCommandProperty, value);
-        }
-
-        public object SelectionChangedCommandParameter
-        {
-            get => GetValue(SelectionChangedCommandParameterProperty);
-            set => SetValue(SelectionChangedCommandParameterProperty, value);
         }
 
         // The user chooses item n: with SelectionMode Single it becomes SelectedItem; with Multiple it is added to or
@@ -92,10 +84,9 @@ namespace Xamarin.Forms
         void NotifySelectionChanged(IReadOnlyList<object> previous, IReadOnlyList<object> current)
         {
             var command = SelectionChangedCommand;
-            var parameter = SelectionChangedCommandParameter;
-            if (command != null && command.CanExecute(parameter))
+            if (command != null && command.CanExecute(null))
             {
-                command.Execute(parameter);
+                command.Execute(null);
             }
             var args = new SelectionChangedEventArgs(previous, current);
             SelectionChanged?.Invoke(this, args);

@@ -5,14 +5,11 @@ namespace Xamarin.Forms
 {
     public class SelectedItemChangedEventArgs : EventArgs
     {
-        public SelectedItemChangedEventArgs(object selectedItem, int selectedItemIndex)
+        public SelectedItemChangedEventArgs(object selectedItem)
         {
             SelectedItem = selectedItem;
-            SelectedItemIndex = selectedItemIndex;
         }
 
         public object SelectedItem { get; }
-
-        public int SelectedItemIndex { get; }
     }
 }

@@ -1,6 +1,4 @@
 // Part of the Xamarin.Forms stand-in: Switch (set IsToggled to flip it).
-using System;
-
 namespace Xamarin.Forms
 {
     public class Switch : View

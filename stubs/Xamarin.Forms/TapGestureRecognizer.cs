@@ -31,7 +31,7 @@ namespace Xamarin.Forms
             {
                 command.Execute(CommandParameter);
             }
-            Tapped?.Invoke(sender, new TappedEventArgs(CommandParameter));
+            Tapped?.Invoke(sender, new TappedEventArgs());
         }
     }
 }

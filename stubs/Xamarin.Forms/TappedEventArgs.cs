@@ -5,11 +5,5 @@ namespace Xamarin.Forms
 {
     public class TappedEventArgs : EventArgs
     {
-        public TappedEventArgs(object parameter)
-        {
-            Parameter = parameter;
-        }
-
-        public object Parameter { get; }
     }
 }

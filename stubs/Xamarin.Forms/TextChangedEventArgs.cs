@@ -5,13 +5,10 @@ namespace Xamarin.Forms
 {
     public class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(string oldTextValue, string newTextValue)
+        public TextChangedEventArgs(string newTextValue)
         {
-            OldTextValue = oldTextValue;
             NewTextValue = newTextValue;
         }
-
-        public string OldTextValue { get; }
 
         public string NewTextValue { get; }
     }

@@ -1,4 +1,4 @@
-// Part of the Xamarin.Forms stand-in: TriggerBase, setters and actions applied while a condition holds.
+// Part of the Xamarin.Forms stand-in: TriggerBase, setters applied while a condition holds.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -18,15 +18,8 @@ namespace Xamarin.Forms
 
         public IList<Setter> Setters { get; } = new List<Setter>();
 
-        public IList<TriggerAction> EnterActions { get; } = new List<TriggerAction>();
-
-        public IList<TriggerAction> ExitActions { get; } = new List<TriggerAction>();
-
-        public bool IsSealed { get; private set; }
-
         void IAttachedObject.AttachTo(BindableObject bindable)
         {
-            IsSealed = true;
             OnAttachedTo(bindable);
         }
 
@@ -50,10 +43,6 @@ namespace Xamarin.Forms
             if (active)
             {
                 _active.Add(bindable, this);
-                foreach (var action in EnterActions)
-                {
-                    action.DoInvoke(bindable);
-                }
                 foreach (var setter in Setters)
                 {
                     setter.ApplyFromTrigger(bindable);
@@ -62,10 +51,6 @@ namespace Xamarin.Forms
             else
             {
                 _active.Remove(bindable);
-                foreach (var action in ExitActions)
-                {
-                    action.DoInvoke(bindable);
-                }
                 foreach (var setter in Setters)
                 {
                     setter.UnapplyFromTrigger(bindable);

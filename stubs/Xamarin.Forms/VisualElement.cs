@@ -245,7 +245,7 @@ namespace Xamarin.Forms
         {
             if (focused)
             {
-                Focused?.Invoke(this, new FocusEventArgs(this, true));
+                Focused?.Invoke(this, new FocusEventArgs());
             }
         }
 
