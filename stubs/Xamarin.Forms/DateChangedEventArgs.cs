@@ -5,14 +5,6 @@ namespace Xamarin.Forms
 {
     public class DateChangedEventArgs : EventArgs
     {
-        public DateChangedEventArgs(DateTime oldDate, DateTime newDate)
-        {
-            OldDate = oldDate;
-            NewDate = newDate;
-        }
-
-        public DateTime OldDate { get; }
-
         public DateTime NewDate { get; }
     }
 }

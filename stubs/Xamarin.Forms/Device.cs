@@ -96,18 +96,12 @@ namespace Xamarin.Forms
                 case NamedSize.Micro:
                     return 10;
                 case NamedSize.Small:
-                case NamedSize.Caption:
                     return 12;
                 case NamedSize.Medium:
                 case NamedSize.Body:
-                case NamedSize.Subtitle:
                     return 16;
                 case NamedSize.Large:
                     return 20;
-                case NamedSize.Header:
-                    return 14;
-                case NamedSize.Title:
-                    return 24;
                 default:
                     return 14;
             }

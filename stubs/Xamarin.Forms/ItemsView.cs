@@ -71,16 +71,12 @@ namespace Xamarin.Forms
             set => SetValue(HorizontalScrollBarVisibilityProperty, value);
         }
 
-        // The realised views of the items, in order (headers, footers and the empty view excluded).
+        // The realised views of the items, in order (footers and the empty view excluded).
         public IReadOnlyList<View> ItemViews => _itemViews.ToList();
 
         internal IReadOnlyList<object> Items => _items;
 
         public void ScrollTo(int index, int groupIndex = -1, ScrollToPosition position = ScrollToPosition.MakeVisible, bool animate = true)
-        {
-        }
-
-        internal virtual void AddHeader()
         {
         }
 
@@ -97,7 +93,6 @@ namespace Xamarin.Forms
             ClearLogicalChildren();
             _itemViews.Clear();
             _items.Clear();
-            AddHeader();
             var source = ItemsSource;
             if (source != null)
             {

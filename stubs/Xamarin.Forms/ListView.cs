@@ -31,9 +31,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty HeaderProperty = BindableProperty.Create(nameof(Header), typeof(object), typeof(ListView), null,
             propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
 
-        public static readonly BindableProperty FooterProperty = BindableProperty.Create(nameof(Footer), typeof(object), typeof(ListView), null,
-            propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
-
         readonly List<Row> _rows = new List<Row>();
 
         public ListView()
@@ -105,12 +102,6 @@ namespace Xamarin.Forms
             set => SetValue(HeaderProperty, value);
         }
 
-        public object Footer
-        {
-            get => GetValue(FooterProperty);
-            set => SetValue(FooterProperty, value);
-        }
-
         // The cells of the items, in order; row n of NotifyRowTapped.
         public IReadOnlyList<Cell> ItemCells => _rows.Select(r => r.Cell).ToList();
 
@@ -151,11 +142,6 @@ namespace Xamarin.Forms
                 }
             }
             Watcher.Watch(source);
-            var footer = Realize(Footer);
-            if (footer != null)
-            {
-                AddLogicalChild(footer);
-            }
         }
 
         void AddRow(object item)

@@ -8,10 +8,6 @@ namespace Xamarin.Forms
         Small,
         Medium,
         Large,
-        Body,
-        Header,
-        Title,
-        Subtitle,
-        Caption
+        Body
     }
 }

@@ -1,19 +1,11 @@
-// Part of the Xamarin.Forms stand-in: StructuredItemsView, an items view with a header, a footer and a layout.
+// Part of the Xamarin.Forms stand-in: StructuredItemsView, an items view with a footer and a layout.
 namespace Xamarin.Forms
 {
     public class StructuredItemsView : ItemsView
     {
-        public static readonly BindableProperty HeaderProperty = BindableProperty.Create(nameof(Header), typeof(object), typeof(StructuredItemsView), null, propertyChanged: (b, o, n) => ((StructuredItemsView)b).OnItemsChanged());
-
         public static readonly BindableProperty FooterProperty = BindableProperty.Create(nameof(Footer), typeof(object), typeof(StructuredItemsView), null, propertyChanged: (b, o, n) => ((StructuredItemsView)b).OnItemsChanged());
 
         public static readonly BindableProperty ItemsLayoutProperty = BindableProperty.Create(nameof(ItemsLayout), typeof(IItemsLayout), typeof(StructuredItemsView), LinearItemsLayout.Vertical);
-
-        public object Header
-        {
-            get => GetValue(HeaderProperty);
-            set => SetValue(HeaderProperty, value);
-        }
 
         public object Footer
         {
@@ -26,15 +18,6 @@ namespace Xamarin.Forms
         {
             get => (IItemsLayout)GetValue(ItemsLayoutProperty);
             set => SetValue(ItemsLayoutProperty, value);
-        }
-
-        internal override void AddHeader()
-        {
-            var header = RealizeContent(Header, null, false);
-            if (header != null)
-            {
-                AddLogicalChild(header);
-            }
         }
 
         internal override void AddFooter()
