@@ -51,6 +51,7 @@ namespace Xamarin.Forms
         public static readonly Color LightGray = FromRgb(211, 211, 211);
         public static readonly Color Orange = FromRgb(255, 165, 0);
         public static readonly Color Bisque = FromRgb(255, 228, 196);
+
         public static Color FromRgb(int r, int g, int b)
         {
             return FromRgba(r, g, b, 255);

@@ -7,6 +7,7 @@ namespace Xamarin.Forms
     {
         public static readonly Easing SinIn = new Easing(x => 1 - Math.Cos(x * Math.PI / 2));
         public static readonly Easing SinOut = new Easing(x => Math.Sin(x * Math.PI / 2));
+
         readonly Func<double, double> _easingFunc;
 
         public Easing(Func<double, double> easingFunc)
