@@ -1,4 +1,4 @@
-// Part of the Xamarin.Forms stand-in: the argument of Focused.
+// Part of the Xamarin.Forms stand-in: the argument of Focused/Unfocused.
 using System;
 
 namespace Xamarin.Forms

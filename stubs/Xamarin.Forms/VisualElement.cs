@@ -67,6 +67,8 @@ namespace Xamarin.Forms
 
         public event EventHandler<FocusEventArgs> Focused;
 
+        public event EventHandler<FocusEventArgs> Unfocused;
+
         public bool IsEnabled
         {
             get => (bool)GetValue(IsEnabledProperty);
@@ -246,6 +248,10 @@ namespace Xamarin.Forms
             if (focused)
             {
                 Focused?.Invoke(this, new FocusEventArgs());
+            }
+            else
+            {
+                Unfocused?.Invoke(this, new FocusEventArgs());
             }
         }
 
