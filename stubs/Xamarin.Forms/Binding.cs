@@ -10,13 +10,12 @@ namespace Xamarin.Forms
         {
         }
 
-        public Binding(string path, BindingMode mode = BindingMode.Default, IValueConverter converter = null, object converterParameter = null,
+        public Binding(string path, BindingMode mode = BindingMode.Default, IValueConverter converter = null,
             string stringFormat = null, object source = null)
         {
             Path = path;
             Mode = mode;
             Converter = converter;
-            ConverterParameter = converterParameter;
             StringFormat = stringFormat;
             Source = source;
         }
@@ -25,15 +24,13 @@ namespace Xamarin.Forms
 
         public IValueConverter Converter { get; set; }
 
-        public object ConverterParameter { get; set; }
-
         public object Source { get; set; }
 
         internal override object GetSourceValue(object value, Type targetPropertyType)
         {
             if (Converter != null)
             {
-                value = Converter.Convert(value, targetPropertyType, ConverterParameter, CultureInfo.CurrentUICulture);
+                value = Converter.Convert(value, targetPropertyType, null, CultureInfo.CurrentUICulture);
             }
             return base.GetSourceValue(value, targetPropertyType);
         }
@@ -42,7 +39,7 @@ namespace Xamarin.Forms
         {
             if (Converter != null)
             {
-                value = Converter.ConvertBack(value, sourcePropertyType, ConverterParameter, CultureInfo.CurrentUICulture);
+                value = Converter.ConvertBack(value, sourcePropertyType, null, CultureInfo.CurrentUICulture);
             }
             return value;
         }

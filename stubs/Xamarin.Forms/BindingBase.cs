@@ -1,4 +1,4 @@
-// Part of the Xamarin.Forms stand-in: what all bindings share (mode, string format, fallback values).
+// Part of the Xamarin.Forms stand-in: what all bindings share (mode, string format).
 namespace Xamarin.Forms
 {
     public abstract class BindingBase
@@ -7,16 +7,8 @@ namespace Xamarin.Forms
 
         public string StringFormat { get; set; }
 
-        public object FallbackValue { get; set; }
-
-        public object TargetNullValue { get; set; }
-
         internal virtual object GetSourceValue(object value, System.Type targetPropertyType)
         {
-            if (value == null && TargetNullValue != null)
-            {
-                return TargetNullValue;
-            }
             if (StringFormat != null)
             {
                 return string.Format(StringFormat, value);

@@ -43,10 +43,10 @@ namespace Xamarin.Forms
                 PushToSource(_target.GetValue(_property));
                 return;
             }
-            object value = Evaluate(source, Mode != BindingMode.OneTime, out bool resolved);
+            object value = Evaluate(source, out bool resolved);
             if (!resolved)
             {
-                _target.SetValueFromBinding(_property, Binding.FallbackValue ?? _property.DefaultValue);
+                _target.SetValueFromBinding(_property, _property.DefaultValue);
                 return;
             }
             value = Binding.GetSourceValue(value, _property.ReturnType);
@@ -121,7 +121,7 @@ namespace Xamarin.Forms
             return _target.GetContextForBinding(_property);
         }
 
-        object Evaluate(object source, bool subscribe, out bool resolved)
+        object Evaluate(object source, out bool resolved)
         {
             object current = source;
             if (current == null)
@@ -131,10 +131,7 @@ namespace Xamarin.Forms
             }
             for (int i = 0; i < _steps.Count; i++)
             {
-                if (subscribe)
-                {
-                    Subscribe(current, _steps[i]);
-                }
+                Subscribe(current, _steps[i]);
                 current = _steps[i].GetValue(current, out bool found);
                 if (!found)
                 {

@@ -6,7 +6,6 @@ namespace Xamarin.Forms
         Default,
         TwoWay,
         OneWay,
-        OneWayToSource,
-        OneTime
+        OneWayToSource
     }
 }
