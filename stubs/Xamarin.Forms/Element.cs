@@ -38,7 +38,6 @@ namespace Xamarin.Forms
                     SetInheritedBindingContext(this, null);
                 }
                 RefreshResources();
-                OnParentSet();
                 OnPropertyChanged(nameof(Parent));
             }
         }
@@ -87,10 +86,6 @@ namespace Xamarin.Forms
             }
             value = null;
             return false;
-        }
-
-        protected virtual void OnParentSet()
-        {
         }
 
         protected virtual void OnChildAdded(Element child)

@@ -18,21 +18,12 @@ namespace Xamarin.Forms
 
         public IList<T> Children => _children;
 
-        protected virtual void OnAdded(T view)
-        {
-        }
-
-        protected virtual void OnRemoved(T view)
-        {
-        }
-
         void OnChildrenChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             var current = new HashSet<Element>(_children);
             foreach (var child in LogicalChildren.Where(c => c is T && !current.Contains(c)).ToList())
             {
                 RemoveLogicalChild(child);
-                OnRemoved((T)child);
             }
             for (int i = 0; i < _children.Count; i++)
             {
@@ -40,7 +31,6 @@ namespace Xamarin.Forms
                 if (!LogicalChildren.Contains(child))
                 {
                     InsertLogicalChild(i, child);
-                    OnAdded(child);
                 }
                 else if (LogicalChildren[i] != child)
                 {

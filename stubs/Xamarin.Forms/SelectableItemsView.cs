@@ -71,10 +71,6 @@ namespace Xamarin.Forms
             }
         }
 
-        protected virtual void OnSelectionChanged(SelectionChangedEventArgs args)
-        {
-        }
-
         void OnSelectedItemChanged(object oldItem, object newItem)
         {
             NotifySelectionChanged(oldItem == null ? new List<object>() : new List<object> { oldItem },
@@ -90,7 +86,6 @@ namespace Xamarin.Forms
             }
             var args = new SelectionChangedEventArgs(previous, current);
             SelectionChanged?.Invoke(this, args);
-            OnSelectionChanged(args);
         }
     }
 }
