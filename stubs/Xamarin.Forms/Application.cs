@@ -1,7 +1,6 @@
-// Part of the Xamarin.Forms stand-in: Application (Current, MainPage shown when set, modal stack, resources, properties, lifecycle).
+// Part of the Xamarin.Forms stand-in: Application (Current, MainPage shown when set, modal stack, resources, lifecycle).
 using System;
 using System.Collections.Generic;
-using System.Threading.Tasks;
 
 namespace Xamarin.Forms
 {
@@ -33,7 +32,6 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging();
                 for (int i = _modalPages.Count - 1; i >= 0; i--)
                 {
                     var modal = _modalPages[i];
@@ -86,39 +84,14 @@ namespace Xamarin.Forms
             }
         }
 
-        public IDictionary<string, object> Properties { get; } = new Dictionary<string, object>();
-
         internal IReadOnlyList<Page> ModalPages => _modalPages;
-
-        public Task SavePropertiesAsync()
-        {
-            return Task.CompletedTask;
-        }
 
         public void SendStart()
         {
             OnStart();
         }
 
-        public void SendSleep()
-        {
-            OnSleep();
-        }
-
-        public void SendResume()
-        {
-            OnResume();
-        }
-
         protected virtual void OnStart()
-        {
-        }
-
-        protected virtual void OnSleep()
-        {
-        }
-
-        protected virtual void OnResume()
         {
         }
 

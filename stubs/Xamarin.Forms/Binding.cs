@@ -6,19 +6,16 @@ namespace Xamarin.Forms
 {
     public sealed class Binding : BindingBase
     {
-        public const string SelfPath = ".";
-
         public Binding()
         {
         }
 
-        public Binding(string path, BindingMode mode = BindingMode.Default, IValueConverter converter = null, object converterParameter = null,
+        public Binding(string path, BindingMode mode = BindingMode.Default, IValueConverter converter = null,
             string stringFormat = null, object source = null)
         {
             Path = path;
             Mode = mode;
             Converter = converter;
-            ConverterParameter = converterParameter;
             StringFormat = stringFormat;
             Source = source;
         }
@@ -27,17 +24,13 @@ namespace Xamarin.Forms
 
         public IValueConverter Converter { get; set; }
 
-        public object ConverterParameter { get; set; }
-
         public object Source { get; set; }
-
-        public string UpdateSourceEventName { get; set; }
 
         internal override object GetSourceValue(object value, Type targetPropertyType)
         {
             if (Converter != null)
             {
-                value = Converter.Convert(value, targetPropertyType, ConverterParameter, CultureInfo.CurrentUICulture);
+                value = Converter.Convert(value, targetPropertyType, null, CultureInfo.CurrentUICulture);
             }
             return base.GetSourceValue(value, targetPropertyType);
         }
@@ -46,7 +39,7 @@ namespace Xamarin.Forms
         {
             if (Converter != null)
             {
-                value = Converter.ConvertBack(value, sourcePropertyType, ConverterParameter, CultureInfo.CurrentUICulture);
+                value = Converter.ConvertBack(value, sourcePropertyType, null, CultureInfo.CurrentUICulture);
             }
             return value;
         }

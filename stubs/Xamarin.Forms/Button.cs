@@ -12,8 +12,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(nameof(FontSize), typeof(double), typeof(Button), 14d);
 
-        public static readonly BindableProperty FontAttributesProperty = BindableProperty.Create(nameof(FontAttributes), typeof(FontAttributes), typeof(Button), FontAttributes.None);
-
         public static readonly BindableProperty FontFamilyProperty = BindableProperty.Create(nameof(FontFamily), typeof(string), typeof(Button), null);
 
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(Button), null, propertyChanging: (b, o, n) => ((Button)b).OnCommandChanging((ICommand)o), propertyChanged: (b, o, n) => ((Button)b).OnCommandChanged());
@@ -28,17 +26,7 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty ImageSourceProperty = BindableProperty.Create(nameof(ImageSource), typeof(ImageSource), typeof(Button), null);
 
-        public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Button), default(Thickness));
-
-        public static readonly BindableProperty TextTransformProperty = BindableProperty.Create(nameof(TextTransform), typeof(TextTransform), typeof(Button), TextTransform.Default);
-
-        public static readonly BindableProperty CharacterSpacingProperty = BindableProperty.Create(nameof(CharacterSpacing), typeof(double), typeof(Button), 0d);
-
         public event EventHandler Clicked;
-
-        public event EventHandler Pressed;
-
-        public event EventHandler Released;
 
         public string Text
         {
@@ -57,12 +45,6 @@ namespace Xamarin.Forms
         {
             get => (double)GetValue(FontSizeProperty);
             set => SetValue(FontSizeProperty, value);
-        }
-
-        public FontAttributes FontAttributes
-        {
-            get => (FontAttributes)GetValue(FontAttributesProperty);
-            set => SetValue(FontAttributesProperty, value);
         }
 
         public string FontFamily
@@ -107,40 +89,20 @@ namespace Xamarin.Forms
             set => SetValue(ImageSourceProperty, value);
         }
 
-        public Thickness Padding
-        {
-            get => (Thickness)GetValue(PaddingProperty);
-            set => SetValue(PaddingProperty, value);
-        }
-
-        public TextTransform TextTransform
-        {
-            get => (TextTransform)GetValue(TextTransformProperty);
-            set => SetValue(TextTransformProperty, value);
-        }
-
-        public double CharacterSpacing
-        {
-            get => (double)GetValue(CharacterSpacingProperty);
-            set => SetValue(CharacterSpacingProperty, value);
-        }
-
         protected override bool IsEnabledCore => base.IsEnabledCore && (Command == null || Command.CanExecute(CommandParameter));
 
-        // The user taps the button: Pressed, Command (when it can execute) and Clicked, then Released.
+        // The user taps the button: Command (when it can execute), then Clicked.
         public void SendClicked()
         {
             if (!IsEnabled)
             {
                 return;
             }
-            Pressed?.Invoke(this, EventArgs.Empty);
             if (Command != null && Command.CanExecute(CommandParameter))
             {
                 Command.Execute(CommandParameter);
             }
             Clicked?.Invoke(this, EventArgs.Empty);
-            Released?.Invoke(this, EventArgs.Empty);
         }
 
         void OnCommandChanging(ICommand oldCommand)

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using System.Threading.Tasks;
 
 namespace Xamarin.Forms
 {
@@ -44,42 +43,6 @@ namespace Xamarin.Forms
                 return;
             }
             context.Post(_ => action(), null);
-        }
-
-        public static Task InvokeOnMainThreadAsync(Action action)
-        {
-            var done = new TaskCompletionSource<object>();
-            BeginInvokeOnMainThread(() =>
-            {
-                try
-                {
-                    action();
-                    done.SetResult(null);
-                }
-                catch (Exception e)
-                {
-                    done.SetException(e);
-                }
-            });
-            return done.Task;
-        }
-
-        public static Task InvokeOnMainThreadAsync(Func<Task> funcTask)
-        {
-            var done = new TaskCompletionSource<object>();
-            BeginInvokeOnMainThread(async () =>
-            {
-                try
-                {
-                    await funcTask();
-                    done.SetResult(null);
-                }
-                catch (Exception e)
-                {
-                    done.SetException(e);
-                }
-            });
-            return done.Task;
         }
 
         public static void StartTimer(TimeSpan interval, Func<bool> callback)
@@ -133,26 +96,15 @@ namespace Xamarin.Forms
                 case NamedSize.Micro:
                     return 10;
                 case NamedSize.Small:
-                case NamedSize.Caption:
                     return 12;
                 case NamedSize.Medium:
                 case NamedSize.Body:
-                case NamedSize.Subtitle:
                     return 16;
                 case NamedSize.Large:
                     return 20;
-                case NamedSize.Header:
-                    return 14;
-                case NamedSize.Title:
-                    return 24;
                 default:
                     return 14;
             }
-        }
-
-        public static double GetNamedSize(NamedSize size, Element targetElement)
-        {
-            return GetNamedSize(size, targetElement?.GetType());
         }
 
         static void StopTimer(Timer timer)

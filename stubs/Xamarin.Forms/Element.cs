@@ -14,15 +14,7 @@ namespace Xamarin.Forms
 
         public event EventHandler<ElementEventArgs> ChildAdded;
 
-        public event EventHandler<ElementEventArgs> ChildRemoved;
-
-        public Guid Id { get; } = Guid.NewGuid();
-
         public string StyleId { get; set; }
-
-        public string AutomationId { get; set; }
-
-        public string ClassId { get; set; }
 
         // The tree a host walks: a layout's children, a page's or view's content, realised item views, toolbar items.
         public IReadOnlyList<Element> LogicalChildren => _logicalChildren;
@@ -36,7 +28,6 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging(nameof(Parent));
                 _parent = value;
                 if (value != null)
                 {
@@ -47,7 +38,6 @@ namespace Xamarin.Forms
                     SetInheritedBindingContext(this, null);
                 }
                 RefreshResources();
-                OnParentSet();
                 OnPropertyChanged(nameof(Parent));
             }
         }
@@ -74,11 +64,6 @@ namespace Xamarin.Forms
             }
         }
 
-        public void RemoveDynamicResource(BindableProperty property)
-        {
-            SetDynamicResourceKey(property, null);
-        }
-
         public bool TryGetResource(string key, out object value)
         {
             for (Element e = this; e != null; e = e.Parent)
@@ -103,10 +88,6 @@ namespace Xamarin.Forms
             return false;
         }
 
-        protected virtual void OnParentSet()
-        {
-        }
-
         protected virtual void OnChildAdded(Element child)
         {
             child.Parent = this;
@@ -119,7 +100,6 @@ namespace Xamarin.Forms
             {
                 child.Parent = null;
             }
-            ChildRemoved?.Invoke(this, new ElementEventArgs(child));
         }
 
         protected override void OnBindingContextChanged()

@@ -21,10 +21,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty IsSpellCheckEnabledProperty = BindableProperty.Create(nameof(IsSpellCheckEnabled), typeof(bool), typeof(InputView), true);
 
-        public static readonly BindableProperty TextTransformProperty = BindableProperty.Create(nameof(TextTransform), typeof(TextTransform), typeof(InputView), TextTransform.Default);
-
-        public static readonly BindableProperty CharacterSpacingProperty = BindableProperty.Create(nameof(CharacterSpacing), typeof(double), typeof(InputView), 0d);
-
         public event EventHandler<TextChangedEventArgs> TextChanged;
 
         public string Text
@@ -76,21 +72,9 @@ namespace Xamarin.Forms
             set => SetValue(IsSpellCheckEnabledProperty, value);
         }
 
-        public TextTransform TextTransform
-        {
-            get => (TextTransform)GetValue(TextTransformProperty);
-            set => SetValue(TextTransformProperty, value);
-        }
-
-        public double CharacterSpacing
-        {
-            get => (double)GetValue(CharacterSpacingProperty);
-            set => SetValue(CharacterSpacingProperty, value);
-        }
-
         protected virtual void OnTextChanged(string oldValue, string newValue)
         {
-            TextChanged?.Invoke(this, new TextChangedEventArgs(oldValue, newValue));
+            TextChanged?.Invoke(this, new TextChangedEventArgs(newValue));
         }
     }
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Input;
 
 namespace Xamarin.Forms
 {
@@ -26,15 +25,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty HorizontalScrollBarVisibilityProperty = BindableProperty.Create(nameof(HorizontalScrollBarVisibility),
             typeof(ScrollBarVisibility), typeof(ItemsView), ScrollBarVisibility.Default);
-
-        public static readonly BindableProperty VerticalScrollBarVisibilityProperty = BindableProperty.Create(nameof(VerticalScrollBarVisibility),
-            typeof(ScrollBarVisibility), typeof(ItemsView), ScrollBarVisibility.Default);
-
-        public static readonly BindableProperty RemainingItemsThresholdProperty = BindableProperty.Create(nameof(RemainingItemsThreshold), typeof(int),
-            typeof(ItemsView), -1);
-
-        public static readonly BindableProperty RemainingItemsThresholdReachedCommandProperty = BindableProperty.Create(nameof(RemainingItemsThresholdReachedCommand),
-            typeof(ICommand), typeof(ItemsView), null);
 
         readonly List<View> _itemViews = new List<View>();
         readonly List<object> _items = new List<object>();
@@ -81,25 +71,7 @@ namespace Xamarin.Forms
             set => SetValue(HorizontalScrollBarVisibilityProperty, value);
         }
 
-        public ScrollBarVisibility VerticalScrollBarVisibility
-        {
-            get => (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty);
-            set => SetValue(VerticalScrollBarVisibilityProperty, value);
-        }
-
-        public int RemainingItemsThreshold
-        {
-            get => (int)GetValue(RemainingItemsThresholdProperty);
-            set => SetValue(RemainingItemsThresholdProperty, value);
-        }
-
-        public ICommand RemainingItemsThresholdReachedCommand
-        {
-            get => (ICommand)GetValue(RemainingItemsThresholdReachedCommandProperty);
-            set => SetValue(RemainingItemsThresholdReachedCommandProperty, value);
-        }
-
-        // The realised views of the items, in order (headers, footers, group headers and the empty view excluded).
+        // The realised views of the items, in order (footers and the empty view excluded).
         public IReadOnlyList<View> ItemViews => _itemViews.ToList();
 
         internal IReadOnlyList<object> Items => _items;
@@ -108,21 +80,9 @@ namespace Xamarin.Forms
         {
         }
 
-        public void ScrollTo(object item, object group = null, ScrollToPosition position = ScrollToPosition.MakeVisible, bool animate = true)
-        {
-        }
-
-        internal virtual void AddHeader()
-        {
-        }
-
         internal virtual void AddFooter()
         {
         }
-
-        internal virtual bool IsGroupedSource => false;
-
-        internal virtual DataTemplate GroupHeaderTemplateForRealize => null;
 
         internal virtual void OnItemsRealized()
         {
@@ -133,36 +93,15 @@ namespace Xamarin.Forms
             ClearLogicalChildren();
             _itemViews.Clear();
             _items.Clear();
-            AddHeader();
             var source = ItemsSource;
-            var groups = new List<object>();
             if (source != null)
             {
                 foreach (var entry in source)
                 {
-                    if (IsGroupedSource)
-                    {
-                        groups.Add(entry);
-                        var header = RealizeContent(entry, GroupHeaderTemplateForRealize, false);
-                        if (header != null)
-                        {
-                            AddLogicalChild(header);
-                        }
-                        if (entry is IEnumerable groupItems)
-                        {
-                            foreach (var item in groupItems)
-                            {
-                                AddItem(item);
-                            }
-                        }
-                    }
-                    else
-                    {
-                        AddItem(entry);
-                    }
+                    AddItem(entry);
                 }
             }
-            _watcher.Watch(source, groups);
+            _watcher.Watch(source);
             if (_items.Count == 0)
             {
                 var empty = RealizeContent(EmptyView, EmptyViewTemplate, false);

@@ -1,6 +1,5 @@
 // Part of the Xamarin.Forms stand-in: ListView, a cell per item of ItemsSource (NotifyRowTapped(n) is the user tapping row n).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
@@ -23,43 +22,16 @@ namespace Xamarin.Forms
         public static readonly BindableProperty SeparatorVisibilityProperty = BindableProperty.Create(nameof(SeparatorVisibility), typeof(SeparatorVisibility),
             typeof(ListView), SeparatorVisibility.Default);
 
-        public static readonly BindableProperty SeparatorColorProperty = BindableProperty.Create(nameof(SeparatorColor), typeof(Color), typeof(ListView), Color.Default);
-
         public static readonly BindableProperty IsPullToRefreshEnabledProperty = BindableProperty.Create(nameof(IsPullToRefreshEnabled), typeof(bool), typeof(ListView), false);
 
         public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create(nameof(IsRefreshing), typeof(bool), typeof(ListView), false, BindingMode.TwoWay);
 
         public static readonly BindableProperty RefreshCommandProperty = BindableProperty.Create(nameof(RefreshCommand), typeof(ICommand), typeof(ListView), null);
 
-        public static readonly BindableProperty RefreshControlColorProperty = BindableProperty.Create(nameof(RefreshControlColor), typeof(Color), typeof(ListView),
-            Color.Default);
-
         public static readonly BindableProperty HeaderProperty = BindableProperty.Create(nameof(Header), typeof(object), typeof(ListView), null,
             propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
 
-        public static readonly BindableProperty HeaderTemplateProperty = BindableProperty.Create(nameof(HeaderTemplate), typeof(DataTemplate), typeof(ListView), null,
-            propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
-
-        public static readonly BindableProperty FooterProperty = BindableProperty.Create(nameof(Footer), typeof(object), typeof(ListView), null,
-            propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
-
-        public static readonly BindableProperty FooterTemplateProperty = BindableProperty.Create(nameof(FooterTemplate), typeof(DataTemplate), typeof(ListView), null,
-            propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
-
-        public static readonly BindableProperty IsGroupingEnabledProperty = BindableProperty.Create(nameof(IsGroupingEnabled), typeof(bool), typeof(ListView), false,
-            propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
-
-        public static readonly BindableProperty GroupHeaderTemplateProperty = BindableProperty.Create(nameof(GroupHeaderTemplate), typeof(DataTemplate), typeof(ListView),
-            null, propertyChanged: (b, o, n) => ((ListView)b).OnItemsChanged());
-
-        public static readonly BindableProperty HorizontalScrollBarVisibilityProperty = BindableProperty.Create(nameof(HorizontalScrollBarVisibility),
-            typeof(ScrollBarVisibility), typeof(ListView), ScrollBarVisibility.Default);
-
-        public static readonly BindableProperty VerticalScrollBarVisibilityProperty = BindableProperty.Create(nameof(VerticalScrollBarVisibility),
-            typeof(ScrollBarVisibility), typeof(ListView), ScrollBarVisibility.Default);
-
         readonly List<Row> _rows = new List<Row>();
-        BindingBase _groupDisplayBinding;
 
         public ListView()
         {
@@ -73,8 +45,6 @@ namespace Xamarin.Forms
         public event EventHandler<ItemTappedEventArgs> ItemTapped;
 
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
-
-        public event EventHandler Refreshing;
 
         public ListViewCachingStrategy CachingStrategy { get; set; }
 
@@ -108,12 +78,6 @@ namespace Xamarin.Forms
             set => SetValue(SeparatorVisibilityProperty, value);
         }
 
-        public Color SeparatorColor
-        {
-            get => (Color)GetValue(SeparatorColorProperty);
-            set => SetValue(SeparatorColorProperty, value);
-        }
-
         public bool IsPullToRefreshEnabled
         {
             get => (bool)GetValue(IsPullToRefreshEnabledProperty);
@@ -132,74 +96,16 @@ namespace Xamarin.Forms
             set => SetValue(RefreshCommandProperty, value);
         }
 
-        public Color RefreshControlColor
-        {
-            get => (Color)GetValue(RefreshControlColorProperty);
-            set => SetValue(RefreshControlColorProperty, value);
-        }
-
         public object Header
         {
             get => GetValue(HeaderProperty);
             set => SetValue(HeaderProperty, value);
         }
 
-        public DataTemplate HeaderTemplate
-        {
-            get => (DataTemplate)GetValue(HeaderTemplateProperty);
-            set => SetValue(HeaderTemplateProperty, value);
-        }
-
-        public object Footer
-        {
-            get => GetValue(FooterProperty);
-            set => SetValue(FooterProperty, value);
-        }
-
-        public DataTemplate FooterTemplate
-        {
-            get => (DataTemplate)GetValue(FooterTemplateProperty);
-            set => SetValue(FooterTemplateProperty, value);
-        }
-
-        public bool IsGroupingEnabled
-        {
-            get => (bool)GetValue(IsGroupingEnabledProperty);
-            set => SetValue(IsGroupingEnabledProperty, value);
-        }
-
-        public DataTemplate GroupHeaderTemplate
-        {
-            get => (DataTemplate)GetValue(GroupHeaderTemplateProperty);
-            set => SetValue(GroupHeaderTemplateProperty, value);
-        }
-
-        public BindingBase GroupDisplayBinding
-        {
-            get => _groupDisplayBinding;
-            set
-            {
-                _groupDisplayBinding = value;
-                OnItemsChanged();
-            }
-        }
-
-        public ScrollBarVisibility HorizontalScrollBarVisibility
-        {
-            get => (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty);
-            set => SetValue(HorizontalScrollBarVisibilityProperty, value);
-        }
-
-        public ScrollBarVisibility VerticalScrollBarVisibility
-        {
-            get => (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty);
-            set => SetValue(VerticalScrollBarVisibilityProperty, value);
-        }
-
-        // The cells of the items, in order (group header cells excluded); row n of NotifyRowTapped.
+        // The cells of the items, in order; row n of NotifyRowTapped.
         public IReadOnlyList<Cell> ItemCells => _rows.Select(r => r.Cell).ToList();
 
-        // The user taps row n: it becomes the selected item (ItemSelected), the cell is tapped, ItemTapped is raised.
+        // The user taps row n: it becomes the selected item (ItemSelected), ItemTapped is raised.
         public void NotifyRowTapped(int index)
         {
             if (index < 0 || index >= _rows.Count)
@@ -211,31 +117,10 @@ namespace Xamarin.Forms
             {
                 SetValue(SelectedItemProperty, row.Item);
             }
-            row.Cell.OnTapped();
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(row.Group, row.Item, index));
-        }
-
-        public void BeginRefresh()
-        {
-            IsRefreshing = true;
-            var command = RefreshCommand;
-            if (command != null && command.CanExecute(null))
-            {
-                command.Execute(null);
-            }
-            Refreshing?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void EndRefresh()
-        {
-            IsRefreshing = false;
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs(row.Item));
         }
 
         public void ScrollTo(object item, ScrollToPosition position, bool animated)
-        {
-        }
-
-        public void ScrollTo(object item, object group, ScrollToPosition position, bool animated)
         {
         }
 
@@ -243,50 +128,26 @@ namespace Xamarin.Forms
         {
             ClearLogicalChildren();
             _rows.Clear();
-            var header = Realize(Header, HeaderTemplate);
+            var header = Realize(Header);
             if (header != null)
             {
                 AddLogicalChild(header);
             }
             var source = ItemsSource;
-            var groups = new List<object>();
             if (source != null)
             {
-                if (IsGroupingEnabled)
+                foreach (var item in source)
                 {
-                    foreach (var group in source)
-                    {
-                        groups.Add(group);
-                        AddLogicalChild(CreateGroupHeader(group));
-                        if (group is IEnumerable items)
-                        {
-                            foreach (var item in items)
-                            {
-                                AddRow(group, item);
-                            }
-                        }
-                    }
-                }
-                else
-                {
-                    foreach (var item in source)
-                    {
-                        AddRow(null, item);
-                    }
+                    AddRow(item);
                 }
             }
-            Watcher.Watch(source, groups);
-            var footer = Realize(Footer, FooterTemplate);
-            if (footer != null)
-            {
-                AddLogicalChild(footer);
-            }
+            Watcher.Watch(source);
         }
 
-        void AddRow(object group, object item)
+        void AddRow(object item)
         {
             var cell = CreateCell(item, ItemTemplate);
-            _rows.Add(new Row { Group = group, Item = item, Cell = cell });
+            _rows.Add(new Row { Item = item, Cell = cell });
             AddLogicalChild(cell);
         }
 
@@ -298,47 +159,22 @@ namespace Xamarin.Forms
             return cell;
         }
 
-        Cell CreateGroupHeader(object group)
-        {
-            if (GroupHeaderTemplate != null)
-            {
-                return CreateCell(group, GroupHeaderTemplate);
-            }
-            var cell = new TextCell { BindingContext = group };
-            if (_groupDisplayBinding != null)
-            {
-                cell.SetBinding(TextCell.TextProperty, _groupDisplayBinding);
-            }
-            else
-            {
-                cell.Text = group?.ToString();
-            }
-            return cell;
-        }
-
-        Element Realize(object content, DataTemplate template)
+        Element Realize(object content)
         {
             if (content is View view)
             {
                 return view;
-            }
-            if (content != null && template != null && DataTemplate.Resolve(template, content, this)?.CreateContent() is View templated)
-            {
-                templated.BindingContext = content;
-                return templated;
             }
             return null;
         }
 
         void OnSelectedItemChanged(object item)
         {
-            int index = _rows.FindIndex(r => Equals(r.Item, item));
-            ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs(item, index));
+            ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs(item));
         }
 
         sealed class Row
         {
-            public object Group;
             public object Item;
             public Cell Cell;
         }

@@ -12,12 +12,7 @@ namespace Xamarin.Forms
             propertyChanging: (b, o, n) => ((MenuItem)b).OnCommandChanging((ICommand)o),
             propertyChanged: (b, o, n) => ((MenuItem)b).OnCommandChanged((ICommand)n));
 
-        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(MenuItem), null,
-            propertyChanged: (b, o, n) => ((MenuItem)b).OnCanExecuteChanged(b, EventArgs.Empty));
-
         public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource), typeof(MenuItem), null);
-
-        public static readonly BindableProperty IsDestructiveProperty = BindableProperty.Create(nameof(IsDestructive), typeof(bool), typeof(MenuItem), false);
 
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(MenuItem), true);
 
@@ -35,22 +30,10 @@ namespace Xamarin.Forms
             set => SetValue(CommandProperty, value);
         }
 
-        public object CommandParameter
-        {
-            get => GetValue(CommandParameterProperty);
-            set => SetValue(CommandParameterProperty, value);
-        }
-
         public ImageSource IconImageSource
         {
             get => (ImageSource)GetValue(IconImageSourceProperty);
             set => SetValue(IconImageSourceProperty, value);
-        }
-
-        public bool IsDestructive
-        {
-            get => (bool)GetValue(IsDestructiveProperty);
-            set => SetValue(IsDestructiveProperty, value);
         }
 
         public bool IsEnabled
@@ -64,7 +47,7 @@ namespace Xamarin.Forms
         {
             if (Command != null && IsEnabled)
             {
-                Command.Execute(CommandParameter);
+                Command.Execute(null);
             }
             OnClicked();
         }
@@ -94,7 +77,7 @@ namespace Xamarin.Forms
         void OnCanExecuteChanged(object sender, EventArgs e)
         {
             var command = Command;
-            IsEnabled = command == null || command.CanExecute(CommandParameter);
+            IsEnabled = command == null || command.CanExecute(null);
         }
     }
 }

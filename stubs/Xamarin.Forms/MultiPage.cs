@@ -1,5 +1,4 @@
 // Part of the Xamarin.Forms stand-in: MultiPage<T>, pages of which one (CurrentPage) is shown.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -10,9 +9,6 @@ namespace Xamarin.Forms
     [ContentProperty("Children")]
     public abstract class MultiPage<T> : Page, IPageContainer<T> where T : Page
     {
-        public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(MultiPage<>), null,
-            BindingMode.TwoWay);
-
         readonly ObservableCollection<T> _children = new ObservableCollection<T>();
         T _current;
 
@@ -21,15 +17,7 @@ namespace Xamarin.Forms
             _children.CollectionChanged += OnChildrenChanged;
         }
 
-        public event EventHandler CurrentPageChanged;
-
         public IList<T> Children => _children;
-
-        public object SelectedItem
-        {
-            get => GetValue(SelectedItemProperty);
-            set => SetValue(SelectedItemProperty, value);
-        }
 
         public T CurrentPage
         {
@@ -40,7 +28,6 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging();
                 var old = _current;
                 if (old != null)
                 {
@@ -60,7 +47,6 @@ namespace Xamarin.Forms
                     }
                 }
                 OnPropertyChanged();
-                CurrentPageChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 

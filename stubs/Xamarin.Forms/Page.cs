@@ -14,12 +14,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource), typeof(Page), null);
 
-        public static readonly BindableProperty BackgroundImageSourceProperty = BindableProperty.Create(nameof(BackgroundImageSource), typeof(ImageSource), typeof(Page), null);
-
-        public static readonly BindableProperty IsBusyProperty = BindableProperty.Create(nameof(IsBusy), typeof(bool), typeof(Page), false);
-
-        public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Page), default(Thickness));
-
         readonly ObservableCollection<ToolbarItem> _toolbarItems = new ObservableCollection<ToolbarItem>();
         bool _hasAppeared;
 
@@ -29,8 +23,6 @@ namespace Xamarin.Forms
         }
 
         public event EventHandler Appearing;
-
-        public event EventHandler Disappearing;
 
         public string Title
         {
@@ -42,24 +34,6 @@ namespace Xamarin.Forms
         {
             get => (ImageSource)GetValue(IconImageSourceProperty);
             set => SetValue(IconImageSourceProperty, value);
-        }
-
-        public ImageSource BackgroundImageSource
-        {
-            get => (ImageSource)GetValue(BackgroundImageSourceProperty);
-            set => SetValue(BackgroundImageSourceProperty, value);
-        }
-
-        public bool IsBusy
-        {
-            get => (bool)GetValue(IsBusyProperty);
-            set => SetValue(IsBusyProperty, value);
-        }
-
-        public Thickness Padding
-        {
-            get => (Thickness)GetValue(PaddingProperty);
-            set => SetValue(PaddingProperty, value);
         }
 
         public IList<ToolbarItem> ToolbarItems => _toolbarItems;
@@ -88,40 +62,6 @@ namespace Xamarin.Forms
                 Buttons = new[] { accept, cancel }
             });
             return answer != null && answer == accept;
-        }
-
-        public Task<string> DisplayActionSheet(string title, string cancel, string destruction, params string[] buttons)
-        {
-            var offered = new List<string>();
-            if (destruction != null)
-            {
-                offered.Add(destruction);
-            }
-            if (cancel != null)
-            {
-                offered.Add(cancel);
-            }
-            offered.AddRange(buttons ?? new string[0]);
-            return Host.AskAsync(new HostQuestion
-            {
-                Kind = HostQuestionKind.ActionSheet,
-                Title = title,
-                Buttons = offered.ToArray()
-            });
-        }
-
-        public Task<string> DisplayPromptAsync(string title, string message, string accept = "OK", string cancel = "Cancel", string placeholder = null,
-            int maxLength = -1, Keyboard keyboard = null, string initialValue = "")
-        {
-            return Host.AskAsync(new HostQuestion
-            {
-                Kind = HostQuestionKind.Prompt,
-                Title = title,
-                Message = message,
-                Buttons = new[] { accept, cancel },
-                Placeholder = placeholder,
-                InitialValue = initialValue
-            });
         }
 
         public IPlatformElementConfiguration<T, Page> On<T>() where T : IConfigPlatform
@@ -163,7 +103,6 @@ namespace Xamarin.Forms
                 child.SendDisappearing();
             }
             OnDisappearing();
-            Disappearing?.Invoke(this, EventArgs.Empty);
             FindApplication()?.OnPageDisappearing(this);
         }
 

@@ -1,4 +1,4 @@
-// Part of the Xamarin.Forms stand-in: PinchGestureRecognizer (SendPinch(view, args) is the user pinching the view).
+// Part of the Xamarin.Forms stand-in: PinchGestureRecognizer.
 using System;
 
 namespace Xamarin.Forms
@@ -6,10 +6,5 @@ namespace Xamarin.Forms
     public sealed class PinchGestureRecognizer : GestureRecognizer
     {
         public event EventHandler<PinchGestureUpdatedEventArgs> PinchUpdated;
-
-        public void SendPinch(View sender, PinchGestureUpdatedEventArgs args)
-        {
-            PinchUpdated?.Invoke(sender, args);
-        }
     }
 }

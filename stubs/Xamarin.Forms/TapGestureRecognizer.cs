@@ -10,8 +10,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(TapGestureRecognizer), null);
 
-        public static readonly BindableProperty NumberOfTapsRequiredProperty = BindableProperty.Create(nameof(NumberOfTapsRequired), typeof(int), typeof(TapGestureRecognizer), 1);
-
         public event EventHandler Tapped;
 
         public ICommand Command
@@ -26,12 +24,6 @@ namespace Xamarin.Forms
             set => SetValue(CommandParameterProperty, value);
         }
 
-        public int NumberOfTapsRequired
-        {
-            get => (int)GetValue(NumberOfTapsRequiredProperty);
-            set => SetValue(NumberOfTapsRequiredProperty, value);
-        }
-
         public void SendTapped(View sender)
         {
             var command = Command;
@@ -39,7 +31,7 @@ namespace Xamarin.Forms
             {
                 command.Execute(CommandParameter);
             }
-            Tapped?.Invoke(sender, new TappedEventArgs(CommandParameter));
+            Tapped?.Invoke(sender, new TappedEventArgs());
         }
     }
 }
