@@ -11,6 +11,9 @@ namespace CoreService;
 
 public sealed class CoreServiceHost : IDisposable, IAsyncDisposable
 {
+    // Each answer waits this long, as a phone network would, so the app's requests overlap as they do on a phone.
+    private static readonly TimeSpan Latency = TimeSpan.FromMilliseconds(50);
+
     private readonly WebApplication app;
 
     private CoreServiceHost(WebApplication app, CoreState state, string baseUrl)
@@ -46,7 +49,11 @@ public sealed class CoreServiceHost : IDisposable, IAsyncDisposable
         var app = builder.Build();
         var state = CoreState.Load(SeedPath);
         var router = BuildRouter();
-        app.Run(context => router.Handle(context, state));
+        app.Run(async context =>
+        {
+            await Task.Delay(Latency);
+            await router.Handle(context, state);
+        });
         await app.StartAsync();
         var address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
         state.BaseUrl = address.TrimEnd('/') + "/";
