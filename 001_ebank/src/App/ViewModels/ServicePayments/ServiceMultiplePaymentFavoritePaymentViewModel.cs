@@ -545,10 +545,9 @@ namespace ebank.ViewModels
         private async Task SavingPaymentModeSelectedCommandAsync()
         {
             List<Task> tasks = new List<Task>();
-            await this.LoadSavingsAccountTypes().ContinueWith((task) =>
-            {
-                tasks.Add(this.LoadSavingAccounts());
-            });
+            await this.LoadSavingsAccountTypes();
+            tasks.Add(this.LoadSavingAccounts());
+            await Task.WhenAll(tasks);
         }
 
         private async Task ServiceDefinitionSearchCommandAsync()
@@ -851,6 +850,8 @@ namespace ebank.ViewModels
             {
                 loanResponse = await LoanPaymentModeSelectedCommandAsync();
                 await Task.WhenAll();
+                if (loanResponse == null && !this.IsSavChecked)
+                    return;
             }
 
             if (IsBusy)
@@ -924,6 +925,7 @@ namespace ebank.ViewModels
             catch (Exception e)
             {
                 AnalyticsService.TrackError(e, new Dictionary<string, string> { { "Method", "ViewModel.ProcessPaymentTapCommandAsync()" } });
+                await Dialogs.AlertAsync("No se pudo confirmar el pago, verifique sus movimientos antes de intentarlo nuevamente", null, null);
             }
             finally
             {
