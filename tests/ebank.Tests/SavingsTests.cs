@@ -146,6 +146,9 @@ namespace ebank.Tests
             phone.Run("tap xSavingSelectionButton");
             phone.Run("item 1");
             phone.Run("pick xPaymentModePicker Transferencia bancaria");
+            Assert.Contains("Cuenta Bancaria Requerida", phone.Run("tap xConfirmButton"));
+            phone.Run("tap xBankingAccountSelectionButton");
+            phone.Run("item 0");
             Assert.Contains("Descripción Requerida", phone.Run("tap xConfirmButton"));
             Assert.DoesNotContain("Descripción Requerida", phone.Run("type xObservationsEntry Compra de regalos"));
             phone.Run("type xMoneyFormatEntry 50000");

@@ -162,6 +162,10 @@ namespace ebank.ViewModels
                     {
                         SelectedBankingAccountID.Value = _BankingAccountSelected.PERS_BankingAccount_ID;
                     }
+                    else
+                    {
+                        SelectedBankingAccountID.Value = null;
+                    }
                 }   
 
                 OnPropertyChanged(nameof(BankingAccountSelected));
@@ -405,6 +409,15 @@ namespace ebank.ViewModels
                         PaymentMode_Name = "SELECCIONE FORMA DE PAGO"
                     };
                 }
+                else if (PaymentModeOriginalList != null && PaymentModeList.Count != PaymentModeOriginalList.Count)
+                {
+                    PaymentModeList = new ObservableCollection<PaymentModeItem>(PaymentModeOriginalList);
+                    PaymentModeSelected = new PaymentModeItem
+                    {
+                        DATA_PaymentMode_Id = 0,
+                        PaymentMode_Name = "SELECCIONE FORMA DE PAGO"
+                    };
+                }
 
                 BankingAccountSelected = new BankingAccountItem
                 {
@@ -490,7 +503,7 @@ namespace ebank.ViewModels
         {
             bool capital = _Amount.Validate();
             bool interes = true;
-            bool test = true;
+            bool test = capital;
 
             if (IsInterestBalanceVisible)
             {
@@ -634,10 +647,10 @@ namespace ebank.ViewModels
             if (PaymentModeList.Count == 0)
             {
                 if(FromSavingsAccount.Count == 0)
-                    await LoadSavingsAccountTypes().ContinueWith(task =>
-                    {
-                        tasks.Add(LoadSavingAccounts());
-                    });
+                {
+                    await LoadSavingsAccountTypes();
+                    await LoadSavingAccounts();
+                }
 
                 await Task.WhenAll(tasks);
                 await LoadPaymentModes();
