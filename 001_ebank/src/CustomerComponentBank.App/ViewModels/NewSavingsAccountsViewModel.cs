@@ -76,7 +76,7 @@ namespace ebank.ViewModels
             set
             {
                 _SavingType = value;
-                if (_SavingType != null && _SavingType.SAV_SavingsAccountType_Id != 0)
+                if (_SavingType != null && _SavingType.SAV_SavingsAccountType_Id != 0 && this.Periodicity != null)
                 {
                     if (_SavingType.SavingsOnlineServiceDefinition_MonthlyAmountMode == "M")
                         this.PeriodicityName = "Monto " + this.Periodicity.Periodicity_Name;
@@ -88,7 +88,7 @@ namespace ebank.ViewModels
 
                 if (_SavingType != null && _SelectedAccountType != null)
                 {
-                    if (_SavingType.SAV_SavingsAccountType_Id != 0)
+                    if (_SavingType.SAV_SavingsAccountType_Id != 0 && Periodicity != null)
                     {
                         SelectedAccountType = new ValidatableObject<int>();
                         SelectedAccountType.Value = value.SAV_SavingsAccountType_Id.Value;
