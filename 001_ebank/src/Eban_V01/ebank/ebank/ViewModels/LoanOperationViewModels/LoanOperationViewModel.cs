@@ -32,7 +32,7 @@ namespace ebank.ViewModels
             set
             {
                 _ShowAll = value;
-                Task.Run(async () => await LoadLoanOperationsAsync());
+                Device.BeginInvokeOnMainThread(async () => await LoadLoanOperationsAsync());
                 if (!ShowAll)
                     ShowMessage = "Mostrando Créditos Activos";
                 else
