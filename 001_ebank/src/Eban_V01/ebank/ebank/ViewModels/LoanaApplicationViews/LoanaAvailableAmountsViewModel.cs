@@ -41,12 +41,15 @@ namespace ebank.ViewModels
         private async Task CreateLoanaOperationTapCommandSelectedAsync(LoanaAvailableAmounts obj)
         {
             var result = await CreateLoanApplicationRequest(obj);
+            if (result == null)
+                return;
             await NavService.NavigateTo<LoanaApplicationRequestViewModel, Models.Response.CreateLoanApplicationAppResponse>(result);
         }
 
         public override async Task Init()
         {
-            await LoadLoanaAvailableAmounts().ContinueWith(x => LoadPeriodicity());
+            await LoadLoanaAvailableAmounts();
+            await LoadPeriodicity();
         }
 
         private async Task LoadPeriodicity()
