@@ -80,7 +80,7 @@ namespace ebank.ViewModels
                  return;
              UserDialogs.Instance.Alert("Seleccionados" + x.ToString());
 
-             SelectedPaymentRecurring = null;
+             SelectedPaymentRecurring.Clear();
          }));
 
         private async Task ProcessCommandAsync()
@@ -146,6 +146,9 @@ namespace ebank.ViewModels
             {
                 IsBusy = false;
             }
+
+            if (ServicePaymentData == null)
+                return;
 
             if (ServicePaymentData.SessionTag.IsSuccessFull)
             {
