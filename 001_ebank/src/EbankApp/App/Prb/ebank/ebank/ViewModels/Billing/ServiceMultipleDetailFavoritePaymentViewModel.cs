@@ -139,7 +139,7 @@ namespace ebank.ViewModels
 
             if (response != null && !response.SessionTag.IsSuccessFull)
                 await ShowMessageAsync(response?.SessionTag);
-            else if ((response?.Vouchers?.ESRV_ALTETEC_PendingVoucherResponseItemList) != null)
+            else if ((response?.Vouchers?.ESRV_ALTETEC_PendingVoucherResponseItemList?.FirstOrDefault()) != null)
             {
                 var itemResponse = response.Vouchers.ESRV_ALTETEC_PendingVoucherResponseItemList.FirstOrDefault();
                 itemResponse.ESRV_ServicePaymentDefinition_Id = DefinitionId;
@@ -199,7 +199,7 @@ namespace ebank.ViewModels
                 IsBusy = false;
             }
 
-            if (!ServicePaymentData.SessionTag.IsSuccessFull)
+            if (ServicePaymentData != null && !ServicePaymentData.SessionTag.IsSuccessFull)
                 Dialogs.Alert(ServicePaymentData.SessionTag.Message);
         }
 
