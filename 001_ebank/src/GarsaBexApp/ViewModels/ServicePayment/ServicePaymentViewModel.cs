@@ -477,6 +477,7 @@ namespace ebank.ViewModels
             catch (Exception e)
             {
                 AnalyticsService.TrackError(e, new Dictionary<string, string> { { "Method", "ViewModel.LoanPaymentModeSelectedCommandAsync()" } });
+                return null;
             }
             finally
             {
@@ -523,10 +524,9 @@ namespace ebank.ViewModels
 
             var tasks = new List<Task>();
 
-            await LoadSavingsAccountTypes().ContinueWith(task =>
-            {
-                tasks.Add(LoadSavingAccounts());
-            });
+            await LoadSavingsAccountTypes();
+            tasks.Add(LoadSavingAccounts());
+            await Task.WhenAll(tasks);
         }
 
        
@@ -559,6 +559,7 @@ namespace ebank.ViewModels
             catch (Exception e)
             {
                 AnalyticsService.TrackError(e, new Dictionary<string, string> { { "Method", "ViewModel.ServiceDefinitionSearchCommandAsync()" } });
+                return;
             }
             finally
             {
@@ -747,6 +748,11 @@ namespace ebank.ViewModels
             if (IsBusy)
                 return;
 
+            if (ServicePaymentData == null)
+                await LoadServices();
+            if (ServicePaymentData == null)
+                return;
+
             PendingVouchers = new ObservableCollection<ServicePaymentResponseItem>();
             IsPublicService = false;
             IsAmountSectionAvailable = false;
@@ -860,6 +866,8 @@ namespace ebank.ViewModels
             {
                 loanResponse = await LoanPaymentModeSelectedCommandAsync();
                 await Task.WhenAll();
+                if (loanResponse == null)
+                    return;
             }
 
             if (IsBusy)
@@ -965,6 +973,7 @@ namespace ebank.ViewModels
             catch (Exception e)
             {
                 AnalyticsService.TrackError(e, new Dictionary<string, string> { { "Method", "ViewModel.ProcessPaymentTapCommandAsync()" } });
+                await Dialogs.AlertAsync("No se pudo confirmar el pago, verifique sus movimientos antes de intentarlo nuevamente", null, null);
             }
             finally
             {
@@ -1050,6 +1059,7 @@ namespace ebank.ViewModels
             catch (Exception e)
             {
                 AnalyticsService.TrackError(e, new Dictionary<string, string> { { "Method", "ViewModel.LoadServices()" } });
+                return;
             }
             finally
             {
@@ -1090,6 +1100,8 @@ namespace ebank.ViewModels
     
             IsAmountSectionAvailable = true;
             IsMoneyDenominationsAvailable = false;
+            if (response == null)
+                return;
             if (response.SessionTag.IsSuccessFull)
             {
                 LookupKeys = new ObservableCollection<ServicePaymentDefinitionLookupKey>(response.LookupKeys);
@@ -1180,6 +1192,7 @@ namespace ebank.ViewModels
             catch (Exception e)
             {
                 AnalyticsService.TrackError(e, new Dictionary<string, string> { { "Method", "ViewModel.LoadSavingAccounts()" } });
+                return;
             }
             finally
             {
