@@ -43,7 +43,7 @@ namespace ebank.ViewModels
             {
                 return new Command(() =>
                 {
-                    var vlItems= OriginalList.Where(x=> x.Title.IndexOf(SearchValue, StringComparison.InvariantCultureIgnoreCase) != -1 || x.Body.IndexOf(SearchValue, StringComparison.InvariantCultureIgnoreCase) != -1);
+                    var vlItems= OriginalList.Where(x=> x.Title.IndexOf(SearchValue ?? string.Empty, StringComparison.InvariantCultureIgnoreCase) != -1 || x.Body.IndexOf(SearchValue ?? string.Empty, StringComparison.InvariantCultureIgnoreCase) != -1);
                     if(vlItems!=null && vlItems.Count() > 0)
                     {
                         _Notifications.Clear();
@@ -235,7 +235,7 @@ namespace ebank.ViewModels
                 {
                     if (ShowAll)
                     {
-                        foreach (var item in Response.PushNotifications.Where(x => x.PushNotificationOutbox_OpenStatus.GetValueOrDefault() == 1))
+                        foreach (var item in Response.PushNotifications)
                         {
                             Notifications.Add(
                                 new NotificationItem()
