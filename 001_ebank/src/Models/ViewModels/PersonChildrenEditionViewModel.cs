@@ -154,18 +154,18 @@ namespace ebank.ViewModels
 
                  SelectedStudentCategory  = StudentCategory
                         .Where(x => x.DATA_ListValues_Id == parameter.PersonChildren_StudentCategory)
-                        .FirstOrDefault();
+                        .FirstOrDefault() ?? SelectedStudentCategory;
                 SelectedGender = Gender
                     .Where(x => x.DATA_ListValues_Id == parameter.PersonChildren_Gender)
-                    .FirstOrDefault();
+                    .FirstOrDefault() ?? SelectedGender;
 
 
             }
             else
             {
-                SelectedGender = Gender[0];
+                SelectedGender = Gender.FirstOrDefault() ?? SelectedGender;
                 PERS_PersonChildren_Id = 0;
-                SelectedStudentCategory = _StudentCategory[0];
+                SelectedStudentCategory = _StudentCategory.FirstOrDefault() ?? SelectedStudentCategory;
                 PersonChildren_BirthDate = DateTime.Now.AddDays(-1);
                 PersonChildren_Active = 1;
 
