@@ -80,6 +80,7 @@ namespace ebank.Tests
             using var phone = PhoneSteps.Start();
             phone.LogIn();
             phone.Open("Estado de cuenta");
+            Assert.DoesNotContain("[Error]", phone.Run("tap (icon f061)"));
             Assert.Contains("[Label] 1/2", phone.Run("tap btnView"));
             Assert.Contains("[Label] 2/2", phone.Run("tap (icon f061)"));
             Assert.Contains(DateTime.Today.ToString("yyyyMM") + ".pdf", phone.Run("tap btnDownload"));

@@ -175,6 +175,11 @@ namespace ebank.ViewModels
         #region Privates
         private async Task NextPageAsync()
         {
+            if (_StatementImages.Count == 0)
+            {
+                return;
+            }
+
             CurrentPage++;
             if (CurrentPage > _StatementImages.Count - 1)
             {
@@ -187,6 +192,11 @@ namespace ebank.ViewModels
 
         private async Task PreviousPageAsync()
         {
+            if (_StatementImages.Count == 0)
+            {
+                return;
+            }
+
             CurrentPage--;
             if (CurrentPage < 0)
             {
@@ -265,8 +275,8 @@ namespace ebank.ViewModels
                             BinaryImage = cs
                         });
                     }
-                    StatementPage = _StatementImages[CurrentPage];
-                    CurrentPageText = $"{CurrentPage + 1}/{_StatementImages.Count}";
+                    StatementPage = _StatementImages.ElementAtOrDefault(CurrentPage);
+                    CurrentPageText = $"{Math.Min(CurrentPage + 1, _StatementImages.Count)}/{_StatementImages.Count}";
                 }
                 else
                 {
