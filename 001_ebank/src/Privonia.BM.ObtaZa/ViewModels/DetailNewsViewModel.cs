@@ -58,7 +58,8 @@ namespace ebank.ViewModels
         #region Private
         private async Task OpenExternalUrlCommandAsync()
         {
-            await Launcher.OpenAsync(new Uri(_News.ERPClientApplicationNews_Url));
+            if (Uri.TryCreate(_News.ERPClientApplicationNews_Url, UriKind.Absolute, out Uri url))
+                await Launcher.OpenAsync(url);
         }
         #endregion Private
 
