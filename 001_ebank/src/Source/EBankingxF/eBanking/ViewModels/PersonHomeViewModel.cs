@@ -71,6 +71,11 @@ namespace ebank.ViewModels
                 }
 
 
+                if (selectedItem == null)
+                {
+                    return;
+                }
+
                 var tokenValidation = await ValidateToken(selectedItem.ERP_MenuItem_TokenRequired);
                 if (tokenValidation != Models.Enum.TokenResult.Valid)
                 {
