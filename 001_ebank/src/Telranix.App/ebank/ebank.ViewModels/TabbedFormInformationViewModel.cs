@@ -150,6 +150,8 @@ namespace ebank.ViewModels
                 {
                     { "Method", "AgendaViewModel.LoadAgendaAsync()" }
                 });
+                NavService.CanNavigate = true;
+                await Dialogs.AlertAsync("No se pudo cargar la información. Intente nuevamente.", "Error", "Aceptar");
             }
             finally
             {
