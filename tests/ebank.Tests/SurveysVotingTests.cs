@@ -31,6 +31,8 @@ namespace ebank.Tests
             phone.Run("check Sí");
             phone.Run("type Escriba Heredia");
             phone.Run("tap Finalizar Encuesta");
+            phone.Run("answer Cancelar");
+            phone.Run("tap Finalizar Encuesta");
             Assert.Contains("Encuesta finalizada exitosamente", phone.Run("answer Confirmar"));
             Assert.Contains("No existen encuestas pendientes", phone.Run("answer OK"));
 
@@ -41,7 +43,7 @@ namespace ebank.Tests
             Assert.Equal("En la tarde", Text(41));
             Assert.Equal("Sí", Text(61));
             Assert.Contains(answers, a => (string)a["SurveyRunAnswers_Text"] == "Más pagos en línea");
-            Assert.Contains(answers, a => (string)a["SurveyRunAnswers_Text"] == "Heredia");
+            Assert.Single(answers, a => (string)a["SurveyRunAnswers_Text"] == "Heredia");
         }
         [Fact]
         public void VoteChooseCandidatesPerPositionReviewWithAProfileAndSubmit()

@@ -134,6 +134,7 @@ namespace ebank.ViewModels
             var vloTempQuestion = (Questions.Where(x=>x.SurveyQuestion_ParentQuestion == null).ToList());
 
             var vloQuestion = vloTempQuestion[pvnQuestionID];
+            Answers.RemoveAll(x => x.SRVY_SurveyQuestion_Id == vloQuestion.SRVY_SurveyQuestion_Id || Questions.Any(q => q.SurveyQuestion_ParentQuestion == vloQuestion.SRVY_SurveyQuestion_Id && q.SRVY_SurveyQuestion_Id == x.SRVY_SurveyQuestion_Id));
             var vloTemp = new List<SurveyRunAnswers>();
             if (vloQuestion.SurveyQuestion_Type == "GROUP")
             {
@@ -152,7 +153,7 @@ namespace ebank.ViewModels
                 {
                     if (vloQuestion.SurveyQuestion_MultiTextMutuallyExclusiveAnswer == 1)
                     {
-                        var vloRepeatedAns = vloTemp.GroupBy(u => u.SurveyRunAnswers_Text)
+                        var vloRepeatedAns = vloTemp.Where(u => !string.IsNullOrWhiteSpace(u.SurveyRunAnswers_Text)).GroupBy(u => u.SurveyRunAnswers_Text)
                                                         .Select(group => new
                                                         {
                                                             Value = group.Key,
@@ -323,6 +324,7 @@ namespace ebank.ViewModels
             {
                 AnalyticsService.TrackError(ex, new Dictionary<string, string> {
                     { "Method", "ViewModel.LoadSurveys()" } });
+                await Dialogs.AlertAsync("No se pudo finalizar la encuesta. Intente nuevamente.");
             }
             finally { IsBusy = false; }
 
