@@ -146,6 +146,7 @@ namespace ebank.ViewModels
             catch (Exception ex)
             {
                 AnalyticsService.TrackError(ex, new Dictionary<string, string> { { "Method", "ViewModel.FinishProcessCommandAction()" } });
+                await Dialogs.AlertAsync("No se pudo registrar su votación. Por favor intente de nuevo.");
             }
             finally
             {
