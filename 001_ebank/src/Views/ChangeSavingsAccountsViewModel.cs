@@ -323,8 +323,13 @@ namespace ebank.ViewModels
             {
                 // Cargar Periodicidad
                 await LoadPeriodicity();
+                if (Periodicity == null)
+                {
+                    return;
+                }
                 // Cargar los tipos de cuenta de ahorro
-                await LoadSavingsAccountTypes().ContinueWith((task) => task = LoadSavingAccounts());
+                await LoadSavingsAccountTypes();
+                await LoadSavingAccounts();
             }
         }
 
@@ -360,6 +365,11 @@ namespace ebank.ViewModels
             finally
             {
                 IsBusy = false;
+            }
+
+            if (Periodicity == null)
+            {
+                await ShowMessageAsync(response?.SessionTag);
             }
         }
 
