@@ -27,7 +27,7 @@ namespace ebank.ViewModels
                     {
                         FilesDataNavigation vloData = new FilesDataNavigation
                         {
-                            Items = _OriginalFoldersAndDocuments.Where(x => x.EBANK_UploadDocument_ParentId == obj.EBANK_UploadDocument_Id).ToList(),
+                            Items = _OriginalFoldersAndDocuments,
                             SelectedItem = obj
                         };
 
@@ -53,7 +53,7 @@ namespace ebank.ViewModels
                 return new Command<string>(async (obj) => {
                     try
                     {
-                        var results = _OriginalFoldersAndDocuments.Where(x => x.UploadDocument_Title.IndexOf(obj, StringComparison.InvariantCultureIgnoreCase) != -1 || x.UploadDocument_Detail.IndexOf(obj, StringComparison.InvariantCultureIgnoreCase) != -1);
+                        var results = _OriginalFoldersAndDocuments.Where(x => SelectedFolder == null || x.EBANK_UploadDocument_ParentId == SelectedFolder.EBANK_UploadDocument_Id).Where(x => x.UploadDocument_Title.IndexOf(obj, StringComparison.InvariantCultureIgnoreCase) != -1 || x.UploadDocument_Detail.IndexOf(obj, StringComparison.InvariantCultureIgnoreCase) != -1);
                         if (results != null && results.Count() > 0)
                         {
                             FoldersAndDocuments.Clear();
@@ -142,7 +142,7 @@ namespace ebank.ViewModels
             {
                 if(parameter?.Items?.Count > 0)
                 {
-                    FoldersAndDocuments = new ObservableCollection<UploadDocumentItem>(parameter.Items.OrderBy(x => x.UploadDocument_Order));
+                    FoldersAndDocuments = new ObservableCollection<UploadDocumentItem>(parameter.Items.Where(x => x.EBANK_UploadDocument_ParentId == parameter.SelectedItem.EBANK_UploadDocument_Id).OrderBy(x => x.UploadDocument_Order));
                     _OriginalFoldersAndDocuments = parameter.Items;
                 }
                 
