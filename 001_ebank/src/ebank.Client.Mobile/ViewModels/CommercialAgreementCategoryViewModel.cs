@@ -211,7 +211,10 @@ namespace ebank.ViewModels
 			if (parameter.SelectedItem.EBANK_CommercialAgreementCategoryType_Id == 0)
 				await LoadCategories(parameter.SelectedItem);
 			else
+			{
+				this._OriginalCategories = parameter.Items.ToList();
 				this.CommercialAgreementsCategories = new ObservableCollection<CommercialAgreementCategoryType>(parameter.Items);
+			}
 
 			SelectedCategory = parameter.SelectedItem;
 
