@@ -147,6 +147,9 @@ namespace ebank.ViewModels
         #region Methods
         private async Task NextPageAsync()
         {
+            if (_StatementImages.Count == 0)
+                return;
+
             CurrentPage = CurrentPage + 1;
 
             if (CurrentPage > _StatementImages.Count - 1)
@@ -161,6 +164,9 @@ namespace ebank.ViewModels
 
         private async Task PreviousPageAsync()
         {
+            if (_StatementImages.Count == 0)
+                return;
+
             CurrentPage = CurrentPage - 1;
 
             if (CurrentPage < 0)
@@ -294,8 +300,8 @@ namespace ebank.ViewModels
                     });
                 }
 
-                StatementPage = _StatementImages[CurrentPage];
-                CurrentPageText = string.Format("{0}/{1}", CurrentPage + 1, _StatementImages.Count);
+                StatementPage = _StatementImages.ElementAtOrDefault(CurrentPage);
+                CurrentPageText = string.Format("{0}/{1}", Math.Min(CurrentPage + 1, _StatementImages.Count), _StatementImages.Count);
             }
             else
             {
