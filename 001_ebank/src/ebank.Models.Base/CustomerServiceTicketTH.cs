@@ -145,7 +145,7 @@ namespace ebank.Models.Base
             {
                 var appData = App.Container.Resolve<AppData>();
 
-                return this.Usuario_Nombre.ToUpper().Trim() != (appData?.UserInfo?.UserName?.Trim()?.ToUpper() ?? string.Empty);
+                return (this.Usuario_Nombre?.ToUpper().Trim() ?? string.Empty) != (appData?.UserInfo?.UserName?.Trim()?.ToUpper() ?? string.Empty);
             }
         }
     }
