@@ -53,6 +53,7 @@ namespace ebank.ViewModels
 
         private async Task SearchCommandAsync(string filter)
         {
+            filter = filter ?? string.Empty;
             var dataFiltered = _OriginalList.Where(x => (x.LoanOperation_AppId.Contains(filter) || x.Loan_LoanType_Name.Contains(filter)));
             LoanRefundList = new ObservableCollection<LoanPaymentInformationItem>(dataFiltered);
         }
@@ -61,7 +62,7 @@ namespace ebank.ViewModels
         {
             if (await UpdateLoanaRefundSelection())
             {
-                MessagingCenter.Send(NavService.GetPreviousViewModelModal<LoanaApplicationRequestViewModel>(), "LoanRefundSelection", LoanRefundList);
+                MessagingCenter.Send(NavService.GetPreviousViewModelModal<LoanaApplicationRequestViewModel>(), "LoanRefundSelection", new ObservableCollection<LoanPaymentInformationItem>(_OriginalList ?? LoanRefundList.ToList()));
                 await NavService.GoBackModal();
             }
         }
@@ -72,7 +73,7 @@ namespace ebank.ViewModels
             {
                 return false;
             }
-            if(!LoanRefundList.Any(x=>x.IsChecked))
+            if(!(_OriginalList ?? LoanRefundList.ToList()).Any(x=>x.IsChecked))
             {
                 await Dialogs.AlertAsync(new AlertConfig
                 {
@@ -94,7 +95,7 @@ namespace ebank.ViewModels
                     UpdateLoanPaymentAppRequest updateAppRequest = new UpdateLoanPaymentAppRequest
                     {
                         LOANA_LoanApplication_Id = LOANA_LoanApplicationId,
-                        LoanPaymentList = new List<LoanPaymentInformationItem>(LoanRefundList.Where(x=>x.IsChecked))
+                        LoanPaymentList = new List<LoanPaymentInformationItem>((_OriginalList ?? LoanRefundList.ToList()).Where(x=>x.IsChecked))
                     };
 
 
