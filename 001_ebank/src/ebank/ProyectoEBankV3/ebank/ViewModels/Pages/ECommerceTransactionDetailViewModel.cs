@@ -191,7 +191,7 @@ namespace ebank.ViewModels
 
             if (response != null && response.SessionTag.IsSuccessFull)
             {
-                Transaction = response.Transactions.FirstOrDefault();
+                Transaction = response.Transactions.FirstOrDefault() ?? _Transaction;
                 if (Transaction.TransactionAuthorizationRequest != null)
                 {
                     TransactionAuthorizationRequest = Transaction.TransactionAuthorizationRequest;
