@@ -28,6 +28,8 @@ namespace Xamarin.Essentials
 
         public static void Set(string key, int value) => Store.Set(key, new JValue(value));
 
+        public static void Remove(string key) => Store.Remove(key);
+
         private static T Get<T>(string key, T defaultValue)
         {
             if (!Store.TryGet(key, out var token) || token == null || token.Type == JTokenType.Null)

@@ -7,7 +7,8 @@ namespace ebank.Services
         public void SaveLogin(string user, string password)
         {
             Preferences.Set("AuthUser", user);
-            Preferences.Set("AuthPassword", password);
+            SecureStorage.SetAsync("AuthPassword", password).GetAwaiter().GetResult();
+            Preferences.Remove("AuthPassword");
         }
     }
 }
