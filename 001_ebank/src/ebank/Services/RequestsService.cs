@@ -37,7 +37,7 @@ namespace ebank.Services
 
         private static HttpClient CreateInstance()
         {
-            _instance = new HttpClient();
+            _instance = new HttpClient(new HttpClientHandler { AutomaticDecompression = DecompressionMethods.GZip });
             _instance.Timeout = new TimeSpan(0, 0, 30);
 
             return _instance;
@@ -127,6 +127,7 @@ namespace ebank.Services
             var client = HttpClientInstance;
 
             client.DefaultRequestHeaders.Accept.Clear();
+            client.DefaultRequestHeaders.AcceptEncoding.Clear();
             client.DefaultRequestHeaders.AcceptEncoding.Add(new StringWithQualityHeaderValue("gzip"));
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             client.DefaultRequestHeaders.CacheControl = new CacheControlHeaderValue() { NoCache = true };
@@ -134,6 +135,8 @@ namespace ebank.Services
             var authToken = Helpers.Settings.ApiAuthToken;
             if (!string.IsNullOrEmpty(authToken))
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", authToken);
+            else
+                client.DefaultRequestHeaders.Authorization = null;
         }
 
         private async Task<TResult> HandleResponse<TResult>(HttpResponseMessage response)
