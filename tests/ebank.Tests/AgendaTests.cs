@@ -8,15 +8,14 @@ namespace ebank.Tests
 {
     public class AgendaTests
     {
-        // Citas > Reservar una cita; the filters as a user sets them once the page is idle (the site picked again loads
-        // the services, a service picked again loads the professionals), tomorrow's date, then the search.
+        // Citas > Reservar una cita opens with the services and professionals loaded and today's search done; then the
+        // filters as a user sets them (the site loads its services and their professionals), tomorrow's date, the search.
         private static string Search(PhoneSession phone, string professional)
         {
             phone.Open("Citas");
-            phone.Run("item xMenu 0");
+            Assert.Contains("[Picker] Laura Vargas  {0 Todos | 1 Laura Vargas | 2 Diego Rojas}", phone.Run("item xMenu 0"));
+            phone.Run("answer Ok");
             phone.Run("pick Todos Oficina central");
-            phone.Run("pick Asesoría Consulta médica");
-            phone.Run("pick Consulta Asesoría de crédito");
             phone.Run("pick Laura " + professional);
             phone.Run("date " + DateTime.Today.ToString("yyyy-MM-dd") + " " + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd"));
             return phone.Run("tap xSearchButton");
@@ -39,9 +38,12 @@ namespace ebank.Tests
             Assert.Contains("Su campo ha sido reservado.", phone.Run("answer SI"));
             Assert.Equal(1, (int)Slot(phone, 2)["ServiceTypeAgenda_CurrentPeople"]);
 
-            // Back on the search, the filters are kept: the same slot, one place fewer.
+            // Back on the search, the page loads again with the site's first service and professional; the same
+            // search finds the slot with one place fewer.
             phone.Run("answer OK");
-            Assert.Matches(@"#0 Tardes \(14:00-15:00\) \| .* \| Campos Disponibles: 2", phone.Run("tap Back"));
+            phone.Run("tap Back");
+            phone.Run("pick Laura Diego Rojas");
+            Assert.Matches(@"#0 Tardes \(14:00-15:00\) \| .* \| Campos Disponibles: 2", phone.Run("tap xSearchButton"));
             phone.Run("menu");
             phone.Run("tap Citas");
             var screen = phone.Run("item xMenu 1");

@@ -186,6 +186,7 @@ namespace ebank.ViewModels
                     this.IsBusy = false;
                 }
             }
+            await LoadServicesTypeAsync();
         }
 
         private async Task LoadServicesTypeAsync()
@@ -232,6 +233,8 @@ namespace ebank.ViewModels
                     this.IsBusy = false;
                 }
             }
+            if (this._SelectedServiceType != null)
+                await LoadProfessionalAsync();
         }
 
         private async Task LoadProfessionalAsync()
