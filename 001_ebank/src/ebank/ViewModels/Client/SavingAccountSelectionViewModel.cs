@@ -51,10 +51,11 @@ namespace ebank.ViewModels
 
         private async Task SearchCommandAsync(string filter)
         {
+            filter = filter ?? string.Empty;
             var query = _OriginalList.Where(x => 
             x.SavingsAccount_Number.Contains(filter) ||
-            x.SavingsAccount_Name.Contains(filter)||
-            x.SavingsAccountType_Name.Contains(filter));
+            (x.SavingsAccount_Name?.Contains(filter) ?? false)||
+            (x.SavingsAccountType_Name?.Contains(filter) ?? false));
             SavingsAccount = new ObservableCollection<SavingsAccountItem>(query);
         }
 
