@@ -34,7 +34,7 @@ namespace ebank.ViewModels
             set
             {
                 _ShowAll = value;
-                Task.Run(async () => await LoadSavingAccounts());
+                Device.BeginInvokeOnMainThread(async () => await LoadSavingAccounts());
                 if (!ShowAll)
                 {
                     ShowMessage = "Mostrando cuentas con Saldo";
