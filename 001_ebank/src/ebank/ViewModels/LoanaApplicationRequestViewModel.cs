@@ -277,6 +277,9 @@ namespace ebank.ViewModels {
                     if (_BankingAccountSelected.PERS_BankingAccount_ID != 0) {
                         SelectedBankingAccountID.Value = _BankingAccountSelected.PERS_BankingAccount_ID;
                     }
+                    else {
+                        SelectedBankingAccountID.Value = null;
+                    }
                 }
 
                 OnPropertyChanged();
@@ -356,17 +359,18 @@ namespace ebank.ViewModels {
                         }
                     }
 
-                    if (LoanTypeOnlineServiceDefinition.DATA_PaymentMode_Id.GetValueOrDefault() != 0) {
-                        PaymentModeSelected = new PaymentModeItem {
-                            DATA_PaymentMode_Id = LoanTypeOnlineServiceDefinition.DATA_PaymentMode_Id,
-                            PaymentMode_Name = LoanTypeOnlineServiceDefinition.PaymentMode_Name
-                        };
-                    }
-
                     PaymentModeList.Insert(0, new PaymentModeItem {
                         DATA_PaymentMode_Id = 0,
                         PaymentMode_Name = "SELECCIONE FORMA DE PAGO"
                     });
+                    PaymentModeList = new List<PaymentModeItem>(PaymentModeList);
+
+                    if (LoanTypeOnlineServiceDefinition.DATA_PaymentMode_Id.GetValueOrDefault() != 0) {
+                        PaymentModeSelected = PaymentModeList.FirstOrDefault(x => x.DATA_PaymentMode_Id == LoanTypeOnlineServiceDefinition.DATA_PaymentMode_Id) ?? new PaymentModeItem {
+                            DATA_PaymentMode_Id = LoanTypeOnlineServiceDefinition.DATA_PaymentMode_Id,
+                            PaymentMode_Name = LoanTypeOnlineServiceDefinition.PaymentMode_Name
+                        };
+                    }
                 }
             }
             catch (Exception ex) {
@@ -471,6 +475,11 @@ namespace ebank.ViewModels {
             });
 
             await LoadBankingAccounts();
+
+            if (BankingAccounts == null) {
+                MessagingCenter.Unsubscribe<LoanaApplicationRequestViewModel, BankingAccountItem>(this, "BankingAccountSelection");
+                return;
+            }
 
             BankingAccountSelectionBase vModalData = new BankingAccountSelectionBase {
                 Items = new List<BankingAccountItem>(BankingAccounts),
@@ -741,10 +750,10 @@ namespace ebank.ViewModels {
             AutomaticLoanRefund = parameter.AutomaticLoanRefund;
             LoanAvaiableForRefund = parameter.LoanAvaiableForRefund;
             if (DefAvailability != null) {
-                await LoadPeriodicity()
-                    .ContinueWith(task => LoadPaymentModes());
+                await LoadPeriodicity();
+                await LoadPaymentModes();
 
-                decimal minimumTermPeriod = (decimal)Math.Floor(0.25 * CustomerPeriodicity.Periodicity_MonthlyFactor);
+                decimal minimumTermPeriod = (decimal)Math.Floor(0.25 * (CustomerPeriodicity?.Periodicity_MonthlyFactor ?? 0));
                 _Term.Value = (decimal)DefAvailability.DefAvailability_MaximumTerm.Value;
                 _Term.Validations.Add(new IsValidRangeRule<decimal> {
                     MaxValue = DefAvailability.DefAvailability_MaximumTerm.Value,
