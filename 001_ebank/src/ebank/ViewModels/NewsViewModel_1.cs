@@ -88,8 +88,8 @@ namespace ebank.ViewModels
         {
             if (!IsLoaded)
             {
-                await LoadNewsAsync();
                 IsLoaded = true;
+                await LoadNewsAsync();
             }
         }
 
@@ -128,6 +128,8 @@ namespace ebank.ViewModels
             catch (Exception exception)
             {
                 AnalyticsService.TrackError(exception, new Dictionary<string, string> { { "Method", "NewsViewModel.LoadNews()" } });
+                IsLoaded = false;
+                await Dialogs.AlertAsync("No se pudieron cargar las noticias.");
             }
             finally
             {
