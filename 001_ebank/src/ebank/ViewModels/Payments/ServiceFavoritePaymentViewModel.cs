@@ -471,6 +471,11 @@ namespace ebank.ViewModels
 
             // Initialization
 
+            if (ServicePaymentData == null)
+                await LoadServices();
+            if (ServicePaymentData == null)
+                return;
+
             PendingVouchers = new ObservableCollection<ServicePaymentResponseItem>();
             IsPublicService = false;
             IsAmountSectionAvailable = false;
@@ -562,7 +567,7 @@ namespace ebank.ViewModels
             }
             finally { IsBusy = false; }
 
-            if (response.SessionTag.IsSuccessFull)
+            if (response?.SessionTag?.IsSuccessFull == true)
             {
                 LOANTypeName = response.LOANTypeName;
                 LoanMaximumAvailableAmount = response.LoanMaximumAvailableAmount;
@@ -604,10 +609,8 @@ namespace ebank.ViewModels
         async Task SavingPaymentModeSelectedCommandAsync()
         {
 
-            await LoadSavingsAccountTypes().ContinueWith((task) =>
-            {
-                _ = LoadSavingAccounts();
-            });
+            await LoadSavingsAccountTypes();
+            await LoadSavingAccounts();
 
         }
 
@@ -652,7 +655,7 @@ namespace ebank.ViewModels
                 await RemoveLottieAsync();
             }
 
-            if (!response.SessionTag.IsSuccessFull)
+            if (response?.SessionTag?.IsSuccessFull != true)
             {
                 await ShowMessageAsync(response?.SessionTag);
             }
@@ -743,6 +746,7 @@ namespace ebank.ViewModels
             if (IsLoanChecked)
             {
                 loanResponse = await LoanPaymentModeSelectedCommandAsync();
+                if (loanResponse == null) { return; }
                 await Task.WhenAll();
             }
             
@@ -829,6 +833,7 @@ namespace ebank.ViewModels
             catch (Exception ex)
             {
                 AnalyticsService.TrackError(ex, new Dictionary<string, string> { { "Method", "ViewModel.ProcessPaymentTapCommandAsync()" } });
+                await Dialogs.AlertAsync("No se pudo confirmar el resultado del pago. Verifique sus movimientos antes de reintentar.");
             }
             finally
             {
@@ -925,9 +930,9 @@ namespace ebank.ViewModels
             }
             finally { IsBusy = false; }
 
-            if (!ServicePaymentData.SessionTag.IsSuccessFull)
+            if (ServicePaymentData?.SessionTag?.IsSuccessFull != true)
             {
-                Dialogs.Alert(ServicePaymentData.SessionTag.Message);
+                Dialogs.Alert(ServicePaymentData?.SessionTag?.Message ?? "No se pudieron obtener los servicios");
             }
         }
 
@@ -953,7 +958,7 @@ namespace ebank.ViewModels
             //Populate LookupKeys
             IsAmountSectionAvailable = true;
             IsMoneyDenominationsAvailable = false;
-            if (response.SessionTag.IsSuccessFull)
+            if (response?.SessionTag?.IsSuccessFull == true)
             {
                 LookupKeys = new ObservableCollection<ServicePaymentDefinitionLookupKey>(response.LookupKeys);
                 CurrencyDenominations.Clear();
@@ -977,7 +982,7 @@ namespace ebank.ViewModels
             }
             else
             {
-                Dialogs.Alert(response.SessionTag.Message);
+                Dialogs.Alert(response?.SessionTag?.Message ?? "No se pudieron obtener los datos del servicio");
             }
         }
         
@@ -1054,7 +1059,7 @@ namespace ebank.ViewModels
             }
             finally { IsBusy = false; }
 
-            if (response.SessionTag.IsSuccessFull)
+            if (response?.SessionTag?.IsSuccessFull == true)
             {
                 FromSavingsAccount = (from x in this.SavingTypes
                                       join y in response.Savings on x.SAV_SavingsAccountType_Id equals y.SAV_SavingsAccountType_Id
