@@ -522,6 +522,7 @@ namespace ebank.ViewModels
 
         private async Task BirthCountryCommandAsync()
         {
+            MessagingCenter.Unsubscribe<ProfileViewModel, CountryItem>(this, "CountrySelection");
             MessagingCenter.Subscribe<ProfileViewModel, CountryItem>(this, "CountrySelection", (sender, obj) =>
             {
                 Person_BirthCountry = obj;
@@ -532,6 +533,7 @@ namespace ebank.ViewModels
 
         private async Task ResidenceCountryCommandAsync()
         {
+            MessagingCenter.Unsubscribe<ProfileViewModel, CountryItem>(this, "CountrySelection");
             MessagingCenter.Subscribe<ProfileViewModel, CountryItem>(this, "CountrySelection", (sender, obj) =>
             {
                 Person_ResidenceCountry = obj;
@@ -542,6 +544,7 @@ namespace ebank.ViewModels
 
         private async Task CitizenshipCountryCommandAsync()
         {
+            MessagingCenter.Unsubscribe<ProfileViewModel, CountryItem>(this, "CountrySelection");
             MessagingCenter.Subscribe<ProfileViewModel, CountryItem>(this, "CountrySelection", (sender, obj) =>
             {
                 Person_CitizenshipCountry = obj;
