@@ -339,7 +339,7 @@ namespace ebank.ViewModels
             {
                 IsBusy = false;
             }
-            if (response.SessionTag.IsSuccessFull)
+            if (response?.SessionTag?.IsSuccessFull == true)
             {
                 LOANTypeName = response.LOANTypeName;
                 LoanMaximumAvailableAmount = response.LoanMaximumAvailableAmount;
@@ -369,10 +369,9 @@ namespace ebank.ViewModels
         {
             List<Task> tasks = new List<Task>();
 
-            await LoadSavingsAccountTypes().ContinueWith(task =>
-            {
-                tasks.Add(LoadSavingAccounts());
-            });
+            await LoadSavingsAccountTypes();
+            tasks.Add(LoadSavingAccounts());
+            await Task.WhenAll(tasks);
         }
 
         private async Task ServiceDefinitionSearchCommandAsync()
@@ -415,7 +414,7 @@ namespace ebank.ViewModels
                 IsBusy = false;
                 await RemoveLottieAsync();
             }
-            if (!data.SessionTag.IsSuccessFull)
+            if (data?.SessionTag?.IsSuccessFull != true)
             {
                 await ShowMessageAsync(data?.SessionTag, false);
                 return;
@@ -585,6 +584,10 @@ namespace ebank.ViewModels
             if (IsLoanChecked)
             {
                 loanResponse = await LoanPaymentModeSelectedCommandAsync();
+                if (loanResponse == null)
+                {
+                    return;
+                }
                 await Task.WhenAll();
             }
             if (IsBusy)
@@ -672,6 +675,7 @@ namespace ebank.ViewModels
                 {
                 {"Method", "ViewModel.ProcessPaymentTapCommandAsync()" }
                 });
+                await Dialogs.AlertAsync("No se pudo confirmar el pago. Verifique sus movimientos antes de intentar de nuevo.");
                 return;
             }
             finally
@@ -753,9 +757,9 @@ namespace ebank.ViewModels
             {
                 IsBusy = false;
             }
-            if (!ServicePaymentData.SessionTag.IsSuccessFull)
+            if (ServicePaymentData?.SessionTag?.IsSuccessFull != true)
             {
-                Dialogs.Alert(ServicePaymentData.SessionTag.Message);
+                Dialogs.Alert(ServicePaymentData?.SessionTag?.Message ?? "No se pudieron obtener los servicios");
             }
         }
 
@@ -793,7 +797,7 @@ namespace ebank.ViewModels
             }
             IsAmountSectionAvailable = true;
             IsMoneyDenominationsAvailable = false;
-            if (response.SessionTag.IsSuccessFull)
+            if (response?.SessionTag?.IsSuccessFull == true)
             {
 
                 LookupKeys = new ObservableCollection<ServicePaymentDefinitionLookupKey>(response.LookupKeys);
@@ -813,7 +817,7 @@ namespace ebank.ViewModels
             }
             else
             {
-                Dialogs.Alert(response.SessionTag.Message);
+                Dialogs.Alert(response?.SessionTag?.Message ?? "No se pudieron obtener los datos del servicio");
             }
         }
 
@@ -902,7 +906,7 @@ namespace ebank.ViewModels
                 IsBusy = false;
             }
 
-            if (response.SessionTag.IsSuccessFull)
+            if (response?.SessionTag?.IsSuccessFull == true)
             {
                 FromSavingsAccount = SavingTypes.Join(response.Savings,
                     x => x.SAV_SavingsAccountType_Id,
