@@ -84,7 +84,7 @@ namespace ebank.ViewModels
                     }
 
                 //Revisa si se necesita protección mediante un código TFA
-                if (await ValidateToken(menuItem.ERP_MenuItem_TokenRequired) != Models.Enum.TokenResult.Valid)
+                if (menuItem == null || await ValidateToken(menuItem.ERP_MenuItem_TokenRequired) != Models.Enum.TokenResult.Valid)
                     return;
 
                 switch (option)
