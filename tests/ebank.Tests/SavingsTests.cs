@@ -91,6 +91,9 @@ namespace ebank.Tests
             phone.LogIn();
             phone.Open("Ahorros");
             phone.Run("item xMenu 3");
+            // a selection left unmade does not take the next one's account
+            phone.Run("tap xSecondSavingSelectionButton");
+            phone.Run("tap Cancelar Selección");
             phone.Run("tap xSavingSelectionButton");
             phone.Run("item 0");
             phone.Run("tap xSecondSavingSelectionButton");

@@ -239,6 +239,7 @@ namespace ebank.ViewModels
             {
                 return;
             }
+            MessagingCenter.Unsubscribe<TransferSavingsAccountsViewModel, SavingsAccountItem>(this, "SavingSelection");
             MessagingCenter.Subscribe<TransferSavingsAccountsViewModel, SavingsAccountItem>(this, "SavingSelection", (sender, obj) =>
             {
                 FromSavingSelected = obj;
@@ -260,6 +261,7 @@ namespace ebank.ViewModels
             {
                 return;
             }
+            MessagingCenter.Unsubscribe<TransferSavingsAccountsViewModel, SavingsAccountItem>(this, "SavingSelection");
             MessagingCenter.Subscribe<TransferSavingsAccountsViewModel, SavingsAccountItem>(this, "SavingSelection", (sender, obj) =>
             {
                 ToSavingSelected = obj;
@@ -467,10 +469,8 @@ namespace ebank.ViewModels
         {
             if (FromSavingsAccount.Count == 0)
             {
-                await LoadSavingsAccountTypes().ContinueWith(task =>
-                {
-                    task = LoadSavingAccounts();
-                });
+                await LoadSavingsAccountTypes();
+                await LoadSavingAccounts();
             }
             await Task.WhenAll();
 
