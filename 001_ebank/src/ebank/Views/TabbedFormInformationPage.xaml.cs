@@ -40,24 +40,31 @@ namespace ebank.Views
             masterDetailPage.IsPresented = false;
             masterDetailPage.IsGestureEnabled = false;
 
+            if (_vm == null)
+                return;
+
             if (_vm.ShowPersonalSection)
             {
-                TabbedPage.Children.Add(_profilePage);
+                if (!TabbedPage.Children.Contains(_profilePage))
+                    TabbedPage.Children.Add(_profilePage);
                 _profilePage.BindingContext = _vm.profileViewModel;
             }
              
             if (_vm.ShowAddressSection)
             {
-                TabbedPage.Children.Add(_addressPage);
+                if (!TabbedPage.Children.Contains(_addressPage))
+                    TabbedPage.Children.Add(_addressPage);
                 _addressPage.BindingContext = _vm.addressViewModel;
             }
 
             if (_vm.ShowChildrenSection)
             {
-                TabbedPage.Children.Add(_personChildrensPage);
+                if (!TabbedPage.Children.Contains(_personChildrensPage))
+                    TabbedPage.Children.Add(_personChildrensPage);
                 _personChildrensPage.BindingContext = _vm.personChildrenViewModel;
             }
-            TabbedPage.Children.Add(_tabbedEndPage);
+            if (!TabbedPage.Children.Contains(_tabbedEndPage))
+                TabbedPage.Children.Add(_tabbedEndPage);
             _tabbedEndPage.BindingContext = _vm.tabbedEndViewModel;
            
         }
