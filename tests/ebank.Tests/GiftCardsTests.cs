@@ -83,6 +83,12 @@ namespace ebank.Tests
             phone.Run("pick Transferencia Transferencia bancaria");
             phone.Run("tap SELECCIONE CUENTA BANCARIA");
             phone.Run("item 0");
+            // the payment mode changed and back: the account chosen before must be chosen again
+            phone.Run("pick Transferencia Cheque");
+            phone.Run("pick Cheque Transferencia bancaria");
+            Assert.Contains("Cuenta Bancaria Requerida", phone.Run("tap Procesar Tarjeta"));
+            phone.Run("tap SELECCIONE CUENTA BANCARIA");
+            phone.Run("item 0");
             Assert.Contains("[Alert] Tarjeta redimida con éxito /", phone.Run("tap Procesar Tarjeta"));
             Assert.Equal("RED", (string)Card(phone, 1)["GiftCard_Status"]);
             Assert.Equal(850000m, Capital(phone, 1));

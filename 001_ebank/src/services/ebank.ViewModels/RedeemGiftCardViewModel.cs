@@ -129,6 +129,10 @@ namespace ebank.ViewModels
                     {
                         SelectedBankingAccountID.Value = _BankingAccountSelected.PERS_BankingAccount_ID;
                     }
+                    else
+                    {
+                        SelectedBankingAccountID.Value = null;
+                    }
 
                 OnPropertyChanged(nameof(BankingAccountSelected));
             }
