@@ -318,8 +318,8 @@ namespace ebank.ViewModels
         {
             if (!IsLoaded)
             {
-                await LoadNewsAsync();
                 IsLoaded = true;
+                await LoadNewsAsync();
             }
 
             if (!((App)Application.Current).IsSignedIn)
@@ -377,6 +377,7 @@ namespace ebank.ViewModels
             catch (Exception exception)
             {
                 AnalyticsService.TrackError(exception, new Dictionary<string, string> { { "Method", "NewsViewModel.LoadNews()" } });
+                IsLoaded = false;
             }
             finally
             {
