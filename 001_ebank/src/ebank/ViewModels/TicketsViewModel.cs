@@ -74,7 +74,7 @@ namespace ebank.ViewModels
                 _ShowAll = value;
 
                 //Se realiza una consulta en background
-                _ = Task.Run(async () => await LoadTickets());
+                Device.BeginInvokeOnMainThread(async () => await LoadTickets());
 
                 if (!ShowAll)
                     ShowMessage = "Tickets Abiertos";
