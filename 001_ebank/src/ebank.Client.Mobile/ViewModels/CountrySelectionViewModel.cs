@@ -81,6 +81,7 @@ namespace ebank.ViewModels
 
         private async Task CountrySearchCommandAsync(string filter)
         {
+            filter = filter ?? string.Empty;
             var countries = _OriginalList.Where(x => x.Country_Code.Contains(filter) || x.Country_Name.Contains(filter));
             this.Countries = 
                 new ObservableCollection<CountryItem>(countries);
