@@ -57,7 +57,7 @@ namespace ebank.ViewModels
                     return;
                 }
 
-                if (await ValidateToken(item.ERP_MenuItem_TokenRequired) != Models.Enum.TokenResult.Valid)
+                if (item == null || await ValidateToken(item.ERP_MenuItem_TokenRequired) != Models.Enum.TokenResult.Valid)
                 {
                     return;
                 }

@@ -61,7 +61,7 @@ namespace ebank.ViewModels
                     return;
                 }
 
-                if((await ValidateToken(menuItem.ERP_MenuItem_TokenRequired)) != Models.Enum.TokenResult.Valid)
+                if(menuItem == null || (await ValidateToken(menuItem.ERP_MenuItem_TokenRequired)) != Models.Enum.TokenResult.Valid)
                 {
                     return;
                 }

@@ -60,6 +60,7 @@ namespace ebank.ViewModels
                     return;
                 }
 
+                if (selOption == null) return;
                 var managerData = await ValidateToken(selOption.ERP_MenuItem_TokenRequired);
                 if (managerData != Models.Enum.TokenResult.Valid) return;
 

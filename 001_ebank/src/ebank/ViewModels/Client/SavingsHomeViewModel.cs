@@ -56,7 +56,7 @@ namespace ebank.ViewModels
                     });
                     return;
                 }
-                if ((await ValidateToken(menu.ERP_MenuItem_TokenRequired)) != Models.Enum.TokenResult.Valid)
+                if (menu == null || (await ValidateToken(menu.ERP_MenuItem_TokenRequired)) != Models.Enum.TokenResult.Valid)
                     return;
 
                 switch (option)
