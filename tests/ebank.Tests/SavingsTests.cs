@@ -27,7 +27,7 @@ namespace ebank.Tests
 
             screen = phone.Run("item xSavingsList 1");
             Assert.Contains("(SavingsAccountDetailPage)", screen);
-            Assert.Contains("#0 05/12/2026 | Depósito por planilla | Saldo Anterior: | 220,000.00 | Monto: | 20,000.00 | Nuevo Saldo: | 240,000.00", screen);
+            Assert.Contains("#0 " + System.DateTime.Today.AddDays(-5).ToString("dd/MM/yyyy") + " | Depósito por planilla | Saldo Anterior: | 220,000.00 | Monto: | 20,000.00 | Nuevo Saldo: | 240,000.00", screen);
         }
 
         [Fact]
