@@ -27,7 +27,7 @@ namespace ebank.Tests
 
             screen = phone.Run("item xSavingsList 1");
             Assert.Contains("(SavingsAccountDetailPage)", screen);
-            Assert.Contains("#0 05/12/2026 | Depósito por planilla | Saldo Anterior: | 220,000.00 | Monto: | 20,000.00 | Nuevo Saldo: | 240,000.00", screen);
+            Assert.Contains("#0 " + System.DateTime.Today.AddDays(-5).ToString("dd/MM/yyyy") + " | Depósito por planilla | Saldo Anterior: | 220,000.00 | Monto: | 20,000.00 | Nuevo Saldo: | 240,000.00", screen);
         }
 
         [Fact]
@@ -91,6 +91,9 @@ namespace ebank.Tests
             phone.LogIn();
             phone.Open("Ahorros");
             phone.Run("item xMenu 3");
+            // a selection left unmade does not take the next one's account
+            phone.Run("tap xSecondSavingSelectionButton");
+            phone.Run("tap Cancelar Selección");
             phone.Run("tap xSavingSelectionButton");
             phone.Run("item 0");
             phone.Run("tap xSecondSavingSelectionButton");
@@ -146,6 +149,9 @@ namespace ebank.Tests
             phone.Run("tap xSavingSelectionButton");
             phone.Run("item 1");
             phone.Run("pick xPaymentModePicker Transferencia bancaria");
+            Assert.Contains("Cuenta Bancaria Requerida", phone.Run("tap xConfirmButton"));
+            phone.Run("tap xBankingAccountSelectionButton");
+            phone.Run("item 0");
             Assert.Contains("Descripción Requerida", phone.Run("tap xConfirmButton"));
             Assert.DoesNotContain("Descripción Requerida", phone.Run("type xObservationsEntry Compra de regalos"));
             phone.Run("type xMoneyFormatEntry 50000");
