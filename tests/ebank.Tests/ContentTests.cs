@@ -2,7 +2,7 @@ using Xunit;
 
 namespace ebank.Tests
 {
-    // Issue 20: files, commercial agreements, sale invoices, external links.
+    // Files, commercial agreements, sale invoices, external links.
     public class ContentTests
     {
         [Fact]
