@@ -13,14 +13,14 @@ using Xamarin.Forms;
 
 namespace ebank.ViewModels
 {
-    public class NewsViewModel1 : BaseViewModel
+    public class NewsViewModel : BaseViewModel
     {
         private readonly IApiDataService _ApiDataService;
         private ObservableCollection<NewsItem> _CarouselNews;
         private ObservableCollection<NewsItem> _ListNews;
         private NewsItem _NewsSelected;
 
-        public NewsViewModel1(INavService navService,
+        public NewsViewModel(INavService navService,
                             IApiDataService apiDataService,
                             IAnalyticsService analyticsService,
                             IUserDialogs dialogs, IPathService dbPathService, AppData data)
