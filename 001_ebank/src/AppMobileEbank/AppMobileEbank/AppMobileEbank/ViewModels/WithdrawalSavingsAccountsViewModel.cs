@@ -503,40 +503,40 @@ namespace ebank.ViewModels
         {
             bool capital = _Amount.Validate();
             bool interes = true;
-            bool test = capital;
+            bool isValid = capital;
 
             if (IsInterestBalanceVisible)
             {
                 interes = _InterestAmount.Validate();
 
-                test = capital || interes;
+                isValid = capital || interes;
 
                 if (_Amount.Value < 0 && _InterestAmount.Value > 0)
                 {
-                    test = false;
+                    isValid = false;
                 }
                 else
                 {
-                    test = true;
+                    isValid = true;
                 }
 
                 if (_Amount.Value > 0 && _InterestAmount.Value < 0)
                 {
-                    test = false;
+                    isValid = false;
                 }
                 else
                 {
-                    test = true;
+                    isValid = true;
                 }
 
                 if (_Amount.Value <= 0 && _InterestAmount.Value <= 0)
                 {
-                    test = false;
+                    isValid = false;
                 }
 
             }
 
-            return test;
+            return isValid;
         }
 
         private bool ValidateBankingAccount()
