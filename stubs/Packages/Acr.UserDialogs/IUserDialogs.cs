@@ -17,7 +17,7 @@ namespace Acr.UserDialogs
         Task<string> ActionSheetAsync(string title, string cancel, string destructive, CancellationToken? cancelToken = null, params string[] buttons);
         Task<PromptResult> PromptAsync(PromptConfig config, CancellationToken? cancelToken = null);
         IProgressDialog Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true, MaskType? maskType = null);
-        // Not in Acr.UserDialogs: ebank/ViewModels/ProfileViewModel.cs calls Loading("...", showMask: true).
+        // Not in Acr.UserDialogs: ViewModels/ProfileViewModel.cs calls Loading("...", showMask: true).
         IProgressDialog Loading(string title, bool showMask);
     }
 }
