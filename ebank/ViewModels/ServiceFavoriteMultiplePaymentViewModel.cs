@@ -367,11 +367,8 @@ namespace ebank.ViewModels
 
         private async Task SavingPaymentModeSelectedCommandAsync()
         {
-            List<Task> tasks = new List<Task>();
-
             await LoadSavingsAccountTypes();
-            tasks.Add(LoadSavingAccounts());
-            await Task.WhenAll(tasks);
+            await LoadSavingAccounts();
         }
 
         private async Task ServiceDefinitionSearchCommandAsync()

@@ -544,10 +544,8 @@ namespace ebank.ViewModels
 
         private async Task SavingPaymentModeSelectedCommandAsync()
         {
-            List<Task> tasks = new List<Task>();
             await this.LoadSavingsAccountTypes();
-            tasks.Add(this.LoadSavingAccounts());
-            await Task.WhenAll(tasks);
+            await this.LoadSavingAccounts();
         }
 
         private async Task ServiceDefinitionSearchCommandAsync()

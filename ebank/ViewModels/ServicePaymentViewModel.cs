@@ -522,11 +522,8 @@ namespace ebank.ViewModels
         async Task SavingPaymentModeSelectedCommandAsync()
         {
 
-            var tasks = new List<Task>();
-
             await LoadSavingsAccountTypes();
-            tasks.Add(LoadSavingAccounts());
-            await Task.WhenAll(tasks);
+            await LoadSavingAccounts();
         }
 
        

@@ -642,8 +642,6 @@ namespace ebank.ViewModels
 
         public override async Task Init()
         {
-            List<Task> tasks = new List<Task>();
-
             if (PaymentModeList.Count == 0)
             {
                 if(FromSavingsAccount.Count == 0)
@@ -652,7 +650,6 @@ namespace ebank.ViewModels
                     await LoadSavingAccounts();
                 }
 
-                await Task.WhenAll(tasks);
                 await LoadPaymentModes();
                 IsButtonEnabled = true;
             }
