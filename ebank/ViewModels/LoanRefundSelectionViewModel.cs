@@ -37,6 +37,9 @@ namespace ebank.ViewModels
 
         private List<LoanPaymentInformationItem> _OriginalList;
 
+        // every operation of the selection, those the search hides too
+        private List<LoanPaymentInformationItem> AllOperations => _OriginalList ?? LoanRefundList.ToList();
+
         public LoanRefundSelectionViewModel(INavService navService, IApiDataService apiDataService, IAnalyticsService analyticsService, IUserDialogs dialogs, IPathService dbPathService, AppData data) : base(navService, analyticsService, dialogs, dbPathService, data)
         {
             _ApiDataService = apiDataService;
@@ -62,7 +65,7 @@ namespace ebank.ViewModels
         {
             if (await UpdateLoanaRefundSelection())
             {
-                MessagingCenter.Send(NavService.GetPreviousViewModelModal<LoanaApplicationRequestViewModel>(), "LoanRefundSelection", new ObservableCollection<LoanPaymentInformationItem>(_OriginalList ?? LoanRefundList.ToList()));
+                MessagingCenter.Send(NavService.GetPreviousViewModelModal<LoanaApplicationRequestViewModel>(), "LoanRefundSelection", new ObservableCollection<LoanPaymentInformationItem>(AllOperations));
                 await NavService.GoBackModal();
             }
         }
@@ -73,7 +76,7 @@ namespace ebank.ViewModels
             {
                 return false;
             }
-            if(!(_OriginalList ?? LoanRefundList.ToList()).Any(x=>x.IsChecked))
+            if(!AllOperations.Any(x=>x.IsChecked))
             {
                 await Dialogs.AlertAsync(new AlertConfig
                 {
@@ -95,7 +98,7 @@ namespace ebank.ViewModels
                     UpdateLoanPaymentAppRequest updateAppRequest = new UpdateLoanPaymentAppRequest
                     {
                         LOANA_LoanApplication_Id = LOANA_LoanApplicationId,
-                        LoanPaymentList = new List<LoanPaymentInformationItem>((_OriginalList ?? LoanRefundList.ToList()).Where(x=>x.IsChecked))
+                        LoanPaymentList = new List<LoanPaymentInformationItem>(AllOperations.Where(x=>x.IsChecked))
                     };
 
 
