@@ -672,7 +672,7 @@ namespace ebank.ViewModels
                 {
                 {"Method", "ViewModel.ProcessPaymentTapCommandAsync()" }
                 });
-                await Dialogs.AlertAsync("No se pudo confirmar el pago. Verifique sus movimientos antes de intentar de nuevo.");
+                await Dialogs.AlertAsync("No se pudo confirmar el pago, verifique sus movimientos antes de intentarlo nuevamente");
                 return;
             }
             finally

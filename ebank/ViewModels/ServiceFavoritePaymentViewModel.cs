@@ -833,7 +833,7 @@ namespace ebank.ViewModels
             catch (Exception ex)
             {
                 AnalyticsService.TrackError(ex, new Dictionary<string, string> { { "Method", "ViewModel.ProcessPaymentTapCommandAsync()" } });
-                await Dialogs.AlertAsync("No se pudo confirmar el resultado del pago. Verifique sus movimientos antes de reintentar.");
+                await Dialogs.AlertAsync("No se pudo confirmar el pago, verifique sus movimientos antes de intentarlo nuevamente");
             }
             finally
             {
