@@ -32,6 +32,7 @@ namespace ebank.Views
         {
             base.OnAppearing();
 
+            Animation = true;
             Task.Run(async () =>
             {
                 await CustomViewAnimation.FadeAnimY(logo);
@@ -39,7 +40,6 @@ namespace ebank.Views
                 await CustomViewAnimation.FadeAnimY(LoginButtonSection);
                 await CustomViewAnimation.FadeAnimY(PasswordButtonSection);
                 var vlnScale = lblRecognition.Scale;
-                Animation = true;
                 while (Animation)
                 {
                     await lblRecognition.ScaleTo(vlnScale * 1.20, 500);
