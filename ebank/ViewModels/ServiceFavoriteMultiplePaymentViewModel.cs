@@ -684,7 +684,7 @@ namespace ebank.ViewModels
         private bool ValidatePayment()
         {
             bool isValid = true;
-            if (ServicePaymentDefinitionSelected.ProgrammingAlias == "TELEDOLAR_SERVICES" && PendingVouchers.Count == 0)
+            if (IsPublicService && PendingVouchers.Count == 0)
             {
                 Dialogs.Alert("No ha recibos pendientes...");
                 return false;

@@ -845,7 +845,7 @@ namespace ebank.ViewModels
         {
             bool isValid = true;
 
-            if (this.ServicePaymentDefinitionSelected.ProgrammingAlias == "TELEDOLAR_SERVICES" && this.PendingVouchers.Count == 0)
+            if (this.IsPublicService && this.PendingVouchers.Count == 0)
             {
                 Dialogs.Alert("No ha recibos pendientes...");
                 return false;

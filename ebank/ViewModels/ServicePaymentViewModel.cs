@@ -981,7 +981,7 @@ namespace ebank.ViewModels
         bool ValidatePayment()
         {
             var isValid = true;
-            if (ServicePaymentDefinitionSelected.ProgrammingAlias == "TELEDOLAR_SERVICES" && PendingVouchers.Count == 0)
+            if (IsPublicService && PendingVouchers.Count == 0)
             {
                 Dialogs.Alert("No ha recibos pendientes...");
                 return false;

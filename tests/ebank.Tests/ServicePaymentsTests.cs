@@ -70,6 +70,10 @@ namespace ebank.Tests
             var screen = phone.Run("tap Consultar recibos");
             Assert.Contains("El servicio 999 no existe en CNFL.", screen);
             Assert.Contains("[ListView xServicePaymentResponseList] 0 items", screen);
+
+            phone.Run("answer Ok");
+            phone.Run("tap Pagar");
+            Assert.Contains("[Alert] No ha recibos pendientes...", phone.Run("answer Confirmar"));
         }
 
         [Fact]
