@@ -10,7 +10,7 @@ namespace ebank.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ServicePaymentPage : GradientContentPage
     {
-        public ServicePaymentPage(bool savePage = true) : base(savePage)
+        public ServicePaymentPage()
         {
             InitializeComponent();
 
