@@ -71,7 +71,7 @@ namespace ebank.Tests
             Assert.Contains("El servicio 999 no existe en CNFL.", screen);
             Assert.Contains("[ListView xServicePaymentResponseList] 0 items", screen);
 
-            phone.Run("answer Ok");
+            phone.Run("answer Aceptar");
             phone.Run("tap Pagar");
             Assert.Contains("[Alert] No ha recibos pendientes...", phone.Run("answer Confirmar"));
         }
